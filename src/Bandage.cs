@@ -1,0 +1,6 @@
+using UnityEngine;
+
+// Bandage is a tool that can be attached to the char's hand.
+public class Bandage : ArmsUpMount
+{
+}

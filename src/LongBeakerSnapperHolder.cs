@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class LongBeakerSnapperHolder : SnapperHolder
+{
+
+    public override void OnSnapped(GameObject g)
+    {
+        base.OnSnapped(g);
+
+        // The snapped object must carry a LongBeaker component.
+        g.GetComponent<LongBeaker>().Equipped();
+
+    }
+}

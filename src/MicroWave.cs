@@ -1,0 +1,76 @@
+using System.Collections;
+using System.Collections.Generic;
+using UnityEngine;
+
+public class MicroWave : MonoBehaviour
+{
+    public Transform lightImg;
+
+    public bool isOn = false;
+
+    public MicrowaveDoor microWaveDoor;
+
+    public MicroWaveButton microButton;
+
+    public Transform holder;
+
+
+    public void DoMicrowave()
+    {
+        // A tap does nothing while the door is open.
+        if (!microWaveDoor.isOpen)
+        {
+            StartCoroutine(DoMicrowaveCo());
+        }
+    }
+
+
+    public void DoCook()
+    {
+        if (holder.transform.childCount != 0)
+        {
+            for (int i = 0; i < holder.childCount; i++)
+            {
+                // Only children with PantryFood are cooked. Food without ParticleCook gets a smoke
+                // particle attached, and food that has one is switched to cooling.
+                if (holder.GetChild(i).transform.GetComponent<PantryFood>() != null)
+                {
+                    if (holder.transform.GetChild(i).GetComponent<ParticleCook>() == null)
+                    {
+
+                        JungangJojulja._Instance.m_Particles.CreateLocalParticle(ParticleJongryu.CookSmoke, holder.transform.GetChild(i), false);
+                    }
+                    else
+                    {
+                        holder.transform.GetChild(i).GetComponent<ParticleCook>().SetCooling();
+
+                    }
+                }
+            }
+        }
+
+
+    }
+
+    IEnumerator DoMicrowaveCo()
+    {
+        // The button image, the light and isOn stay active for the 2 s run.
+        microButton.btnImg.gameObject.SetActive(true);
+        lightImg.gameObject.SetActive(true);
+        isOn = true;
+        JungangJojulja._Instance.m_Sounds.PlayOneShot(SoriJongryu.MicrowaveIng);
+        yield return new WaitForSeconds(2);
+        lightImg.gameObject.SetActive(false);
+        isOn = false;
+        microButton.btnImg.gameObject.SetActive(false);
+
+        // Cooking is applied only after the 2 s run ends, and the door opens after that.
+        DoCook();
+        microWaveDoor.DoOpen();
+        yield return null;
+
+    }
+
+
+
+}

@@ -1,0 +1,36 @@
+using UnityEngine;
+
+/// <summary>
+/// Drop this line onto a drip bag to show its attached line; the mount is destroyed after use.
+/// </summary>
+public class RingerLineMount : ArmsUpMount {
+
+    RingerPack curRingerPack;
+
+
+    public override void ActionStay(Vector3 mousePosition)
+    {
+        base.ActionStay(mousePosition);
+        Ray ray = new Ray(transform.position, new Vector3(0, 0, -1));
+        // Keeps the last RingerPack found; it is never cleared, so one left behind from an earlier
+        // frame still counts on release.
+        RaycastHit2D[] hit = Physics2D.CircleCastAll(transform.position, 1f, Vector2.zero, 20f);
+        for (int i = 0; i < hit.Length; i++)
+        {
+            if (hit[i].collider.transform.GetComponent<RingerPack>() != null)
+                curRingerPack = hit[i].collider.transform.GetComponent<RingerPack>();
+        }
+    }
+    public override void ActionUp(Vector3 mousePosition)
+    {
+        base.ActionUp(mousePosition);
+        if(curRingerPack != null)
+        {
+            JungangJojulja._Instance.m_Sounds.PlayOneShot(SoriJongryu.RingerPacKLine);
+            curRingerPack.ringerLine.gameObject.SetActive(true);
+            // Shows ringerLine and hides ringerLineB, swapping which line is visible.
+            curRingerPack.ringerLineB.gameObject.SetActive(false);
+            Destroy(gameObject);
+        }
+    }
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty component, usable only as a marker on a GameObject.
+/// </summary>
+public class ToolBaseHolder : MonoBehaviour {
+
+}
