@@ -111,14 +111,14 @@ public class JungryuckMulchae : EdongMulchae
 	}
 
 
-	public void EnableGravity (bool value)
+	public void EnableGravity (bool enable)
 	{
 		// Every JungryuckMulchae on the same GameObject is kept in step, so subclasses stacked
 		// together agree.
 		JungryuckMulchae[] comps = this.gameObject.GetComponents<JungryuckMulchae>();
 		foreach(JungryuckMulchae c in comps)
-			c.m_UseGravity = value;
-		m_UseGravity = value;
+			c.m_UseGravity = enable;
+		m_UseGravity = enable;
 	}
 
 	public void SetFalling (bool value)

@@ -174,7 +174,7 @@ public class LinkedMesh : MonoBehaviour {
 		skeletonAnimation = GetComponent<SkeletonAnimator>();
 		// The attachment is read from Exskel's data, so skinOfParent and slotName2 must exist
 		// there as well as in this skeleton.
-		var meshAttachment = LinkedMesh.RegionAttachmentUtilities.FindAttachment(Exskel.GetSkeletonData(fastMethod:true),
+		var meshAttachment = LinkedMesh.RegionAttachmentUtilities.FindAttachment(Exskel.GetSkeletonData(true),
 			slotName2, skinOfParent, parentAttachment2) as RegionAttachment;
 		// The 'as' cast gives null both when nothing is found and when the attachment is another
 		// type. In either case the slot is left unchanged.

@@ -16,7 +16,7 @@ public class Loading : MonoBehaviour
 
 	IEnumerator Load()
 	{
-		Fade.GetComponent<Fader>().FadeToAlpha();
+		Fade.GetComponent<Fader>().FadeToAlpha(null);
 		yield return new WaitForSeconds(1f);
 
 
@@ -30,7 +30,7 @@ public class Loading : MonoBehaviour
 			// FadeToBlack is called on every frame once progress passes 0.3.
 			if (async.progress > 0.3f)
 			{
-				Fade.GetComponent<Fader>().FadeToBlack();
+				Fade.GetComponent<Fader>().FadeToBlack(null);
 			}
 			yield return null;
 

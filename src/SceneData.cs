@@ -62,9 +62,9 @@ public class SceneData : MonoBehaviour
 		JungangJojulja._Instance.m_Camera.m_MaxX = this.m_FloorRects.x + this.m_FloorRects.width;
 		JungangJojulja._Instance.Bgm.ChangeBg(this.audioClip, this.audioVolume);
 		this.bgGrp.gameObject.SetActive(true);
-		// Only an idle load hands this level's door to the elevator; any other load switches the
+		// Only an elevator load hands this level's door to the elevator; any other load switches the
 		// camera level instead.
-		if (JungangJojulja._Instance.sceneJojulja.curSceneLoadType == SceneJojulja.SceneLoadType.Idle)
+		if (JungangJojulja._Instance.sceneJojulja.curSceneLoadType == SceneJojulja.SceneLoadType.LoadFromElevator)
 		{
 			JungangJojulja._Instance.Elevator.curElevatorDoor = this.elevaTor;
 		}

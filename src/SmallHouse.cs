@@ -68,7 +68,7 @@ public class SmallHouse : MonoBehaviour
 			if (go.GetComponent<Juingong>() != null)
 			{
 				go.GetComponent<JungryuckMulchae>().m_CanOrder = false;
-				go.GetComponent<Juingong>().SetAnimatorState(m_StateName, state: true);
+				go.GetComponent<Juingong>().SetAnimatorState(m_StateName, true);
 				go.GetComponent<Juingong>().SetAnimationCurState(m_StateName);
 			}
 			// The Down handler is added only after a snap. Pressing the object again restores
@@ -80,7 +80,7 @@ public class SmallHouse : MonoBehaviour
 				RemoveSnapDelegate(go.GetComponent<EdongMulchae>());
 				if (go.GetComponent<Juingong>() != null)
 				{
-					go.GetComponent<Juingong>().SetAnimatorState(m_StateName, state: false);
+					go.GetComponent<Juingong>().SetAnimatorState(m_StateName, false);
 					go.GetComponent<Juingong>().SetAnimationCurState("Idle");
 					go.GetComponent<JungryuckMulchae>().m_CanOrder = true;
 				}

@@ -70,10 +70,10 @@ public class SunserMulchae : MonoBehaviour
 		transform.position = GetOrderedPosition(transform.position, layer, m_Floor);
 	}
 
-	public void EnableOrder(bool value)
+	public void EnableOrder(bool enable)
 	{
-		foreach(var m in gameObject.GetComponents<SunserMulchae>()) { m.m_CanOrder = value; }
-		m_CanOrder = value;
+		foreach(var m in gameObject.GetComponents<SunserMulchae>()) { m.m_CanOrder = enable; }
+		m_CanOrder = enable;
 	}	
 
 	public Vector3 GetOrderedPosition(Vector3 v, ZLayer layer, int floor) 

@@ -1,0 +1,12 @@
+/// <summary>
+/// What a character suffers from; Healthy when nothing.
+/// </summary>
+public enum DiseasesTypes
+{
+	Healthy,
+	Cold,
+	VirusA,
+	VirusB,
+	VirusD,
+	Bandage
+}

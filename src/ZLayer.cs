@@ -1,0 +1,8 @@
+/// <summary>
+/// Depth layer; each step above Idle draws 5 units further forward.
+/// </summary>
+public enum ZLayer
+{
+	Idle,
+	Selected
+}
