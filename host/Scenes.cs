@@ -102,7 +102,28 @@ public static class Scenes
 			bone = Obj(part, bone, Vector3.zero).transform;
 		Obj("Particle_sleeping", bone, new Vector3(0f, 1f, 0f), typeof(ParticleSystem));
 		c.mouthTrs = Obj("MouthPoint", bone, new Vector3(0f, 0.6f, 0f)).transform;
+		c.gameObject.AddComponent<MeshRenderer>();
+		c.gameObject.AddComponent<BodyData>();
+		c.handTrigger = BodyTrigger<CharacterTriggerHand>("RightHand", body.transform, new Vector3(0.5f, 0.1f, -0.1f), MountType.Hand);
+		BodyTrigger<CharacterTriggerHand>("LeftHand", body.transform, new Vector3(-0.5f, 0.1f, -0.1f), MountType.Hand);
+		BodyTrigger<JuingongTrigger>("Mouth", body.transform, new Vector3(0f, 0.55f, -0.1f), MountType.Mouth);
+		BodyTrigger<EyeTrigger>("Eye", body.transform, new Vector3(0f, 0.75f, -0.1f), MountType.Eye);
+		BodyTrigger<HatTrigger>("Hat", body.transform, new Vector3(0f, 1f, -0.1f), MountType.Head);
+		BodyTrigger<CharacterTriggerFoot>("Foot", body.transform, new Vector3(0f, -0.85f, -0.1f), MountType.Foot);
 		return c;
+	}
+
+	/// <summary>A trigger on a character's body that takes the items of its mount type.</summary>
+	public static T BodyTrigger<T>(string name, Transform body, Vector3 position, MountType type) where T : JuingongTrigger
+	{
+		GameObject go = Obj(name, body, position);
+		go.layer = 2;
+		Box(go, 0.4f, 0.4f, true);
+		var trigger = go.AddComponent<T>();
+		trigger.m_Parent = body.GetComponentInParent<Juingong>();
+		trigger.m_CanOrder = false;
+		trigger.m_AvailableTypes.Add(type);
+		return trigger;
 	}
 
 	static void FadeScene<T>(string name, float alpha) where T : MonoBehaviour

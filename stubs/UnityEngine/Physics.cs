@@ -216,14 +216,16 @@ namespace UnityEngine
 		internal static void UpdateTriggers()
 		{
 			var colliders = Engine.Active<Collider2D>().ToList();
+			var shapes = colliders.Select(c => c.Shape()).ToList();
+			var bodies = colliders.Select(c => c.attachedRigidbody).ToList();
 			var now = new HashSet<(Collider2D, Collider2D)>();
 			for (int i = 0; i < colliders.Count; i++)
 				for (int j = i + 1; j < colliders.Count; j++)
 				{
 					Collider2D a = colliders[i], b = colliders[j];
-					Rigidbody2D ra = a.attachedRigidbody, rb = b.attachedRigidbody;
+					Rigidbody2D ra = bodies[i], rb = bodies[j];
 					if (!(a.isTrigger || b.isTrigger) || (ra == null && rb == null) || (ra != null && ra == rb)) continue;
-					if (!Geometry.Overlap(a.Shape(), b.Shape())) continue;
+					if (!Geometry.Overlap(shapes[i], shapes[j])) continue;
 					now.Add((a, b));
 				}
 			foreach (var pair in s_Contacts.Where(p => !now.Contains(p)).ToList()) Notify(pair, "OnTriggerExit2D");
