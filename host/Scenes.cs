@@ -169,7 +169,8 @@ public static class Scenes
 		GameObject elevator = Obj("Elevator", root.transform, Vector3.zero, typeof(ElevatorJojulja));
 		jungang.Elevator = elevator.GetComponent<ElevatorJojulja>();
 		jungang.Elevator.rig = Obj("Rig", elevator.transform, new Vector3(-6f, 0f, 0f)).transform;
-		GameObject rigHolder = Obj("RigHolder", jungang.Elevator.rig, new Vector3(0f, 0.5f, -1f), typeof(ElevatorHolder));
+		// The rig's floor area stands behind the props that ride it, so the pointer still picks them.
+		GameObject rigHolder = Obj("RigHolder", jungang.Elevator.rig, new Vector3(0f, 0.5f, 1f), typeof(ElevatorHolder));
 		rigHolder.layer = ElevatorLayer;
 		Box(rigHolder, 3f, 4f, true);
 		jungang.Elevator.rigHolder = rigHolder.transform;
@@ -336,19 +337,21 @@ public static class Scenes
 	static void ElevatorFloor(GameObject level, string below, string above)
 	{
 		float y = level.GetComponent<SceneData>().m_FloorRects.y + 2.6f;
-		GameObject door = Obj("ElevatorDoor", level.transform, new Vector3(-6f, y, 0f), typeof(Elevator));
+		// The doors' tweens take their world positions as local ones, so their parent sits at the
+		// level's origin and the closed doors stand side by side at x -6.
+		GameObject door = Obj("ElevatorDoor", level.transform, Vector3.zero, typeof(Elevator));
 		var elevator = door.GetComponent<Elevator>();
 		elevator.doorOffsetX = 1f;
-		elevator.DoorR = Obj("DoorR", door.transform, new Vector3(0.5f, 0f, -0.5f), typeof(SpriteRenderer)).transform;
-		elevator.DoorL = Obj("DoorL", door.transform, new Vector3(-0.5f, 0f, -0.5f), typeof(SpriteRenderer)).transform;
-		elevator.UpBtn = ElevatorButton(door, "UpButton", elevator, above ?? "", true);
-		elevator.DownBtn = ElevatorButton(door, "DownButton", elevator, below ?? "", false);
+		elevator.DoorR = Obj("DoorR", door.transform, new Vector3(-5.5f, y, -0.5f), typeof(SpriteRenderer)).transform;
+		elevator.DoorL = Obj("DoorL", door.transform, new Vector3(-6.5f, y, -0.5f), typeof(SpriteRenderer)).transform;
+		elevator.UpBtn = ElevatorButton(door, "UpButton", elevator, above ?? "", true, y);
+		elevator.DownBtn = ElevatorButton(door, "DownButton", elevator, below ?? "", false, y);
 		level.GetComponent<SceneData>().elevaTor = elevator;
 	}
 
-	static ElevaBtn ElevatorButton(GameObject door, string name, Elevator elevator, string scene, bool up)
+	static ElevaBtn ElevatorButton(GameObject door, string name, Elevator elevator, string scene, bool up, float y)
 	{
-		var button = Button<ElevaBtn>(name, door.transform, new Vector3(2f, up ? 0.6f : -0.6f, -1f));
+		var button = Button<ElevaBtn>(name, door.transform, new Vector3(-4f, y + (up ? 0.6f : -0.6f), -1f));
 		button.transform.localScale = Vector3.one * 0.5f;
 		button.eleVatorControl = elevator;
 		button.sceneName = scene;
@@ -362,7 +365,10 @@ public static class Scenes
 	static void Robby(GameObject level)
 	{
 		ElevatorFloor(level, null, "DoctorOffice");
-		level.GetComponent<SceneData>().elevaTor.isDoorOpen = true;
+		Elevator door = level.GetComponent<SceneData>().elevaTor;
+		door.isDoorOpen = true;
+		door.DoorR.localPosition += Vector3.right * door.doorOffsetX;
+		door.DoorL.localPosition -= Vector3.right * door.doorOffsetX;
 		Sign(level, "GardenSign", new Vector3(28f, 1f, -1f), SceneList.Garden);
 		Prop<JungryuckMulchae>("Ball", level.transform, new Vector3(2f, 0f, 0f), 0.6f, 0.6f);
 		Character("Juingong", level.transform, new Vector3(6f, 0f, 0f));

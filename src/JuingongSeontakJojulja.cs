@@ -415,6 +415,7 @@ public class JuingongSeontakJojulja : MonoBehaviour
         // heights.
         m_CameraTween.from = open ? new Vector3(pos.x, m_ClosedHeight, pos.z) : new Vector3(pos.x, m_OpenedHeight, pos.z);
         m_CameraTween.to = open ? new Vector3(pos.x, m_OpenedHeight, pos.z) : new Vector3(pos.x, m_ClosedHeight, pos.z);
+        TweenPosition.Begin(m_CameraTween.gameObject, 0.7f, m_CameraTween.to);
 
         if (open) { m_Parent.SetActive(true); }
         else
@@ -426,8 +427,6 @@ public class JuingongSeontakJojulja : MonoBehaviour
                 m_Parent.SetActive(false);
             });
         }
-
-        TweenPosition.Begin(m_CameraTween.gameObject, 0.7f, m_CameraTween.from);
     }
 
     void TweenRig(bool value)
