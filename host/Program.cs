@@ -81,7 +81,7 @@ public static class Program
 			|| jungang.sceneJojulja.levelTrs[jungang.sceneJojulja.currentLevelNum] == null)
 			return text;
 		Transform level = jungang.sceneJojulja.GetCurLevelTransform();
-		text += (jungang.isInIntro ? " intro" : "") + " level=" + level.name + " cam.x=" + Camera.main.transform.position.x.ToString("F2")
+		text += (jungang.isInIntro ? " intro" : "") + (jungang.m_CharSelectionR.m_Opened ? " tray=open" : "") + " level=" + level.name + " cam.x=" + Camera.main.transform.position.x.ToString("F2")
 			+ " held=" + string.Join(",", UnityEngine.Object.FindObjectsOfType(typeof(BaneungMulchae)).Cast<BaneungMulchae>().Where(b => b.m_Pressed).Select(b => b.name).Distinct());
 		foreach (EdongMulchae m in level.GetComponentsInChildren<EdongMulchae>().Concat(jungang.CharInitHolder.GetComponentsInChildren<EdongMulchae>()))
 			text += " | " + m.name + " " + m.transform.position;

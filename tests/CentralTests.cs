@@ -165,7 +165,14 @@ public class CentralTests : GameTest
 		Assert.Equal(start, ad.transform.position);
 		Assert.Equal(14, ad.gameObject.layer);
 
-		Engine.Run(8.5f);
+		// A drag on the tray's empty part scrolls the row, no further than its limit, and keeps it open.
+		Engine.Run(5f);
+		Transform holder = Tray.transform.Find("Rig/RigHolder");
+		Press(new Vector3(8f, -6f, 0f), TrayCamera);
+		DragTo(new Vector3(-5f, -6f, 0f), 10, TrayCamera);
+		Release();
+		Assert.Equal(-3f, holder.position.x, 3);
+		Engine.Run(9.5f);
 		Assert.True(Tray.m_Opened);
 		Engine.Run(0.6f);
 		Assert.False(Tray.m_Opened);
