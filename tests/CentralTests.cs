@@ -275,7 +275,9 @@ public class CentralTests : GameTest
 		// The next press takes the prop off the rig into the level.
 		Press(ball.transform.position);
 		Assert.Same(Level(SceneList.DoctorOffice), ball.transform.parent);
+		DragTo(ball.transform.position + new Vector3(5f, 0f, 0f));
 		Release();
+		Assert.Same(Level(SceneList.DoctorOffice), ball.transform.parent);
 	}
 
 	[Fact]
