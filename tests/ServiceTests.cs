@@ -33,9 +33,6 @@ public class ServiceTests : GameTest
 		JuingongSeontakJojulja tray = Jungang.m_CharSelectionR;
 		tray.TogglePanel();
 		Engine.Run(1.5f);
-		// The tray camera's tween runs to its `from` (J06's check), so it stays at the closed
-		// height; it is put where the open tray shows it so the pointer picks through it.
-		tray.m_Camera.transform.position = new Vector3(0f, tray.m_OpenedHeight, -30f);
 		return tray.m_CharactersInGUI[2];
 	}
 
