@@ -281,7 +281,6 @@ public static class Scenes
 		cam.GetComponent<TweenPosition>().enabled = false;
 		GameObject rig = Obj("Rig", trayRoot.transform, Vector3.zero, typeof(TweenPosition));
 		rig.GetComponent<TweenPosition>().enabled = false;
-		rig.SetActive(false);
 		GameObject holder = Obj("RigHolder", rig.transform, Vector3.zero, typeof(TweenPosition));
 		holder.GetComponent<TweenPosition>().enabled = false;
 		GameObject panel = Obj("TrayPanel", trayRoot.transform, new Vector3(0f, -6f, 1f), typeof(SpriteRenderer));

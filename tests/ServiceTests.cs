@@ -109,7 +109,7 @@ public class ServiceTests : GameTest
 	public void NoAdsIsBoughtOnlyOnAPaidAnswer()
 	{
 		StartGame();
-		Juingong c = OpenTray();
+		Juingong c = Jungang.m_CharSelectionR.m_CharactersInGUI[2];
 		PlayAdsButton button = AdsButton(c);
 		BannerView banner = AdmobJojuljaBanner.Instance.bannerView;
 		Jungang.PushNoAdsButton();
