@@ -2,9 +2,9 @@ using UnityEngine;
 
 /// <summary>
 /// Reads the mouse (slot 0) and the touches (slots 1 and on) each frame. A press on a collider
-/// calls ActionDown on every BaneungMulchae of that object, and the same pointer then sends it
-/// ActionStay each frame and ActionUp on release; a press on nothing drives the camera pan and the
-/// tray scroll instead.
+/// calls ActionDown on every enabled BaneungMulchae of that object, and the same pointer then
+/// sends it ActionStay each frame and ActionUp on release; a press on nothing drives the camera
+/// pan and the tray scroll instead.
 /// </summary>
 public class IpryuckJojulja : MainComponent
 {
@@ -68,6 +68,8 @@ public class IpryuckJojulja : MainComponent
 		{
 			foreach (BaneungMulchae b in target.GetComponents<BaneungMulchae>())
 			{
+				// A script that switched itself off (a spent spawner, a snapped ingredient) takes no input.
+				if (!b.enabled) continue;
 				if (isDown) b.ActionDown(screenPos);
 				else if (isHold) b.ActionStay(screenPos);
 				if (isUp) b.ActionUp(screenPos);

@@ -18,5 +18,13 @@ public class ObjectInstanceLimiter : MonoBehaviour
   /// </summary>
   public void AddInstance(GameObject g)
   {
+    m_FruitList.Add(g);
+
+    // Past the limit the oldest copy goes.
+    if (m_FruitList.Count > m_MaxCount)
+    {
+      Destroy(m_FruitList[0]);
+      m_FruitList.RemoveAt(0);
+    }
   }
 }
