@@ -73,4 +73,343 @@ public class ShopTests : GameTest
 		Assert.False(spawner.GetComponent<SpriteRenderer>().enabled);
 		Assert.Equal((Vector2)spot, (Vector2)spawner.position);
 	}
+
+	static Transform Child(Component parent, string name, bool active = true, params System.Type[] components)
+	{
+		GameObject go = Scenes.Obj(name, parent.transform, Vector3.zero, components);
+		go.SetActive(active);
+		return go.transform;
+	}
+
+	[Fact]
+	public void BurgerPartsStackInTheHolder()
+	{
+		StartGame();
+		BurgerHolder bun = null;
+		BurgerSnapper patty = null, cheese = null;
+		Engine.Build(() =>
+		{
+			bun = Scenes.Prop<BurgerHolder>("Bun", Level, new Vector3(8f, -1.2f, 0f), 1f, 0.6f);
+			Child(Child(bun, "spriteImg", false), "A", true, typeof(SpriteRenderer));
+			Child(bun, "childHolder");
+			patty = Scenes.Prop<BurgerSnapper>("Patty", Level, new Vector3(-2f, -1.35f, 0f), 0.8f, 0.3f);
+			patty.gameObject.AddComponent<ArmsUpMount>();
+			cheese = Scenes.Prop<BurgerSnapper>("Cheese", Level, new Vector3(-1f, -1.35f, 0f), 0.8f, 0.3f);
+			cheese.gameObject.AddComponent<ArmsUpMount>();
+		});
+		foreach (BurgerSnapper part in new[] { patty, cheese })
+		{
+			Press(part.transform.position);
+			DragTo(bun.transform.position + new Vector3(0f, 0.2f, 0f));
+			Release();
+			Engine.Run(1f);
+		}
+		Transform img = bun.transform.Find("spriteImg");
+		Assert.True(img.gameObject.activeSelf);
+		Assert.False(bun.GetComponent<SpriteRenderer>().enabled);
+		Assert.Same(bun.childHolder, cheese.transform.parent);
+		Assert.Equal(new Vector3(0f, 0.8f, 0f), patty.transform.localPosition);
+		Assert.Equal(new Vector3(0f, 1.05f, -0.05f), cheese.transform.localPosition);
+		Assert.Equal(new Vector3(0f, 1.3f, -0.1f), img.Find("A").localPosition);
+		Assert.Equal(1.4f, bun.GetComponent<BoxCollider2D>().size.y, 3);
+		Assert.False(cheese.GetComponent<BoxCollider2D>().enabled);
+	}
+
+	static DishesHolder Plate(Vector3 position)
+	{
+		var plate = Scenes.Prop<DishesHolder>("Plate", Level, position, 1.2f, 0.3f);
+		plate.gameObject.AddComponent<Dishes>();
+		Child(plate, "foods");
+		return plate;
+	}
+
+	[Fact]
+	public void FoodGoesOnAPickedPlateAndTheDishwasherTakesThePlate()
+	{
+		StartGame();
+		DishesHolder plate = null;
+		ArmsUpMount fries = null;
+		DishingMachine washer = null;
+		Engine.Build(() =>
+		{
+			plate = Plate(new Vector3(8f, -1.35f, 0f));
+			fries = Scenes.Prop<ArmsUpMount>("Fries", Level, new Vector3(-2f, -1.25f, 0f), 0.5f, 0.5f);
+			fries.gameObject.AddComponent<DishesSnapper>();
+			washer = Scenes.Prop<DishingMachine>("Dishwasher", Level, new Vector3(0f, -0.75f, 0f), 2f, 1.5f);
+			Child(washer, "dishingMachineTrail");
+		});
+		Tap(plate.transform.position);
+		Engine.Run(1f);
+		Press(fries.transform.position);
+		DragTo(plate.transform.position + new Vector3(0.2f, 0f, 0f));
+		Release();
+		Engine.Run(1f);
+		Assert.Same(plate.transform.Find("foods"), fries.transform.parent);
+		Assert.False(fries.enabled || fries.GetComponent<BoxCollider2D>().enabled);
+		Assert.Equal(plate.transform.position.z - 0.2f, fries.transform.position.z, 3);
+		Vector3 onPlate = fries.transform.localPosition;
+		Engine.Run(1f);
+		Assert.Equal(onPlate, fries.transform.localPosition);
+		// Released on the dishwasher, the plate slides 4 to the right and is gone after 2 s.
+		Press(plate.transform.position);
+		DragTo(washer.transform.position);
+		Release();
+		float x = plate.transform.localPosition.x;
+		Engine.Run(1f);
+		Assert.Equal(x + 2f, plate.transform.localPosition.x, 1);
+		Assert.Equal(0.35f, plate.transform.localPosition.z, 3);
+		Assert.Contains(Jungang.m_Sounds.GetComponent<AudioSource>().playedOneShots, c => c.name == "Dishing");
+		Engine.Run(1.1f);
+		Assert.True(plate == null && fries == null);
+	}
+
+	static AudioSource SoundSource => Jungang.m_Sounds.GetComponent<AudioSource>();
+
+	static int Played(string sound) => SoundSource.playedOneShots.Count(c => c.name == sound);
+
+	/// <summary>Drags what lies at a point to another, lifted as a press lifts it, and lets go.</summary>
+	static void Drop(Vector3 from, Vector3 to)
+	{
+		Press(from);
+		DragTo(to);
+		Release();
+	}
+
+	static PillingDessert Dessert(string name, Vector3 position)
+	{
+		GameObject go = Scenes.Obj(name, Level, position, typeof(SpriteRenderer));
+		Scenes.Box(go, 0.6f, 0.5f);
+		var dessert = go.AddComponent<PillingDessert>();
+		dessert.strawBerry = Scenes.Sprite(name + "Strawberry");
+		dessert.orange = Scenes.Sprite(name + "Orange");
+		return dessert;
+	}
+
+	static PillingJumoney Topping(string name, Vector3 position, bool orange)
+	{
+		var topping = Scenes.Prop<ArmsUpMount>(name, Level, position, 0.3f, 0.8f).gameObject.AddComponent<PillingJumoney>();
+		topping.orange = orange;
+		topping.strawBerry = !orange;
+		Child(topping, "point").localPosition = new Vector3(0f, -0.4f, 0f);
+		return topping;
+	}
+
+	[Fact]
+	public void ToppingsChangeTheDessertAndTheBread()
+	{
+		StartGame();
+		PillingDessert cake = null, pudding = null;
+		PillingJumoney strawberry = null, orange = null;
+		StickBread bread = null;
+		GameObject sauce = null;
+		Engine.Build(() =>
+		{
+			cake = Dessert("Cake", new Vector3(8f, -1.25f, 0f));
+			pudding = Dessert("Pudding", new Vector3(9.5f, -1.25f, 0f));
+			strawberry = Topping("StrawberrySpoon", new Vector3(-3f, -1.1f, 0f), false);
+			orange = Topping("OrangeSpoon", new Vector3(-2f, -1.1f, 0f), true);
+			bread = Scenes.Prop<ArmsUpMount>("StickBread", Level, new Vector3(-1f, -1f, 0f), 0.2f, 1f).gameObject.AddComponent<StickBread>();
+			bread.choco = Scenes.Sprite("ChocoBread");
+			bread.butter = Scenes.Sprite("ButterBread");
+			sauce = Scenes.Obj("ButterSauce", Level, new Vector3(0f, -1.25f, 0f), typeof(StickBreadSauce));
+			Scenes.Box(sauce, 0.5f, 0.5f);
+			sauce.GetComponent<StickBreadSauce>().butter = true;
+		});
+		// The spoon's point (0.4 below it) is held over the dessert.
+		Drop(strawberry.transform.position, cake.transform.position + new Vector3(0f, 0.2f, 0f));
+		Drop(orange.transform.position, pudding.transform.position + new Vector3(0f, 0.2f, 0f));
+		Drop(bread.transform.position, sauce.transform.position);
+		Assert.Same(cake.strawBerry, cake.GetComponent<SpriteRenderer>().sprite);
+		Assert.Same(pudding.orange, pudding.GetComponent<SpriteRenderer>().sprite);
+		Assert.Same(bread.butter, bread.GetComponent<SpriteRenderer>().sprite);
+		Assert.Equal(3, Played("Bang"));
+	}
+
+	[Fact]
+	public void TakingANapkinOrAPrintedPaperGivesTheNext()
+	{
+		StartGame();
+		Transform napkins = null, papers = null;
+		PaperMachine printer = null;
+		Engine.Build(() =>
+		{
+			var wall = Scenes.Obj("NapkinWall", Level, new Vector3(8f, 1f, 0f), typeof(WallNapkain)).GetComponent<WallNapkain>();
+			wall.m_CanOrder = false;
+			napkins = Child(wall, "holder");
+			wall.napkainObj = Engine.Prefab(Scenes.Prop<Napkain>("Napkin", null, Vector3.zero, 0.5f, 0.5f).gameObject);
+			Scenes.Prop<Napkain>("Napkin", napkins, new Vector3(0f, -0.18f, 0f), 0.5f, 0.5f);
+			printer = Scenes.Obj("Printer", Level, new Vector3(-2f, 1f, 0f), typeof(Animation), typeof(PaperMachine)).GetComponent<PaperMachine>();
+			printer.m_CanOrder = false;
+			printer.anim = printer.GetComponent<Animation>();
+			printer.anim.AddClip(new AnimationClip("PrintAnim", 1f), "PrintAnim");
+			printer.anim.AddClip(new AnimationClip("PrintAnimOff", 0.5f), "PrintAnimOff");
+			papers = Child(printer, "holder");
+			printer.napkainObj = Engine.Prefab(Scenes.Prop<MachinePaper>("Paper", null, Vector3.zero, 0.5f, 0.5f).gameObject);
+			Scenes.Prop<MachinePaper>("Paper", papers, new Vector3(0f, -0.71f, 0f), 0.5f, 0.5f);
+		});
+		Napkain first = napkins.GetComponentInChildren<Napkain>();
+		Drop(first.transform.position, new Vector3(7f, 0f, 0f));
+		Engine.Run(1f);
+		Assert.Same(Level, first.transform.parent);
+		Napkain second = napkins.GetComponentInChildren<Napkain>();
+		Assert.Equal(new Vector3(0f, -0.18f, 0f), second.transform.localPosition);
+		// The napkin already taken gives no more; the next one on the wall does.
+		Tap(first.transform.position);
+		Tap(second.transform.position);
+		Engine.Run(1f);
+		Assert.Equal(3, Object.FindObjectsOfType(typeof(Napkain)).Length);
+		Assert.Single(napkins.GetComponentsInChildren<Napkain>());
+
+		MachinePaper paper = papers.GetComponentInChildren<MachinePaper>();
+		Drop(paper.transform.position, new Vector3(-1f, 0f, 0f));
+		Assert.True(printer.anim.IsPlaying("PrintAnim"));
+		Assert.Equal(1, Played("Printer"));
+		Engine.Run(5f);
+		MachinePaper printed = papers.GetComponentsInChildren<MachinePaper>().Single(p => p != paper);
+		Assert.Equal(new Vector3(0f, -0.71f, 0f), printed.transform.localPosition);
+		Assert.True(printer.anim.IsPlaying("PrintAnimOff"));
+		Tap(paper.transform.position);
+		Assert.Equal(1, Played("Printer"));
+	}
+
+	[Fact]
+	public void TowelAndMopsPlayWhileHeldAndTheMopGetsWetInTheBucket()
+	{
+		StartGame();
+		Towel towel = null;
+		SmallMappe broom = null;
+		Mappe mop = null;
+		Bucket bucket = null;
+		Engine.Build(() =>
+		{
+			towel = Scenes.Prop<Towel>("Towel", Level, new Vector3(-3f, -1.25f, 0f), 0.5f, 0.5f);
+			towel.ptc = Child(towel, "Dust", true, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+			broom = Scenes.Prop<SmallMappe>("SmallMop", Level, new Vector3(-2f, -1f, 0f), 0.3f, 1f);
+			broom.gameObject.AddComponent<AudioSource>();
+			broom.m_MusicSound = new AudioClip("Sweep", 1f);
+			broom.mappeImg = Child(broom, "Image");
+			broom.dustPtc = Child(broom, "Dust", true, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+			mop = Scenes.Prop<Mappe>("Mop", Level, new Vector3(-1f, -0.75f, 0f), 0.3f, 1.5f);
+			mop.gameObject.AddComponent<AudioSource>();
+			mop.m_MusicSound = new AudioClip("Mopping", 1f);
+			mop.headTrs = Child(mop, "Head");
+			mop.headTrs.localPosition = new Vector3(0f, -0.6f, 0f);
+			mop.headDry = Child(mop.headTrs, "Dry");
+			mop.headliquid = Child(mop.headTrs, "Wet", false);
+			mop.liquidA = Child(mop, "Drops", true, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+			bucket = Scenes.Prop<Bucket>("MopBucket", Level, new Vector3(8f, -1.1f, 0f), 1f, 0.8f);
+		});
+		Press(towel.transform.position);
+		Assert.True(towel.ptc.isPlaying);
+		Release();
+		Assert.False(towel.ptc.isPlaying);
+		AudioSource broomSound = broom.GetComponent<AudioSource>();
+		Press(broom.transform.position);
+		Engine.Run(0.5f);
+		Assert.True(broom.dustPtc.isPlaying && broomSound.isPlaying && broomSound.loop);
+		Assert.Equal(180f, broom.mappeImg.localEulerAngles.z, 0);
+		Release();
+		Assert.False(broom.dustPtc.isPlaying || broomSound.isPlaying);
+
+		// Dipped in the bucket, the mop stays there wet; lifted out it drips while held.
+		Drop(mop.transform.position, bucket.transform.position + new Vector3(0f, 1f, 0f));
+		Engine.Run(1f);
+		Assert.Same(bucket.transform, mop.transform.parent);
+		Assert.True(mop.headliquid.gameObject.activeSelf);
+		Assert.Equal(1, Played("WaterSplash"));
+		AudioSource mopSound = mop.GetComponent<AudioSource>();
+		for (int i = 0; i < 4; i++)
+		{
+			Press(mop.transform.position);
+			Assert.True(mop.liquidA.isPlaying && mopSound.isPlaying);
+			DragTo(new Vector3(0.5f * i, 0f, 0f));
+			Release();
+			Assert.False(mop.liquidA.isPlaying || mopSound.isPlaying);
+			Engine.Run(1f);
+		}
+		Assert.Same(Level, mop.transform.parent);
+		Press(mop.transform.position);
+		Assert.False(mop.liquidA.isPlaying || mopSound.isPlaying);
+		Release();
+	}
+
+	[Fact]
+	public void TheAtmGivesMoneyAndTheBillMachineTakesIt()
+	{
+		StartGame();
+		ATM atm = null;
+		BillMachineSnapper machine = null;
+		Engine.Build(() =>
+		{
+			atm = Scenes.Button<ATM>("ATM", Level, new Vector3(8f, 1f, 0f));
+			atm.holder = Child(atm, "holder");
+			atm.holder.localPosition = new Vector3(0f, -0.6f, -0.1f);
+			atm.asteriskTrs = Child(atm, "Asterisks");
+			for (int i = 0; i < 4; i++) Child(atm.asteriskTrs, "Asterisk" + i, false);
+			atm.lightSpriteTrs = Child(atm, "Light");
+			var money = Scenes.Prop<ArmsUpMount>("Money", null, Vector3.zero, 0.6f, 0.3f);
+			money.gameObject.AddComponent<Snapper>();
+			money.tag = "Money";
+			atm.moneyObj = Engine.Prefab(money.gameObject);
+			machine = Scenes.Prop<BillMachineSnapper>("BillMachine", Level, new Vector3(-2f, -1f, 0f), 1f, 1f);
+			machine.GetComponent<BoxCollider2D>().isTrigger = true;
+			machine.m_SnapTags.Add("Money");
+		});
+		Tap(atm.transform.position);
+		Engine.Run(1.2f);
+		Assert.True(atm.asteriskTrs.GetChild(2).gameObject.activeSelf);
+		Engine.Run(1.2f);
+		Assert.Equal(0, atm.holder.childCount);
+		Engine.Run(0.7f);
+		Assert.Equal(4, Played("AtmBeep"));
+		Assert.Equal(1, Played("AtmIng"));
+		Assert.True(atm.lightSpriteTrs.gameObject.activeSelf);
+		Transform money = atm.holder.GetChild(0);
+		Assert.Equal(new Vector3(0f, -0.5f, 0f), money.localPosition);
+
+		Drop(money.position, machine.transform.position);
+		Assert.Same(machine.transform, money.parent);
+		Engine.Run(1.2f);
+		Assert.Equal(1, Played("Cashier"));
+		Assert.NotNull(money);
+		Engine.Run(0.5f);
+		Assert.True(money == null);
+		Assert.NotNull(Find("CoinParticle(Clone)"));
+		Assert.False(machine.m_HoldingObject);
+	}
+
+	[Fact]
+	public void FireExtinguisherInAHandSpraysAndOthersFrown()
+	{
+		StartGame();
+		Juingong holder = Find("Robby/Juingong").GetComponent<Juingong>(), other = null, far = null;
+		FireExtinguish extinguisher = null;
+		Engine.Build(() =>
+		{
+			other = Scenes.Character("Other", Level, new Vector3(8f, 0f, 0f));
+			far = Scenes.Character("Far", Level, new Vector3(-3f, 0f, 0f));
+			extinguisher = Scenes.Prop<FireExtinguish>("FireExtinguisher", Level, new Vector3(9.5f, -1.2f, 0f), 0.4f, 0.6f);
+			extinguisher.gameObject.AddComponent<AudioSource>();
+			extinguisher.m_MusicSound = new AudioClip("Spray", 1f);
+			Child(extinguisher, "Idle");
+			Child(extinguisher, "Spraying", false);
+			Child(extinguisher, "Nozzle").localPosition = new Vector3(0.5f, 0f, 0f);
+		});
+		Vector3 hand = holder.handTrigger.transform.position;
+		Drop(extinguisher.transform.position, hand - new Vector3(0f, 0.2f, 0f));
+		AudioSource spray = extinguisher.GetComponent<AudioSource>();
+		Assert.Same(holder.handTrigger.transform, extinguisher.transform.parent);
+		Assert.True(extinguisher.transform.GetChild(1).gameObject.activeSelf && spray.isPlaying);
+		Engine.Step();
+		Assert.True(State(other, "Frown"));
+		Assert.False(State(holder, "Frown") || State(far, "Frown"));
+		// A character still in the spray frowns once, not again every frame.
+		Engine.Run(1f);
+		Assert.True(State(other, "Neutral"));
+		// Taken out of the hand it stops.
+		Drop(extinguisher.transform.position, new Vector3(9f, 0f, 0f));
+		Assert.False(extinguisher.transform.GetChild(1).gameObject.activeSelf || spray.isPlaying);
+	}
+
+	static bool State(Juingong c, string name) => c.m_Animator.GetCurrentAnimatorStateInfo(0).IsName(name);
 }
