@@ -7,6 +7,30 @@ public class ShopTests : GameTest
 {
 	static Transform Level => Find("Robby").transform;
 
+	static int Played(string sound) => Jungang.m_Sounds.GetComponent<AudioSource>().playedOneShots.Count(c => c.name == sound);
+
+	static void Drop(Vector3 from, Vector3 to)
+	{
+		Press(from);
+		DragTo(to);
+		Release();
+	}
+
+	static Transform Child(Component parent, string name, bool active = true, params System.Type[] components)
+	{
+		GameObject go = Scenes.Obj(name, parent.transform, Vector3.zero, components);
+		go.SetActive(active);
+		return go.transform;
+	}
+
+	/// <summary>A prop with two scripts in this order.</summary>
+	static T Held<T, U>(string name, Vector3 position, float width, float height) where T : SunserMulchae where U : Component
+	{
+		T first = Scenes.Prop<T>(name, Level, position, width, height);
+		first.gameObject.AddComponent<U>();
+		return first;
+	}
+
 	[Fact]
 	public void CounterFoodIsTakenOneCopyAtATimeUntilNoneAreLeft()
 	{
@@ -24,9 +48,7 @@ public class ShopTests : GameTest
 			donut.gameObject.AddComponent<RestaurantFoodGenerator>();
 		});
 		Vector3 spot = spawners.GetChild(0).position;
-		Press(spot);
-		DragTo(new Vector3(4f, 2f, 0f));
-		Release();
+		Drop(spot, new Vector3(4f, 2f, 0f));
 		Engine.Run(1f);
 		GameObject first = Level.Cast<Transform>().Single(t => t.name == "Donut").gameObject;
 		Assert.True(first.GetComponent<SpriteRenderer>().enabled);
@@ -74,34 +96,29 @@ public class ShopTests : GameTest
 		Assert.Equal((Vector2)spot, (Vector2)spawner.position);
 	}
 
-	static Transform Child(Component parent, string name, bool active = true, params System.Type[] components)
-	{
-		GameObject go = Scenes.Obj(name, parent.transform, Vector3.zero, components);
-		go.SetActive(active);
-		return go.transform;
-	}
-
 	[Fact]
 	public void BurgerPartsStackInTheHolder()
 	{
 		StartGame();
 		BurgerHolder bun = null;
 		BurgerSnapper patty = null, cheese = null;
+		BurgerCup cup = null;
 		Engine.Build(() =>
 		{
+			cup = Scenes.Prop<BurgerCup>("Cola", Level, new Vector3(0f, -1.2f, 0f), 0.4f, 0.6f);
+			Transform cupImg = Child(cup, "spriteImg");
+			Child(cupImg, "A", false);
+			Child(cupImg, "B", false);
 			bun = Scenes.Prop<BurgerHolder>("Bun", Level, new Vector3(8f, -1.2f, 0f), 1f, 0.6f);
 			Child(Child(bun, "spriteImg", false), "A", true, typeof(SpriteRenderer));
 			Child(bun, "childHolder");
-			patty = Scenes.Prop<BurgerSnapper>("Patty", Level, new Vector3(-2f, -1.35f, 0f), 0.8f, 0.3f);
-			patty.gameObject.AddComponent<ArmsUpMount>();
-			cheese = Scenes.Prop<BurgerSnapper>("Cheese", Level, new Vector3(-1f, -1.35f, 0f), 0.8f, 0.3f);
-			cheese.gameObject.AddComponent<ArmsUpMount>();
+			// The snapper comes first: it switches the mount off before the mount would let the part fall.
+			patty = Held<BurgerSnapper, ArmsUpMount>("Patty", new Vector3(-2f, -1.35f, 0f), 0.8f, 0.3f);
+			cheese = Held<BurgerSnapper, ArmsUpMount>("Cheese", new Vector3(-1f, -1.35f, 0f), 0.8f, 0.3f);
 		});
 		foreach (BurgerSnapper part in new[] { patty, cheese })
 		{
-			Press(part.transform.position);
-			DragTo(bun.transform.position + new Vector3(0f, 0.2f, 0f));
-			Release();
+			Drop(part.transform.position, bun.transform.position + new Vector3(0f, 0.2f, 0f));
 			Engine.Run(1f);
 		}
 		Transform img = bun.transform.Find("spriteImg");
@@ -113,12 +130,18 @@ public class ShopTests : GameTest
 		Assert.Equal(new Vector3(0f, 1.3f, -0.1f), img.Find("A").localPosition);
 		Assert.Equal(1.4f, bun.GetComponent<BoxCollider2D>().size.y, 3);
 		Assert.False(cheese.GetComponent<BoxCollider2D>().enabled);
+		// The cup shows its full image once touched and the empty one after the eating event.
+		Transform full = cup.transform.Find("spriteImg").Find("A"), empty = full.parent.Find("B");
+		Tap(cup.transform.position);
+		Assert.True(full.gameObject.activeSelf && !cup.GetComponent<SpriteRenderer>().enabled);
+		cup.EatFinished();
+		Assert.True(empty.gameObject.activeSelf && !full.gameObject.activeSelf);
 	}
 
 	static DishesHolder Plate(Vector3 position)
 	{
-		var plate = Scenes.Prop<DishesHolder>("Plate", Level, position, 1.2f, 0.3f);
-		plate.gameObject.AddComponent<Dishes>();
+		// The holder comes first: on the dishwasher it switches the plate's mount off before it falls.
+		var plate = Held<DishesHolder, Dishes>("Plate", position, 1.2f, 0.3f);
 		Child(plate, "foods");
 		return plate;
 	}
@@ -133,16 +156,13 @@ public class ShopTests : GameTest
 		Engine.Build(() =>
 		{
 			plate = Plate(new Vector3(8f, -1.35f, 0f));
-			fries = Scenes.Prop<ArmsUpMount>("Fries", Level, new Vector3(-2f, -1.25f, 0f), 0.5f, 0.5f);
-			fries.gameObject.AddComponent<DishesSnapper>();
+			fries = Held<ArmsUpMount, DishesSnapper>("Fries", new Vector3(-2f, -1.25f, 0f), 0.5f, 0.5f);
 			washer = Scenes.Prop<DishingMachine>("Dishwasher", Level, new Vector3(0f, -0.75f, 0f), 2f, 1.5f);
 			Child(washer, "dishingMachineTrail");
 		});
 		Tap(plate.transform.position);
 		Engine.Run(1f);
-		Press(fries.transform.position);
-		DragTo(plate.transform.position + new Vector3(0.2f, 0f, 0f));
-		Release();
+		Drop(fries.transform.position, plate.transform.position + new Vector3(0.2f, 0f, 0f));
 		Engine.Run(1f);
 		Assert.Same(plate.transform.Find("foods"), fries.transform.parent);
 		Assert.False(fries.enabled || fries.GetComponent<BoxCollider2D>().enabled);
@@ -150,29 +170,44 @@ public class ShopTests : GameTest
 		Vector3 onPlate = fries.transform.localPosition;
 		Engine.Run(1f);
 		Assert.Equal(onPlate, fries.transform.localPosition);
+		// The eating animation's event clears the plate.
+		plate.EatFinished();
+		Engine.Step();
+		Assert.True(fries == null);
 		// Released on the dishwasher, the plate slides 4 to the right and is gone after 2 s.
-		Press(plate.transform.position);
-		DragTo(washer.transform.position);
-		Release();
+		Drop(plate.transform.position, washer.transform.position);
 		float x = plate.transform.localPosition.x;
 		Engine.Run(1f);
 		Assert.Equal(x + 2f, plate.transform.localPosition.x, 1);
 		Assert.Equal(0.35f, plate.transform.localPosition.z, 3);
-		Assert.Contains(Jungang.m_Sounds.GetComponent<AudioSource>().playedOneShots, c => c.name == "Dishing");
+		Assert.Equal(1, Played("Dishing"));
 		Engine.Run(1.1f);
-		Assert.True(plate == null && fries == null);
+		Assert.True(plate == null);
 	}
 
-	static AudioSource SoundSource => Jungang.m_Sounds.GetComponent<AudioSource>();
-
-	static int Played(string sound) => SoundSource.playedOneShots.Count(c => c.name == sound);
-
-	/// <summary>Drags what lies at a point to another, lifted as a press lifts it, and lets go.</summary>
-	static void Drop(Vector3 from, Vector3 to)
+	[Fact]
+	public void FoodStaysOffAPlateNotYetPickedOrLeftBeforeRelease()
 	{
-		Press(from);
-		DragTo(to);
+		StartGame();
+		DishesHolder plate = null;
+		ArmsUpMount fries = null;
+		Engine.Build(() =>
+		{
+			plate = Plate(new Vector3(8f, -1.35f, 0f));
+			fries = Held<ArmsUpMount, DishesSnapper>("Fries", new Vector3(-2f, -1.25f, 0f), 0.5f, 0.5f);
+		});
+		Drop(fries.transform.position, plate.transform.position + new Vector3(0.7f, 0f, 0f));
+		Engine.Run(1f);
+		Assert.Same(Level, fries.transform.parent);
+		// Once the plate is picked, food passing over it but let go elsewhere falls to the ground.
+		Tap(plate.transform.position);
+		Press(fries.transform.position);
+		DragTo(plate.transform.position);
+		DragTo(new Vector3(4f, 1f, 0f));
 		Release();
+		Engine.Run(1f);
+		Assert.Same(Level, fries.transform.parent);
+		Assert.Equal(new Vector2(4f, -1.25f), (Vector2)fries.transform.position);
 	}
 
 	static PillingDessert Dessert(string name, Vector3 position)
@@ -187,7 +222,7 @@ public class ShopTests : GameTest
 
 	static PillingJumoney Topping(string name, Vector3 position, bool orange)
 	{
-		var topping = Scenes.Prop<ArmsUpMount>(name, Level, position, 0.3f, 0.8f).gameObject.AddComponent<PillingJumoney>();
+		var topping = Held<ArmsUpMount, PillingJumoney>(name, position, 0.3f, 0.8f).GetComponent<PillingJumoney>();
 		topping.orange = orange;
 		topping.strawBerry = !orange;
 		Child(topping, "point").localPosition = new Vector3(0f, -0.4f, 0f);
@@ -208,7 +243,7 @@ public class ShopTests : GameTest
 			pudding = Dessert("Pudding", new Vector3(9.5f, -1.25f, 0f));
 			strawberry = Topping("StrawberrySpoon", new Vector3(-3f, -1.1f, 0f), false);
 			orange = Topping("OrangeSpoon", new Vector3(-2f, -1.1f, 0f), true);
-			bread = Scenes.Prop<ArmsUpMount>("StickBread", Level, new Vector3(-1f, -1f, 0f), 0.2f, 1f).gameObject.AddComponent<StickBread>();
+			bread = Held<ArmsUpMount, StickBread>("StickBread", new Vector3(-1f, -1f, 0f), 0.2f, 1f).GetComponent<StickBread>();
 			bread.choco = Scenes.Sprite("ChocoBread");
 			bread.butter = Scenes.Sprite("ButterBread");
 			sauce = Scenes.Obj("ButterSauce", Level, new Vector3(0f, -1.25f, 0f), typeof(StickBreadSauce));
