@@ -166,7 +166,11 @@ namespace UnityEngine
 			return hits.OrderBy(h => h.distance).ToArray();
 		}
 
-		/// <summary>A 3D ray against the 2D colliders, each taken in the plane of its transform's z.</summary>
+		/// <summary>
+		/// A 3D ray against the 2D colliders, each taken in the plane of its transform's z. A collider
+		/// the ray starts in (in its plane, distance 0) is not hit: the scripts cast along +z from
+		/// their own object to find what lies behind it.
+		/// </summary>
 		public static RaycastHit2D GetRayIntersection(Ray ray, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
 			=> GetRayIntersectionAll(ray, distance, layerMask).FirstOrDefault();
 
@@ -178,7 +182,7 @@ namespace UnityEngine
 			{
 				float t = (c.transform.position.z - ray.origin.z) / ray.direction.z;
 				Vector3 p = ray.origin + ray.direction * t;
-				if (t >= 0 && t <= distance && c.OverlapPoint(p)) hits.Add(new RaycastHit2D { collider = c, distance = t, point = p });
+				if (t > 0 && t <= distance && c.OverlapPoint(p)) hits.Add(new RaycastHit2D { collider = c, distance = t, point = p });
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
 		}
