@@ -1,14 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Empty Start and Update leave all behaviour to SnapperHolder.
+/// An empty Update leaves all behaviour to SnapperHolder.
 /// </summary>
 public class BowlBeakerSnapperHolder : SnapperHolder
 {
-    private void Start()
-    {
-    }
-
     private void Update()
     {
     }
