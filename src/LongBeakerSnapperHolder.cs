@@ -11,4 +11,10 @@ public class LongBeakerSnapperHolder : SnapperHolder
         g.GetComponent<LongBeaker>().Equipped();
 
     }
+
+    public override void OnReleased(GameObject g)
+    {
+        base.OnReleased(g);
+        g.GetComponent<LongBeaker>().NonEquipped();
+    }
 }
