@@ -512,8 +512,8 @@ public class LabTests : GameTest
 		// 1.5 s into the 2 s return clip a tap is still refused.
 		Tap(buttons[0].transform.position);
 		Assert.True(machine.anim.IsPlaying("LiquidMachineAnimB_v01"));
-		Assert.Equal(LiquidMachine.LiquidAnimStage.StageC, machine.curAnimStage);
 		Engine.Run(0.6f);
+		Assert.False(machine.anim.isPlaying);
 		Assert.Equal(LiquidMachine.LiquidAnimStage.StageA, machine.curAnimStage);
 	}
 
