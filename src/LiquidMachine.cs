@@ -161,7 +161,7 @@ public class LiquidMachine : MonoBehaviour
     {
         isAnimPlaying = true;
         anim.Play("LiquidMachineAnimB_v01");
-        yield return new WaitForSeconds(anim.GetClip("LiquidMachineAnim_v01").length);
+        yield return new WaitForSeconds(anim.GetClip("LiquidMachineAnimB_v01").length);
         isAnimPlaying = false;
         curAnimStage = LiquidAnimStage.StageA;
         yield return null;
