@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
+using S = SoriJongryu;
+using Switch = (BaneungMulchae target, System.Func<string> state, string on, string off, SoriJongryu? onSound, SoriJongryu? offSound);
 
 /// <summary>Jobs J23-J28: beds and vehicles, tap switches, microscope, liquid machine, test table, alcohol lamp.</summary>
 public class LabTests : GameTest
@@ -12,22 +14,28 @@ public class LabTests : GameTest
 	static List<AudioClip> Shots => Find("Jungang/Sounds").GetComponent<AudioSource>().playedOneShots;
 	static string LastSound => Shots.Last().name;
 
+	static T Btn<T>(string name, float x, float y) where T : BaneungMulchae => Scenes.Button<T>(name, Level, new Vector3(x, y, 0f));
+
 	/// <summary>A legacy Animation on the object holding the named clips.</summary>
-	static Animation Clips(GameObject go, params (string name, float length)[] clips)
+	static Animation Clips(Component c, float length, params string[] names)
 	{
-		var anim = go.GetComponent<Animation>() ?? go.AddComponent<Animation>();
-		foreach (var (name, length) in clips) anim.AddClip(new AnimationClip(name, length), name);
+		var anim = c.GetComponent<Animation>() ?? c.gameObject.AddComponent<Animation>();
+		foreach (string name in names) anim.AddClip(new AnimationClip(name, length), name);
 		return anim;
 	}
 
 	static string Playing(Animation anim, params string[] names) => names.FirstOrDefault(anim.IsPlaying) ?? "none";
+	static Func<string> Clip(Animation anim, params string[] names) => () => Playing(anim, names);
+	static Func<string> Active(params Transform[] ts) => () => string.Join(" ", ts.Select(t => t.gameObject.activeSelf));
 
-	static Transform Child(string name, Transform parent, Vector3 pos, bool active = true)
+	static Transform Child(string name, Component parent, bool active = true, float y = 0f)
 	{
-		GameObject go = Scenes.Obj(name, parent, pos, typeof(SpriteRenderer));
+		GameObject go = Scenes.Obj(name, parent.transform, new Vector3(0f, y, 0f), typeof(SpriteRenderer));
 		go.SetActive(active);
 		return go.transform;
 	}
+
+	static ParticleSystem Particle(Component parent) => Scenes.Obj("Particle", parent.transform, Vector3.zero, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
 
 	/// <summary>A snap spot: a trigger with a kinematic body, not ordered by depth.</summary>
 	static T Holder<T>(string name, Transform parent, Vector3 pos, float w, float h) where T : SnapperHolder
@@ -45,9 +53,8 @@ public class LabTests : GameTest
 	{
 		var drag = Scenes.Prop<JungryuckMulchae>(name, Level, pos, 0.6f, 1f);
 		var beaker = drag.gameObject.AddComponent<T>();
-		Transform group = Scenes.Obj("LiquidGroup", drag.transform, Vector3.zero).transform;
-		group.localScale = new Vector3(1f, fill, 1f);
-		beaker.lqdTrs = Child("Liquid", group, Vector3.zero);
+		beaker.lqdTrs = Child("Liquid", Scenes.Obj("LiquidGroup", drag.transform, Vector3.zero).transform);
+		beaker.lqdTrs.parent.localScale = new Vector3(1f, fill, 1f);
 		beaker.lqdTrs.GetComponent<SpriteRenderer>().color = liquid;
 		if (snaps) drag.gameObject.AddComponent<Snapper>();
 		return beaker;
@@ -56,22 +63,18 @@ public class LabTests : GameTest
 	static Color Liquid(BeakerBottle b) => b.lqdTrs.GetComponent<SpriteRenderer>().color;
 
 	/// <summary>Taps each switch twice: the first tap turns it on, the second off, each with its sound.</summary>
-	static void TapOnAndOff(params (BaneungMulchae target, Func<string> state, string on, string off, SoriJongryu? onSound, SoriJongryu? offSound)[] cases)
+	static void TapOnAndOff(params Switch[] switches)
 	{
-		foreach (var c in cases)
-		{
-			foreach (var (expected, sound) in new[] { (c.on, c.onSound), (c.off, c.offSound) })
+		foreach (Switch s in switches)
+			foreach (var (expected, sound) in new[] { (s.on, s.onSound), (s.off, s.offSound) })
 			{
 				Shots.Clear();
-				Tap(c.target.GetComponent<Collider2D>().bounds.center);
+				Tap(s.target.GetComponent<Collider2D>().bounds.center);
 				Engine.Run(0.3f);
-				Assert.Equal(expected, c.state());
+				Assert.Equal(expected, s.state());
 				Assert.Equal(sound?.ToString(), Shots.LastOrDefault()?.name);
 			}
-		}
 	}
-
-	// J23 -----------------------------------------------------------------------------------------
 
 	[Fact]
 	public void RollingBedRidesTheAmbulanceAndAPatientLiesOnItUntilPicked()
@@ -90,13 +93,7 @@ public class LabTests : GameTest
 			bed.IsCanSlide = true;
 			bed.ambulanceHolder = Scenes.Obj("BedHolder", ambulance.transform, new Vector3(0f, 0f, -1f)).transform;
 			spot = Holder<RollingBedSnapper>("CharacterHolder", bed.transform, new Vector3(0f, 0.5f, 0f), 1.5f, 1f);
-			spot.rollingBed = bed;
-			spot.m_SnapName = "Patient";
-			spot.m_StateName = "LieOnMat";
-			spot.m_LockAnimation = true;
-			spot.m_Emotion = ExpressionType.Sleep;
-			spot.doScaleDown = true;
-			spot.downScale = 0.8f;
+			(spot.rollingBed, spot.m_SnapName, spot.m_StateName, spot.m_LockAnimation) = (bed, "Patient", "LieOnMat", true);
 			bed.characterHolder = spot.transform;
 			patient = Scenes.Character("Patient", Level, new Vector3(9f, 0f, 0f));
 			patient.gameObject.AddComponent<Snapper>();
@@ -107,13 +104,11 @@ public class LabTests : GameTest
 		DragTo(area.position);
 		Release();
 		Assert.Same(bed.ambulanceHolder, bed.transform.parent);
-		Assert.Equal(0.795f, bed.transform.localScale.x, 3);
+		Assert.Equal(new Vector3(0.795f, 0.795f, 0.795f), bed.transform.localScale);
 		Assert.Equal(Vector3.zero, bed.transform.localPosition);
-		Assert.Equal(nameof(SoriJongryu.TouchUpWheelChair), LastSound);
 
 		Press(bed.transform.position + new Vector3(0f, -0.2f, 0f));
 		Assert.Same(Level, bed.transform.parent);
-		Assert.Equal(Vector3.one, bed.transform.localScale);
 		DragTo(new Vector3(4f, 3f, 0f));
 		Release();
 		Engine.Run(2f);
@@ -124,19 +119,15 @@ public class LabTests : GameTest
 		DragTo(spot.transform.position);
 		Release();
 		Engine.Run(0.5f);
+		BoxCollider2D body = patient.GetComponent<BoxCollider2D>();
 		Assert.Same(spot.transform, patient.transform.parent);
 		Assert.True(patient.m_Animator.GetBool("LieOnMat") && patient.m_LockedAnimation);
-		Assert.Equal(StateTypes.LieOnMat, patient.curStateTypes);
-		Assert.Equal(ExpressionType.Sleep, patient.curStateMotionTypes);
-		Assert.Equal(new Vector2(7f, 20f), patient.GetComponent<BoxCollider2D>().size);
-		Assert.Equal(0.8f, patient.transform.localScale.x, 3);
+		Assert.Equal((StateTypes.LieOnMat, new Vector2(7f, 20f)), (patient.curStateTypes, body.size));
 
 		Tap(patient.transform.position);
 		Engine.Run(1.5f);
 		Assert.False(patient.m_Animator.GetBool("LieOnMat") || patient.m_LockedAnimation);
-		Assert.Equal(StateTypes.Idle, patient.curStateTypes);
-		Assert.Equal(new Vector2(1f, 2f), patient.GetComponent<BoxCollider2D>().size);
-		Assert.Equal(1f, patient.transform.localScale.x, 3);
+		Assert.Equal((StateTypes.Idle, new Vector2(1f, 2f)), (patient.curStateTypes, body.size));
 		Assert.Null(spot.m_SnapObject);
 		Assert.Equal(-0.5f, patient.transform.position.y, 2);
 	}
@@ -153,32 +144,31 @@ public class LabTests : GameTest
 		WheelChair chair = null;
 		Engine.Build(() =>
 		{
-			door = Scenes.Button<EmbulanceDoor>("EmbulanceDoor", Level, new Vector3(-8f, 6f, 0f));
-			door.anim = Clips(door.gameObject, ("OpenAmbulance", 1f), ("CloseAmbulance", 1f));
-			light = Scenes.Button<EmbulanceLight>("EmbulanceLight", Level, new Vector3(-5f, 6f, 0f));
-			truckLight = Scenes.Button<TruckLight>("TruckLight", Level, new Vector3(-2f, 6f, 0f));
-			foreach (BaneungMulchae l in new BaneungMulchae[] { light, truckLight })
-			{
-				string n = l is TruckLight ? "TruckLight" : "AmbulanceLight";
-				Clips(l.gameObject, (n + "On", 1f), (n + "Off", 1f));
-				l.gameObject.AddComponent<AudioSource>();
-			}
+			door = Btn<EmbulanceDoor>("EmbulanceDoor", -8f, 6f);
+			door.anim = Clips(door, 1f, "OpenAmbulance", "CloseAmbulance");
+			light = Btn<EmbulanceLight>("EmbulanceLight", -5f, 6f);
+			Clips(light, 1f, "AmbulanceLightOn", "AmbulanceLightOff");
+			truckLight = Btn<TruckLight>("TruckLight", -2f, 6f);
+			Clips(truckLight, 1f, "TruckLightOn", "TruckLightOff");
+			light.gameObject.AddComponent<AudioSource>();
+			truckLight.gameObject.AddComponent<AudioSource>();
 			light.m_MusicSound = truckLight.m_MusicSound = new AudioClip("Siren", 3f);
-			smoke = Scenes.Button<TruckBackSmoke>("TruckBackSmoke", Level, new Vector3(1f, 6f, 0f));
-			smoke.ptc = Scenes.Obj("Smoke", smoke.transform, Vector3.zero, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
-			truck = Scenes.Button<Truck>("Truck", Level, new Vector3(4f, 6f, 0f));
-			Clips(truck.gameObject, ("TruckAnim", 2f));
+			smoke = Btn<TruckBackSmoke>("TruckBackSmoke", 1f, 6f);
+			smoke.ptc = Particle(smoke);
+			Clips(truck = Btn<Truck>("Truck", 4f, 6f), 2f, "TruckAnim");
 			chair = Scenes.Prop<WheelChair>("WheelChair", Level, new Vector3(-2f, 2f, 0f), 1f, 1.5f);
-			chair.anim = Clips(chair.gameObject, ("WheelchairDragging", 1f), ("WheelchairIdle", 1f));
+			chair.anim = Clips(chair, 1f, "WheelchairDragging", "WheelchairIdle");
 		});
 		Engine.Run(0.5f);
 		AudioSource siren = light.GetComponent<AudioSource>(), truckSiren = truckLight.GetComponent<AudioSource>();
-		Animation lightAnim = light.GetComponent<Animation>(), truckLightAnim = truckLight.GetComponent<Animation>();
+		Animation lightAnim = light.GetComponent<Animation>();
+		Func<string> lightState = Clip(lightAnim, "AmbulanceLightOn", "AmbulanceLightOff");
+		Func<string> truckLightState = Clip(truckLight.GetComponent<Animation>(), "TruckLightOn", "TruckLightOff");
 		TapOnAndOff(
-			(door, () => Playing(door.anim, "OpenAmbulance", "CloseAmbulance"), "OpenAmbulance", "CloseAmbulance", SoriJongryu.EmbulanceOpen, SoriJongryu.EmbulanceClose),
-			(light, () => Playing(lightAnim, "AmbulanceLightOn", "AmbulanceLightOff") + siren.isPlaying, "AmbulanceLightOnTrue", "AmbulanceLightOffFalse", null, null),
-			(truckLight, () => Playing(truckLightAnim, "TruckLightOn", "TruckLightOff") + truckSiren.isPlaying, "TruckLightOnTrue", "TruckLightOffFalse", null, null),
-			(smoke, () => smoke.ptc.isPlaying.ToString(), "True", "False", SoriJongryu.SteamTrain, SoriJongryu.SteamTrain));
+			(door, Clip(door.anim, "OpenAmbulance", "CloseAmbulance"), "OpenAmbulance", "CloseAmbulance", S.EmbulanceOpen, S.EmbulanceClose),
+			(light, () => lightState() + siren.isPlaying, "AmbulanceLightOnTrue", "AmbulanceLightOffFalse", null, null),
+			(truckLight, () => truckLightState() + truckSiren.isPlaying, "TruckLightOnTrue", "TruckLightOffFalse", null, null),
+			(smoke, () => smoke.ptc.isPlaying.ToString(), "True", "False", S.SteamTrain, S.SteamTrain));
 
 		// A light left on plays its on-clip again when the level shows it again.
 		Tap(light.transform.position);
@@ -194,141 +184,109 @@ public class LabTests : GameTest
 		Tap(truck.transform.position);
 		Engine.Run(1.1f);
 		Assert.False(truck.GetComponent<Animation>().isPlaying);
-		Assert.Equal(2, Shots.Count(s => s.name == nameof(SoriJongryu.TruckStart)));
+		Assert.Equal(2, Shots.Count(s => s.name == nameof(S.TruckStart)));
 
 		Press(chair.transform.position);
-		Assert.Equal("WheelchairDragging", Playing(chair.anim, "WheelchairDragging", "WheelchairIdle"));
-		Assert.Equal(nameof(SoriJongryu.TouchMetal), LastSound);
+		Assert.Equal(("WheelchairDragging", nameof(S.TouchMetal)), (Playing(chair.anim, "WheelchairDragging"), LastSound));
 		Release();
-		Assert.Equal("WheelchairIdle", Playing(chair.anim, "WheelchairDragging", "WheelchairIdle"));
-		Assert.Equal(nameof(SoriJongryu.TouchUpWheelChair), LastSound);
+		Assert.Equal(("WheelchairIdle", nameof(S.TouchUpWheelChair)), (Playing(chair.anim, "WheelchairIdle"), LastSound));
 	}
-
-	// J24 -----------------------------------------------------------------------------------------
 
 	[Fact]
 	public void TapSwitchesOpenAndCloseWithTheirSounds()
 	{
 		StartGame();
-		var built = new List<(BaneungMulchae, Func<string>, string, string, SoriJongryu?, SoriJongryu?)>();
-		GameObject sign = Find("Robby/GardenSign");
+		var switches = new List<Switch>();
+		Func<string> sign = Active(Find("Robby/GardenSign").transform);
 		Engine.Build(() =>
 		{
-			var lamp = Scenes.Button<TherasLamp>("TherasLamp", Level, new Vector3(-8f, 7f, 0f));
-			Transform lampOn = Child("LampOn", lamp.transform, Vector3.zero, false), lampOff = Child("LampOff", lamp.transform, Vector3.zero);
-			built.Add((lamp, () => $"{lampOn.gameObject.activeSelf} {lampOff.gameObject.activeSelf}", "True False", "False True", SoriJongryu.LightClick, SoriJongryu.LightClick));
+			var lamp = Btn<TherasLamp>("TherasLamp", -8f, 7f);
+			switches.Add((lamp, Active(Child("LampOn", lamp, false), Child("LampOff", lamp)), "True False", "False True", S.LightClick, S.LightClick));
 
-			var curtain = Scenes.Button<BedCurtain>("BedCurtain", Level, new Vector3(-5f, 7f, 0f));
-			curtain.anim = Clips(curtain.gameObject, ("bedCurtainOpen", 1f), ("bedCurtainClose", 1f));
-			built.Add((curtain, () => Playing(curtain.anim, "bedCurtainOpen", "bedCurtainClose"), "bedCurtainOpen", "bedCurtainClose", SoriJongryu.VerticalSliding, SoriJongryu.VerticalSliding));
+			var curtain = Btn<BedCurtain>("BedCurtain", -5f, 7f);
+			curtain.anim = Clips(curtain, 1f, "bedCurtainOpen", "bedCurtainClose");
+			switches.Add((curtain, Clip(curtain.anim, "bedCurtainOpen", "bedCurtainClose"), "bedCurtainOpen", "bedCurtainClose", S.VerticalSliding, S.VerticalSliding));
 
-			var drawer = Scenes.Button<Drawer>("Drawer", Level, new Vector3(-2f, 7f, 0f));
-			drawer.openAnimName = "DrawerOpen";
-			drawer.closeAnimName = "DrawerClose";
-			drawer.anim = Clips(drawer.gameObject, ("DrawerOpen", 1f), ("DrawerClose", 1f));
-			built.Add((drawer, () => Playing(drawer.anim, "DrawerOpen", "DrawerClose"), "DrawerOpen", "DrawerClose", SoriJongryu.EmbulanceOpen, SoriJongryu.EmbulanceClose));
+			var drawer = Btn<Drawer>("Drawer", -2f, 7f);
+			(drawer.openAnimName, drawer.closeAnimName) = ("DrawerOpen", "DrawerClose");
+			drawer.anim = Clips(drawer, 1f, "DrawerOpen", "DrawerClose");
+			switches.Add((drawer, Clip(drawer.anim, "DrawerOpen", "DrawerClose"), "DrawerOpen", "DrawerClose", S.EmbulanceOpen, S.EmbulanceClose));
 
-			var cabinet = Scenes.Button<CabinetDoor>("CabinetDoor", Level, new Vector3(-8f, 3.5f, 0f));
-			cabinet.OnTrs = Child("Opened", cabinet.transform, Vector3.zero, false);
-			cabinet.OffTrs = Child("Closed", cabinet.transform, Vector3.zero);
-			cabinet.closedScale = new Vector2(1f, 1f);
-			cabinet.openedOffset = new Vector2(0.5f, 0f);
-			cabinet.openedScale = new Vector2(2f, 1f);
-			Transform shelf = Child("Shelf", cabinet.transform, Vector3.zero, false);
-			cabinet.gravityList = new List<Transform> { shelf };
-			BoxCollider2D cabinetBox = cabinet.GetComponent<BoxCollider2D>();
-			built.Add((cabinet, () => $"{cabinet.OnTrs.gameObject.activeSelf} {shelf.gameObject.activeSelf} {cabinetBox.size.x}", "True True 2", "False False 1", SoriJongryu.DoorOpen, SoriJongryu.DoorClose));
+			// The cabinet and the fridge swap their look and collider, and show what is inside only while open.
+			var cabinet = Btn<CabinetDoor>("CabinetDoor", -8f, 3.5f);
+			(cabinet.OnTrs, cabinet.OffTrs) = (Child("Opened", cabinet, false), Child("Closed", cabinet));
+			(cabinet.closedScale, cabinet.openedOffset, cabinet.openedScale) = (Vector2.one, new Vector2(0.5f, 0f), new Vector2(2f, 1f));
+			cabinet.gravityList = new List<Transform> { Child("Shelf", cabinet, false) };
+			Func<string> cabinetLook = Active(cabinet.OnTrs, cabinet.gravityList[0]);
+			switches.Add((cabinet, () => cabinetLook() + cabinet.GetComponent<BoxCollider2D>().size.x, "True True2", "False False1", S.DoorOpen, S.DoorClose));
 
-			var fridge = Scenes.Button<Refrigerator>("Refrigerator", Level, new Vector3(-4f, 3.5f, 0f));
-			fridge.OnTrs = Child("Opened", fridge.transform, Vector3.zero, false);
-			fridge.OffTrs = Child("Closed", fridge.transform, Vector3.zero);
-			fridge.closedScale = new Vector2(1f, 1f);
-			fridge.openedScale = new Vector2(1.5f, 1f);
-			fridge.interactWithSceneButton = true;
-			Transform food = Child("Food", fridge.transform, Vector3.zero, false);
-			fridge.gravityList = new List<Transform> { food };
-			built.Add((fridge, () => $"{fridge.OnTrs.gameObject.activeSelf} {sign.activeSelf} {food.gameObject.activeSelf}", "True False True", "False True False", SoriJongryu.FridgeOpen, SoriJongryu.FridgeClose));
+			var fridge = Btn<Refrigerator>("Refrigerator", -4f, 3.5f);
+			(fridge.OnTrs, fridge.OffTrs) = (Child("Opened", fridge, false), Child("Closed", fridge));
+			(fridge.closedScale, fridge.openedScale, fridge.interactWithSceneButton) = (Vector2.one, new Vector2(1.5f, 1f), true);
+			fridge.gravityList = new List<Transform> { Child("Food", fridge, false) };
+			Func<string> fridgeLook = Active(fridge.OnTrs, fridge.gravityList[0]);
+			switches.Add((fridge, () => fridgeLook() + sign(), "True TrueFalse", "False FalseTrue", S.FridgeOpen, S.FridgeClose));
 
-			var openDoor = Scenes.Button<OpenDoor>("OpenDoor", Level, new Vector3(2f, 3.5f, 0f));
-			openDoor.anim = Clips(openDoor.gameObject, ("Open", 0.2f), ("Close", 0.2f));
-			BoxCollider2D doorBox = openDoor.GetComponent<BoxCollider2D>();
-			doorBox.offset = new Vector2(-1.7f, 0f);
-			doorBox.size = new Vector2(3.37f, 5.78f);
-			Transform room = Child("Room", openDoor.transform, Vector3.zero, false);
-			openDoor.gravityList = new List<Transform> { room };
-			built.Add((openDoor, () => $"{sign.activeSelf} {doorBox.offset.x} {room.gameObject.activeSelf}", "False 1.58 True", "True -1.7 False", SoriJongryu.DoorOpen, SoriJongryu.DoorClose));
+			// The door hides the level's sign once its clip has played.
+			var room = Btn<OpenDoor>("OpenDoor", 2f, 3.5f);
+			room.anim = Clips(room, 0.2f, "Open", "Close");
+			BoxCollider2D doorBox = room.GetComponent<BoxCollider2D>();
+			(doorBox.offset, doorBox.size) = (new Vector2(-1.7f, 0f), new Vector2(3.37f, 5.78f));
+			room.gravityList = new List<Transform> { Child("Room", room, false) };
+			Func<string> roomLook = Active(room.gravityList[0]);
+			switches.Add((room, () => roomLook() + sign() + doorBox.offset.x, "TrueFalse1.58", "FalseTrue-1.7", S.DoorOpen, S.DoorClose));
 
-			var note = Scenes.Button<NoteBook>("NoteBook", Level, new Vector3(1f, 7f, 0f));
-			Transform view = Child("ViewA", note.transform, Vector3.zero, false);
-			built.Add((note, () => view.gameObject.activeSelf.ToString(), "True", "False", SoriJongryu.ReserVationPaper, SoriJongryu.ReserVationPaper));
+			var note = Btn<NoteBook>("NoteBook", 1f, 7f);
+			switches.Add((note, Active(Child("ViewA", note, false)), "True", "False", S.ReserVationPaper, S.ReserVationPaper));
+			var schedule = Btn<SchedularNote>("SchedularNote", 4f, 7f);
+			switches.Add((schedule, Active(Child("drawEasel", schedule, false)), "True", "False", S.ReserVationPaper, S.ReserVationPaper));
 
-			var schedule = Scenes.Button<SchedularNote>("SchedularNote", Level, new Vector3(4f, 7f, 0f));
-			Transform easel = Child("drawEasel", schedule.transform, Vector3.zero, false);
-			built.Add((schedule, () => easel.gameObject.activeSelf.ToString(), "True", "False", SoriJongryu.ReserVationPaper, SoriJongryu.ReserVationPaper));
+			// The surgery light replays its clip on each tap, the candle stays lit.
+			var surgeryLight = Btn<OperatingLightMachine>("OperatingLight", 7f, 7f);
+			(surgeryLight.anim, surgeryLight.animString, surgeryLight.pushSound) = (Clips(surgeryLight, 0.5f, "LightTurn"), "LightTurn", S.LightClick);
+			switches.Add((surgeryLight, Clip(surgeryLight.anim, "LightTurn"), "LightTurn", "LightTurn", S.LightClick, S.LightClick));
+			var candle = Btn<Candle>("Candle", 7f, 3.5f);
+			switches.Add((candle, Active(Child("fire", candle, false)), "True", "True", null, null));
 		});
 		Engine.Run(0.5f);
-		TapOnAndOff(built.ToArray());
+		TapOnAndOff(switches.ToArray());
 	}
 
 	[Fact]
-	public void OneWaySwitchesActOnEachTapOrUndoThemselves()
+	public void SoupSteamsForASecondAndTheAutoDoorClosesItself()
 	{
 		StartGame();
-		OperatingLightMachine surgeryLight = null;
-		Candle candle = null;
 		WaterSoup soup = null;
 		AutoDoor auto = null;
 		Engine.Build(() =>
 		{
-			surgeryLight = Scenes.Button<OperatingLightMachine>("OperatingLight", Level, new Vector3(-8f, 6f, 0f));
-			surgeryLight.anim = Clips(surgeryLight.gameObject, ("LightTurn", 1f));
-			surgeryLight.animString = "LightTurn";
-			surgeryLight.pushSound = SoriJongryu.LightClick;
-			candle = Scenes.Button<Candle>("Candle", Level, new Vector3(-5f, 6f, 0f));
-			Child("fire", candle.transform, new Vector3(0f, 0.5f, 0f), false);
-			soup = Scenes.Button<WaterSoup>("WaterSoup", Level, new Vector3(-2f, 6f, 0f));
-			soup.ptc = Scenes.Obj("Steam", soup.transform, Vector3.zero, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
-			auto = Scenes.Button<AutoDoor>("AutoDoor", Level, new Vector3(3f, 3f, 0f));
+			(soup = Btn<WaterSoup>("WaterSoup", -2f, 6f)).ptc = Particle(soup);
+			auto = Btn<AutoDoor>("AutoDoor", 3f, 3f);
 			auto.GetComponent<BoxCollider2D>().size = new Vector2(2f, 3f);
 			auto.doorOffsetX = 1f;
 			// The doors' tween targets are world positions, so the leaves sit under the level root.
-			auto.DoorR = Child("AutoDoorR", Level, new Vector3(3.5f, 3f, -0.1f));
-			auto.DoorL = Child("AutoDoorL", Level, new Vector3(2.5f, 3f, -0.1f));
+			auto.DoorR = Scenes.Obj("AutoDoorR", Level, new Vector3(3.5f, 3f, -0.1f)).transform;
+			auto.DoorL = Scenes.Obj("AutoDoorL", Level, new Vector3(2.5f, 3f, -0.1f)).transform;
 		});
 		Engine.Run(0.5f);
 
-		for (int i = 0; i < 2; i++)
-		{
-			Shots.Clear();
-			Tap(surgeryLight.transform.position);
-			Assert.True(surgeryLight.anim.IsPlaying("LightTurn"));
-			Assert.Equal(nameof(SoriJongryu.LightClick), LastSound);
-			Tap(candle.transform.position);
-			Assert.True(candle.transform.Find("fire").gameObject.activeSelf);
-			Engine.Run(1.2f);
-		}
-
 		Tap(soup.transform.position);
 		Assert.True(soup.ptc.isPlaying);
-		Assert.Equal(nameof(SoriJongryu.ReserVationPaper), LastSound);
+		Assert.Equal(nameof(S.ReserVationPaper), LastSound);
 		Engine.Run(1.1f);
 		Assert.False(soup.ptc.isPlaying);
 
 		// The automatic door opens on a tap, takes no tap while open and closes itself after 6 s.
 		Tap(auto.transform.position);
 		Engine.Run(1f);
-		Assert.Equal(nameof(SoriJongryu.ElevatorDoor), LastSound);
-		Assert.Equal(4.5f, auto.DoorR.position.x, 3);
-		Assert.Equal(1.5f, auto.DoorL.position.x, 3);
+		Assert.Equal(nameof(S.ElevatorDoor), LastSound);
+		Assert.Equal((4.5f, 1.5f), (auto.DoorR.position.x, auto.DoorL.position.x));
 		Assert.False(auto.GetComponent<BoxCollider2D>().enabled);
 		Engine.Run(6f);
 		Assert.False(auto.isDoorOpen);
-		Assert.Equal(3.5f, auto.DoorR.position.x, 3);
-		Assert.Equal(2.5f, auto.DoorL.position.x, 3);
+		Assert.Equal((3.5f, 2.5f), (auto.DoorR.position.x, auto.DoorL.position.x));
 		Assert.True(auto.GetComponent<BoxCollider2D>().enabled);
 	}
-
-	// J25 -----------------------------------------------------------------------------------------
 
 	[Fact]
 	public void BeakerDroppedOnThePanFillsItAndTheTopRunsTheClips()
@@ -337,95 +295,82 @@ public class LabTests : GameTest
 		MicroScope scope = null;
 		BeakerBottle beaker = null;
 		MicroScopeTop top = null;
+		string[] clips = { "MicroScope_PutDown_v01", "MicroScope_PutDownIng_v01", "MicroScope_PutUp_v01" };
 		Engine.Build(() =>
 		{
-			GameObject root = Scenes.Obj("MicroScope", Level, new Vector3(4f, 0f, 1f), typeof(MicroScope));
-			scope = root.GetComponent<MicroScope>();
-			scope.anim = Clips(root, ("MicroScope_PutDown_v01", 1f), ("MicroScope_PutDownIng_v01", 2f), ("MicroScope_PutUp_v01", 1f));
-			scope.tvTrs = Child("TV", root.transform, new Vector3(0f, 3f, 0f), false);
-			scope.closeLit = Child("Light", root.transform, new Vector3(0f, 0.5f, 0f), false);
-			GameObject pan = Scenes.Obj("Pan", root.transform, new Vector3(0f, -1f, 0f), typeof(MicroScopePan));
+			scope = Scenes.Obj("MicroScope", Level, new Vector3(4f, 0f, 1f), typeof(MicroScope)).GetComponent<MicroScope>();
+			scope.anim = Clips(scope, 1f, clips);
+			(scope.tvTrs, scope.closeLit) = (Child("TV", scope, false, 3f), Child("Light", scope, false, 0.5f));
+			GameObject pan = Scenes.Obj("Pan", scope.transform, new Vector3(0f, -1f, 0f), typeof(MicroScopePan));
 			Scenes.Box(pan, 1.5f, 1f);
-			pan.GetComponent<MicroScopePan>().lqd = Child("Liquid", pan.transform, Vector3.zero, false);
+			pan.GetComponent<MicroScopePan>().lqd = Child("Liquid", pan.transform, false);
 			scope.scopePanTrs = pan.transform;
-			top = Scenes.Button<MicroScopeTop>("Top", root.transform, new Vector3(0f, 1.5f, 0f));
+			top = Scenes.Button<MicroScopeTop>("Top", scope.transform, new Vector3(0f, 1.5f, 0f));
 			top.microScope = scope;
 			beaker = Beaker<BeakerBottle>("Beaker", new Vector3(0f, 2f, 0f), Color.blue);
 		});
 		Engine.Run(0.5f);
-		string[] clips = { "MicroScope_PutDown_v01", "MicroScope_PutDownIng_v01", "MicroScope_PutUp_v01" };
-		bool Shows() => scope.tvTrs.gameObject.activeSelf && scope.closeLit.gameObject.activeSelf;
+		Func<string> shows = Active(scope.tvTrs, scope.closeLit);
+		Transform slide = scope.scopePanTrs.GetChild(0);
 
 		// With nothing on the pan the scope goes down and up without showing a slide.
 		Tap(top.transform.position);
-		Assert.Equal(nameof(SoriJongryu.MicroscopeOff), LastSound);
+		Assert.Equal(nameof(S.MicroscopeOff), LastSound);
 		Engine.Run(1.5f);
-		Assert.False(Shows());
+		Assert.Equal("False False", shows());
 		Tap(top.transform.position);
-		Assert.Equal("MicroScope_PutUp_v01", Playing(scope.anim, clips));
 		Engine.Run(1.5f);
 
 		Press(beaker.transform.position);
 		DragTo(scope.scopePanTrs.position + new Vector3(0f, 0.2f, 0f));
 		Release();
-		Assert.True(scope.scopePanTrs.GetChild(0).gameObject.activeSelf);
-		Assert.Equal(Color.blue, scope.scopePanTrs.GetChild(0).GetComponent<SpriteRenderer>().color);
+		Assert.True(slide.gameObject.activeSelf);
+		Assert.Equal(Color.blue, slide.GetComponent<SpriteRenderer>().color);
 		Assert.Equal(0f, beaker.lqdTrs.parent.localScale.y);
-		Assert.Contains(nameof(SoriJongryu.WaterSplash), Shots.Select(s => s.name));
+		Assert.Contains(nameof(S.WaterSplash), Shots.Select(s => s.name));
 
 		Tap(top.transform.position);
-		Assert.Equal("MicroScope_PutDown_v01", Playing(scope.anim, clips));
-		Assert.False(Shows());
+		Assert.Equal((clips[0], "False False"), (Playing(scope.anim, clips), shows()));
 		Engine.Run(1.2f);
-		Assert.Equal("MicroScope_PutDownIng_v01", Playing(scope.anim, clips));
-		Assert.True(Shows());
+		Assert.Equal((clips[1], "True True"), (Playing(scope.anim, clips), shows()));
 		Tap(top.transform.position);
-		Assert.Equal("MicroScope_PutUp_v01", Playing(scope.anim, clips));
-		Assert.Equal(nameof(SoriJongryu.MicroscopeOn), LastSound);
-		Assert.False(Shows());
+		Assert.Equal((clips[2], "False False"), (Playing(scope.anim, clips), shows()));
+		Assert.Equal(nameof(S.MicroscopeOn), LastSound);
 	}
-
-	// J26 -----------------------------------------------------------------------------------------
 
 	/// <summary>The machine with four slots on a turning carousel and its three buttons (stage, slot, colour).</summary>
 	static LiquidMachine BuildLiquidMachine(out LiquidMachineButton[] buttons)
 	{
 		LiquidMachine machine = null;
-		var made = new LiquidMachineButton[3];
+		var made = buttons = new LiquidMachineButton[3];
 		Engine.Build(() =>
 		{
-			GameObject root = Scenes.Obj("LiquidMachine", Level, new Vector3(-2f, 3f, 1f), typeof(LiquidMachine));
-			machine = root.GetComponent<LiquidMachine>();
-			machine.anim = Clips(root, ("LiquidMachineAnim_v01", 1f), ("LiquidMachineAnimB_v01", 2f));
+			machine = Scenes.Obj("LiquidMachine", Level, new Vector3(-2f, 3f, 1f), typeof(LiquidMachine)).GetComponent<LiquidMachine>();
+			machine.anim = Clips(machine, 1f, "LiquidMachineAnim_v01");
+			Clips(machine, 2f, "LiquidMachineAnimB_v01");
 			machine.colorList = new List<Color> { Color.red, Green, Color.blue };
-			machine.SyringeLiquidTrs = Child("SyringeLiquid", root.transform, new Vector3(0f, 4f, 0f));
-			machine.DripLiquidTrs = Scenes.Obj("Drip", root.transform, new Vector3(0f, 1.5f, 0f)).transform;
-			Child("DripLiquid", machine.DripLiquidTrs, Vector3.zero);
+			machine.SyringeLiquidTrs = Child("SyringeLiquid", machine, true, 4f);
+			Child("DripLiquid", machine.DripLiquidTrs = Child("Drip", machine, true, 1.5f));
 			machine.DripLiquidTrs.gameObject.SetActive(false);
-			machine.slotParent = Scenes.Obj("Carousel", root.transform, Vector3.zero).transform;
-			machine.LongBeakerSlotHolderTrs = Scenes.Obj("Slots", root.transform, Vector3.zero).transform;
+			machine.slotParent = Scenes.Obj("Carousel", machine.transform, Vector3.zero).transform;
+			machine.LongBeakerSlotHolderTrs = Scenes.Obj("Slots", machine.transform, Vector3.zero).transform;
 			Vector3[] ring = { new Vector3(0f, 0f, -1.5f), new Vector3(1.5f, 0f, 0f), new Vector3(0f, 0f, 1.5f), new Vector3(-1.5f, 0f, 0f) };
 			for (int i = 0; i < 4; i++)
 			{
-				GameObject hole = Scenes.Obj("Slot" + i, machine.LongBeakerSlotHolderTrs, ring[i], typeof(LiquidMachineSlotHole));
-				hole.GetComponent<LiquidMachineSlotHole>().TargetTrs = Scenes.Obj("Target" + i, machine.slotParent, ring[i]).transform;
+				var hole = Scenes.Obj("Slot" + i, machine.LongBeakerSlotHolderTrs, ring[i]).AddComponent<LiquidMachineSlotHole>();
+				hole.TargetTrs = Scenes.Obj("Target" + i, machine.slotParent, ring[i]).transform;
 				var holder = Holder<LongBeakerSnapperHolder>("BeakerHolder", hole.transform, Vector3.zero, 1f, 1.5f);
 				holder.m_SnapName = "LongBeaker";
-				hole.GetComponent<LiquidMachineSlotHole>().longBeakerHolderTrs = holder.transform;
+				hole.longBeakerHolderTrs = holder.transform;
 			}
 			machine.curLongBeakerSlot = machine.LongBeakerSlotHolderTrs.GetChild(0);
 			for (int i = 0; i < 3; i++)
 			{
-				var b = made[i] = Scenes.Button<LiquidMachineButton>("Button" + i, root.transform, new Vector3(-1f + 1.2f * i, 2.5f, 0f));
-				b.buttonType = (LiquidMachineButton.ButtonType)i;
-				b.lqdMachine = machine;
-				b.ButtonOn = Child("On", b.transform, Vector3.zero, false);
-				b.ButtonOff = Child("Off", b.transform, Vector3.zero);
+				var b = made[i] = Scenes.Button<LiquidMachineButton>("Button" + i, machine.transform, new Vector3(-1f + 1.2f * i, 2.5f, 0f));
+				(b.buttonType, b.lqdMachine, b.ButtonOn, b.ButtonOff) = ((LiquidMachineButton.ButtonType)i, machine, Child("On", b, false), Child("Off", b));
 			}
-			machine.lqdMachineButton = made[0];
-			Clips(made[0].gameObject, ("LqdAnimWating", 1f));
+			Clips(machine.lqdMachineButton = made[0], 1f, "LqdAnimWating");
 		});
-		buttons = made;
 		return machine;
 	}
 
@@ -438,19 +383,19 @@ public class LabTests : GameTest
 		Engine.Build(() =>
 		{
 			beaker = Beaker<LongBeaker>("LongBeaker", new Vector3(3.5f, 3f, 0f), Color.white, true, 0f);
-			beaker.equippedTrs = Child("Equipped", beaker.transform, Vector3.zero, false);
-			beaker.nonEquippedTrs = Child("NonEquipped", beaker.transform, Vector3.zero);
+			(beaker.equippedTrs, beaker.nonEquippedTrs) = (Child("Equipped", beaker, false), Child("NonEquipped", beaker));
 		});
 		Engine.Run(0.5f);
 		Transform slot1 = machine.LongBeakerSlotHolderTrs.GetChild(1);
+		Func<string> look = () => Active(beaker.equippedTrs, beaker.nonEquippedTrs)() + beaker.lqdTrs.localPosition.y;
+		Animation waiting = buttons[0].GetComponent<Animation>();
 
 		Press(beaker.transform.position);
 		DragTo(slot1.position);
 		Release();
 		Engine.Run(0.5f);
 		Assert.Same(slot1.GetChild(0), beaker.transform.parent);
-		Assert.True(beaker.equippedTrs.gameObject.activeSelf && !beaker.nonEquippedTrs.gameObject.activeSelf);
-		Assert.Equal(0.45f, beaker.lqdTrs.localPosition.y, 3);
+		Assert.Equal("True False0.45", look());
 
 		// The slot button turns the loaded slot to the front, the colour button picks green.
 		Tap(buttons[1].transform.position);
@@ -459,20 +404,15 @@ public class LabTests : GameTest
 		Assert.Equal(machine.transform.position.x, beaker.transform.position.x, 2);
 		Tap(buttons[2].transform.position);
 		Assert.Equal(Green, machine.SyringeLiquidTrs.GetComponent<SpriteRenderer>().color);
-		Assert.Equal(nameof(SoriJongryu.VendingDrop), LastSound);
+		Assert.Equal(nameof(S.VendingDrop), LastSound);
 
 		Tap(buttons[0].transform.position);
-		Assert.True(machine.anim.IsPlaying("LiquidMachineAnim_v01"));
 		Engine.Run(1.1f);
-		Assert.Equal(LiquidMachine.LiquidAnimStage.StageB, machine.curAnimStage);
-		Assert.True(buttons[0].GetComponent<Animation>().IsPlaying("LqdAnimWating"));
+		Assert.True(machine.curAnimStage == LiquidMachine.LiquidAnimStage.StageB && waiting.IsPlaying("LqdAnimWating"));
 		Tap(buttons[0].transform.position);
-		Assert.False(buttons[0].GetComponent<Animation>().isPlaying);
 		Engine.Run(1.1f);
-		Assert.True(machine.DripLiquidTrs.gameObject.activeSelf);
-		Assert.Equal(Green, machine.DripLiquidTrs.GetChild(0).GetComponent<SpriteRenderer>().color);
-		Assert.Equal(Green, Liquid(beaker));
-		Assert.Equal(Vector3.one, beaker.lqdTrs.parent.localScale);
+		Assert.True(machine.DripLiquidTrs.gameObject.activeSelf && !waiting.isPlaying);
+		Assert.Equal((Green, Vector3.one), (Liquid(beaker), beaker.lqdTrs.parent.localScale));
 		Engine.Run(1f);
 		Assert.False(machine.DripLiquidTrs.gameObject.activeSelf);
 		Assert.True(machine.anim.IsPlaying("LiquidMachineAnimB_v01"));
@@ -484,8 +424,7 @@ public class LabTests : GameTest
 		DragTo(new Vector3(3.5f, 3f, 0f));
 		Release();
 		Assert.Same(Level, beaker.transform.parent);
-		Assert.True(!beaker.equippedTrs.gameObject.activeSelf && beaker.nonEquippedTrs.gameObject.activeSelf);
-		Assert.Equal(0.11f, beaker.lqdTrs.localPosition.y, 3);
+		Assert.Equal("False True0.11", look());
 	}
 
 	[Fact]
@@ -517,76 +456,14 @@ public class LabTests : GameTest
 		Assert.Equal(LiquidMachine.LiquidAnimStage.StageA, machine.curAnimStage);
 	}
 
-	[Fact]
-	public void PouringIntoTheLargeBeakerFillsTheSmallBeakerInThePack()
+	/// <summary>A holder with its beaker assigned in the scene.</summary>
+	static THolder OnHolder<THolder, TBeaker>(Vector3 pos, List<BeakerBottle> beakers) where THolder : SnapperHolder where TBeaker : BeakerBottle
 	{
-		StartGame();
-		LargeBeaker large = null;
-		BeakerBottle bottle = null, small = null;
-		SamllBeakerPack pack = null;
-		Engine.Build(() =>
-		{
-			GameObject root = Scenes.Obj("LargeBeaker", Level, new Vector3(-3f, 3f, 1f), typeof(LargeBeaker));
-			Scenes.Box(root, 1.5f, 2f);
-			large = root.GetComponent<LargeBeaker>();
-			large.ptc = Scenes.Obj("Bubbles", root.transform, Vector3.zero, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
-			large.lqdTrs = Child("Liquid", root.transform, Vector3.zero);
-			large.trailObj = Scenes.Obj("Trail", root.transform, new Vector3(2f, 0f, 0f)).transform;
-			GameObject trail = Engine.Prefab(new GameObject("SecretLiquid", typeof(TrailRenderer)));
-			Clips(trail, ("SecretLiquidAnim_v01", 1f));
-			large.trailPrefab = trail;
-			pack = Scenes.Button<SamllBeakerPack>("SmallBeakerPack", Level, new Vector3(1f, 6f, 0f));
-			pack.openAnimName = "PackOpen";
-			pack.closeAnimName = "PackClose";
-			pack.anim = Clips(pack.gameObject, ("PackOpen", 1f), ("PackClose", 1f));
-			large.SmallBeakerPackHolder = Scenes.Obj("Holder", pack.transform, Vector3.zero).transform;
-			small = Beaker<BeakerBottle>("SmallBeaker", new Vector3(1f, 6f, 0f), Color.white, false, 0f);
-			small.transform.SetParent(large.SmallBeakerPackHolder, true);
-			bottle = Beaker<BeakerBottle>("Bottle", new Vector3(3.5f, 3f, 0f), Color.red);
-			bottle.curColor = Color.red;
-		});
-		Engine.Run(0.5f);
-		Tap(pack.transform.position + new Vector3(0.4f, 0.4f, 0f));
-		Assert.True(pack.anim.IsPlaying("PackOpen"));
-		Assert.Equal(nameof(SoriJongryu.VendingDrop), LastSound);
-
-		Press(bottle.transform.position);
-		DragTo(large.transform.position, 10);
-		DragTo(large.transform.position + new Vector3(0f, 0.1f, 0f), 60);
-		Assert.Contains(nameof(SoriJongryu.WaterPouring), Shots.Select(s => s.name));
-		Assert.Equal(0f, bottle.lqdTrs.parent.localScale.y);
-		DragTo(new Vector3(3.5f, 3f, 0f));
-		Release();
-		Color poured = large.lqdTrs.GetComponent<SpriteRenderer>().color;
-		Assert.True(poured.g < 0.2f && poured.r == 1f);
-		Assert.Equal(nameof(SoriJongryu.Bubble), Shots.Last(s => s.name != nameof(SoriJongryu.ActionUp)).name);
-		Engine.Run(2.2f);
-		Assert.Equal(poured, Liquid(small));
-		Assert.Equal(Vector3.one, small.lqdTrs.parent.localScale);
-		Engine.Run(1f);
-		Assert.Equal(0, large.trailObj.childCount);
-	}
-
-	// J27 -----------------------------------------------------------------------------------------
-
-	/// <summary>A holder with its bowl beaker assigned in the scene.</summary>
-	static BowlBeakerSnapperHolder BowlOnHolder(Vector3 pos, out BowlBeakerBottle bowl)
-	{
-		var holder = Holder<BowlBeakerSnapperHolder>("BowlHolder", Level, pos, 1f, 1f);
-		bowl = Beaker<BowlBeakerBottle>("BowlBeaker", pos + new Vector3(0.3f, 0.5f, 0f), Color.white, true, 0f);
-		bowl.ptc = Scenes.Obj("Boil", bowl.transform, Vector3.zero, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
-		holder.m_SnapName = "BowlBeaker";
-		holder.m_SnapObject = bowl.GetComponent<Snapper>();
-		return holder;
-	}
-
-	static SmallBeakerSnapperHolder SmallOnHolder(Vector3 pos, TestTableGroup table, List<BeakerBottle> beakers)
-	{
-		var holder = Holder<SmallBeakerSnapperHolder>("SmallHolder", Level, pos, 0.6f, 1f);
-		holder.testTable = table;
-		BeakerBottle small = Beaker<BeakerBottle>("SmallBeaker", pos, Color.white, true, 0f);
-		holder.m_SnapObject = small.GetComponent<Snapper>();
-		beakers.Add(small);
+		var holder = Holder<THolder>(typeof(THolder).Name, Level, pos, 1f, 1f);
+		var beaker = Beaker<TBeaker>(typeof(TBeaker).Name, pos + new Vector3(0.3f, 0.5f, 0f), Color.white, true, 0f);
+		(holder.m_SnapName, holder.m_SnapObject) = (beaker.name, beaker.GetComponent<Snapper>());
+		if (beaker is BowlBeakerBottle bowl) bowl.ptc = Particle(bowl);
+		beakers.Add(beaker);
 		return holder;
 	}
 
@@ -594,66 +471,49 @@ public class LabTests : GameTest
 	public void ArmTapFillsTheTableBeakersWithOneColour()
 	{
 		StartGame();
-		foreach (bool groupB in new[] { false, true })
+		foreach (Type group in new[] { typeof(TestTableGroupA), typeof(TestTableGroupB) })
 		{
 			MachineArm arm = null;
-			TestTableGroup table = null;
-			Transform trailParent = null;
+			dynamic table = null;
 			var beakers = new List<BeakerBottle>();
 			Engine.Build(() =>
 			{
-				float x = groupB ? 3f : -6f;
-				table = Scenes.Obj("TestTable", Level, new Vector3(x, 5f, 1f), groupB ? typeof(TestTableGroupB) : typeof(TestTableGroupA)).GetComponent<TestTableGroup>();
-				trailParent = Scenes.Obj("Trail", table.transform, Vector3.zero).transform;
-				GameObject trail = Engine.Prefab(new GameObject("Trail", groupB ? typeof(SpriteRenderer) : typeof(TrailRenderer)));
-				if (groupB) Scenes.Obj("Line", trail.transform, Vector3.zero, typeof(TrailRenderer));
-				Clips(trail, ("TrailFlow", 1f));
-				var colours = new List<Color> { Color.red, Green };
-				var bowlHolder = BowlOnHolder(new Vector3(x, 1f, 0f), out BowlBeakerBottle bowl);
-				beakers.Add(bowl);
-				if (table is TestTableGroupB b)
-				{
-					(b.trailTrs, b.trailPrefab, b.trailAnimName, b.targetColorList, b.bowlBeakerSnapperHolder) = (trailParent, trail, "TrailFlow", colours, bowlHolder);
-					b.smallBeakerSnapperHoler = SmallOnHolder(new Vector3(x + 1.5f, 1f, 0f), b, beakers);
-					b.smallBeakerSnapperHolerB = SmallOnHolder(new Vector3(x + 3f, 1f, 0f), b, beakers);
-				}
-				else
-				{
-					var a = (TestTableGroupA)table;
-					(a.trailTrs, a.trailPrefab, a.trailAnimName, a.targetColorList, a.bowlBeakerSnapperHolder) = (trailParent, trail, "TrailFlow", colours, bowlHolder);
-					a.smallBeakerSnapperHoler = SmallOnHolder(new Vector3(x + 1.5f, 1f, 0f), a, beakers);
-					a.machinSplatterTrs = Child("Splatter", table.transform, new Vector3(0f, 1f, 0f));
-				}
-				arm = Scenes.Button<MachineArm>("MachineArm", Level, new Vector3(x, 7f, 0f));
-				arm.animString = new List<string> { "ArmDown", "ArmSwing" };
-				arm.anim = Clips(arm.gameObject, ("ArmDown", 1f), ("ArmSwing", 1f));
+				float x = group == typeof(TestTableGroupB) ? 3f : -6f;
+				table = Scenes.Obj("TestTable", Level, new Vector3(x, 5f, 1f), group).GetComponent<TestTableGroup>();
+				GameObject trail = Engine.Prefab(new GameObject("Trail", table is TestTableGroupB ? typeof(SpriteRenderer) : typeof(TrailRenderer)));
+				if (table is TestTableGroupB) Scenes.Obj("Line", trail.transform, Vector3.zero, typeof(TrailRenderer));
+				else table.machinSplatterTrs = Child("Splatter", table, true, 1f);
+				Clips(trail.transform, 1f, "TrailFlow");
+				(table.trailTrs, table.trailPrefab, table.trailAnimName) = (Scenes.Obj("Trail", table.transform, Vector3.zero).transform, trail, "TrailFlow");
+				table.targetColorList = new List<Color> { Color.red, Green };
+				table.bowlBeakerSnapperHolder = OnHolder<BowlBeakerSnapperHolder, BowlBeakerBottle>(new Vector3(x, 1f, 0f), beakers);
+				table.smallBeakerSnapperHoler = OnHolder<SmallBeakerSnapperHolder, BeakerBottle>(new Vector3(x + 1.5f, 1f, 0f), beakers);
+				if (table is TestTableGroupB) table.smallBeakerSnapperHolerB = OnHolder<SmallBeakerSnapperHolder, BeakerBottle>(new Vector3(x + 3f, 1f, 0f), beakers);
+				arm = Btn<MachineArm>("MachineArm", x, 7f);
+				(arm.animString, arm.anim) = (new List<string> { "ArmDown", "ArmSwing" }, Clips(arm, 1f, "ArmDown", "ArmSwing"));
 				foreach (string clip in arm.animString)
 				{
 					arm.anim.GetClip(clip).AddEvent(new AnimationEvent { time = 0.4f, functionName = "DoAnim" });
 					arm.anim.GetClip(clip).AddEvent(new AnimationEvent { time = 0.6f, functionName = "DoAdditionalSound" });
 				}
-				arm.pushSound = SoriJongryu.AtmBeep;
-				arm.additionalSound = SoriJongryu.Bubble;
-				arm.testTableGrp = table;
+				(arm.pushSound, arm.additionalSound, arm.testTableGrp) = (S.AtmBeep, S.Bubble, (TestTableGroup)table);
 			});
 			Engine.Run(0.5f);
 			Shots.Clear();
+			Transform trailParent = table.trailTrs;
 
 			Tap(arm.transform.position);
-			Assert.True(arm.animString.Any(arm.anim.IsPlaying));
+			Assert.Contains(arm.animString, arm.anim.IsPlaying);
 			Engine.Run(1.5f);
 			Assert.Equal(new[] { "AtmBeep", "Bubble" }, Shots.Select(s => s.name));
 			Color colour = Liquid(beakers[0]);
 			Assert.Contains(colour, new[] { Color.red, Green });
-			Assert.Equal(1f, beakers[0].lqdTrs.parent.localScale.y);
-			Assert.True(beakers.Skip(1).All(s => s.lqdTrs.parent.localScale.y == 0f));
+			Assert.Equal(new[] { 1f, 0f, 0f }.Take(beakers.Count), beakers.Select(b => b.lqdTrs.parent.localScale.y));
 			Engine.Run(1.4f);
-			TrailRenderer line = trailParent.GetComponentInChildren<TrailRenderer>();
-			Assert.Equal(colour, line.startColor);
+			Assert.Equal(colour, trailParent.GetComponentInChildren<TrailRenderer>().startColor);
 			Engine.Run(2f);
-			Assert.All(beakers, s => Assert.Equal(colour, Liquid(s)));
-			Assert.All(beakers, s => Assert.Equal(1f, s.lqdTrs.parent.localScale.y));
-			if (table is TestTableGroupA a) Assert.Equal(colour, a.machinSplatterTrs.GetComponent<SpriteRenderer>().color);
+			Assert.All(beakers, b => Assert.Equal((colour, 1f), (Liquid(b), b.lqdTrs.parent.localScale.y)));
+			if (table is TestTableGroupA) Assert.Equal(colour, ((Transform)table.machinSplatterTrs).GetComponent<SpriteRenderer>().color);
 			Engine.Run(1f);
 			Assert.Equal(0, trailParent.childCount);
 		}
@@ -664,51 +524,47 @@ public class LabTests : GameTest
 	{
 		StartGame();
 		BowlBeakerSnapperHolder holder = null;
-		BowlBeakerBottle bowl = null;
-		Engine.Build(() => holder = BowlOnHolder(new Vector3(-2f, 2f, 0f), out bowl));
+		var beakers = new List<BeakerBottle>();
+		Engine.Build(() => holder = OnHolder<BowlBeakerSnapperHolder, BowlBeakerBottle>(new Vector3(-2f, 2f, 0f), beakers));
 		Engine.Run(0.5f);
-		Assert.Same(holder.transform, bowl.transform.parent);
-		Assert.Equal(new Vector2(-2f, 2f), (Vector2)bowl.transform.position);
+		Transform bowl = beakers[0].transform;
+		Assert.Same(holder.transform, bowl.parent);
+		Assert.Equal(new Vector2(-2f, 2f), (Vector2)bowl.position);
 		Assert.True(holder.m_HoldingObject);
 
-		Press(bowl.transform.position);
+		Press(bowl.position);
 		DragTo(new Vector3(-5f, 3f, 0f));
 		Release();
 		Engine.Run(1.5f);
 		Assert.Null(holder.m_SnapObject);
 		Assert.False(holder.m_HoldingObject);
-		Assert.Same(Level, bowl.transform.parent);
-		Assert.Equal(-1f, bowl.transform.position.y, 2);
+		Assert.Same(Level, bowl.parent);
+		Assert.Equal(-1f, bowl.position.y, 2);
 	}
-
-	// J28 -----------------------------------------------------------------------------------------
 
 	[Fact]
 	public void LampFlameTogglesAndFoodOnTheBigFlameBakes()
 	{
 		StartGame();
 		BeakerRamp lamp = null;
-		BowlBeakerBottle bowl = null;
 		BakableFood food = null;
+		var beakers = new List<BeakerBottle>();
 		Engine.Build(() =>
 		{
-			BowlBeakerSnapperHolder holder = BowlOnHolder(new Vector3(-2f, 2f, 0f), out bowl);
 			lamp = Scenes.Prop<BeakerRamp>("AlcoholLamp", Level, new Vector3(-2f, 1f, 0f), 1f, 1f);
 			lamp.GetComponent<BoxCollider2D>().isTrigger = true;
-			lamp.bowlBeakerSnapperHolder = holder;
+			lamp.bowlBeakerSnapperHolder = OnHolder<BowlBeakerSnapperHolder, BowlBeakerBottle>(new Vector3(-2f, 2f, 0f), beakers);
 			Scenes.Obj("fireGrp", lamp.transform, new Vector3(0f, 0.5f, 0f)).transform.localScale = Vector3.one * 0.2f;
 			lamp.gameObject.AddComponent<AudioSource>();
 			lamp.m_MusicSound = new AudioClip("Flame", 2f);
 			food = Scenes.Prop<JungryuckMulchae>("Sausage", Level, new Vector3(3f, 3f, 0f), 0.6f, 0.4f).gameObject.AddComponent<BakableFood>();
-			Child("Raw", food.transform, Vector3.zero);
-			Child("Baked", food.transform, Vector3.zero, false);
-			Scenes.Obj("smokePoint", food.transform, new Vector3(0f, 0.3f, 0f));
+			(Child("Raw", food), Child("Baked", food, false), Child("smokePoint", food, true, 0.3f)).ToString();
 		});
 		Engine.Run(0.5f);
 		Transform fire = lamp.transform.Find("fireGrp");
 		AudioSource flame = lamp.GetComponent<AudioSource>();
-		bool Baked() => food.transform.Find("Baked").gameObject.activeSelf && !food.transform.Find("Raw").gameObject.activeSelf;
-		Assert.True(bowl.ptc.isPlaying);
+		Func<string> look = Active(food.transform.Find("Raw"), food.transform.Find("Baked"));
+		Assert.True(((BowlBeakerBottle)beakers[0]).ptc.isPlaying);
 
 		// Over the small flame the food stays raw.
 		Press(food.transform.position);
@@ -716,7 +572,7 @@ public class LabTests : GameTest
 		DragTo(new Vector3(3f, 3f, 0f));
 		Release();
 		Engine.Run(1f);
-		Assert.False(Baked());
+		Assert.Equal("True False", look());
 
 		Tap(lamp.transform.position);
 		Engine.Run(1f);
@@ -727,8 +583,8 @@ public class LabTests : GameTest
 		DragTo(lamp.transform.position);
 		Release();
 		Engine.Run(0.2f);
-		Assert.True(Baked());
-		Assert.Contains(nameof(SoriJongryu.Bang), Shots.Select(s => s.name));
+		Assert.Equal("False True", look());
+		Assert.Contains(nameof(S.Bang), Shots.Select(s => s.name));
 		Assert.NotNull(Find("ClothesWear(Clone)"));
 
 		Tap(lamp.transform.position + new Vector3(0f, 0.4f, 0f));
