@@ -558,7 +558,9 @@ public class LabTests : GameTest
 			lamp.gameObject.AddComponent<AudioSource>();
 			lamp.m_MusicSound = new AudioClip("Flame", 2f);
 			food = Scenes.Prop<JungryuckMulchae>("Sausage", Level, new Vector3(3f, 3f, 0f), 0.6f, 0.4f).gameObject.AddComponent<BakableFood>();
-			(Child("Raw", food), Child("Baked", food, false), Child("smokePoint", food, true, 0.3f)).ToString();
+			Child("Raw", food);
+			Child("Baked", food, false);
+			Child("smokePoint", food, true, 0.3f);
 		});
 		Engine.Run(0.5f);
 		Transform fire = lamp.transform.Find("fireGrp");
@@ -587,7 +589,7 @@ public class LabTests : GameTest
 		Assert.Contains(nameof(S.Bang), Shots.Select(s => s.name));
 		Assert.NotNull(Find("ClothesWear(Clone)"));
 
-		Tap(lamp.transform.position + new Vector3(0f, 0.4f, 0f));
+		Tap(lamp.transform.position);
 		Engine.Run(1f);
 		Assert.Equal(0.2f, fire.localScale.x, 3);
 		Assert.False(flame.isPlaying);
