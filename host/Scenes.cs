@@ -22,6 +22,9 @@ public static class Scenes
 		LayerMask.SetLayerName(CharacterLayer, "character");
 		LayerMask.SetLayerName(ElevatorLayer, "elevator");
 		LayerMask.SetLayerName(BlockToyLayer, "blockToy");
+		// Project setting: the scripts cast rays along +z from an item's own position to find what
+		// lies behind it (tool stand, trash, pouring), which needs the item's own collider left out.
+		Physics2D.queriesStartInColliders = false;
 		Engine.RegisterScene("Logo", () => FadeScene<Logo>("Logo", 0f));
 		Engine.RegisterScene("Intro", Intro);
 		Engine.RegisterScene("Loading", () => FadeScene<Loading>("Loading", 1f));

@@ -146,6 +146,8 @@ namespace UnityEngine
 	public static class Physics2D
 	{
 		public const int DefaultRaycastLayers = ~(1 << 2);
+		/// <summary>Whether a 3D ray query (GetRayIntersection) that starts inside a collider reports it; a project setting.</summary>
+		public static bool queriesStartInColliders { get; set; } = true;
 		static readonly HashSet<(Collider2D, Collider2D)> s_Contacts = new HashSet<(Collider2D, Collider2D)>();
 
 		static IEnumerable<Collider2D> Colliders(int layerMask) => Engine.Active<Collider2D>().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0);
@@ -178,7 +180,7 @@ namespace UnityEngine
 			{
 				float t = (c.transform.position.z - ray.origin.z) / ray.direction.z;
 				Vector3 p = ray.origin + ray.direction * t;
-				if (t >= 0 && t <= distance && c.OverlapPoint(p)) hits.Add(new RaycastHit2D { collider = c, distance = t, point = p });
+				if (t >= 0 && t <= distance && c.OverlapPoint(p) && (queriesStartInColliders || t > 0f)) hits.Add(new RaycastHit2D { collider = c, distance = t, point = p });
 			}
 			return hits.OrderBy(h => h.distance).ToArray();
 		}

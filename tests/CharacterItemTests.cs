@@ -1,0 +1,165 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs J17-J22: holding and wearing, dress-up, bandages and illness, syringe, thermometer, IV ringer.</summary>
+public class CharacterItemTests : GameTest
+{
+	static Transform Robby => Find("Robby").transform;
+	static Juingong Hero => Find("Robby/Juingong").GetComponent<Juingong>();
+	static Transform Part(string name) => Hero.transform.Find("Body/" + name);
+	static bool Played(SoriJongryu sound) => Find("Jungang/Sounds").GetComponent<AudioSource>().playedOneShots.Any(c => c.name == sound.ToString());
+	static bool Shows(ExpressionType face) => Hero.m_Animator.GetCurrentAnimatorStateInfo(0).IsName(face.ToString());
+	const float OnGround = -1.35f;
+
+	/// <summary>A small item of the level that the given trigger type takes.</summary>
+	static T Item<T>(string name, Vector3 pos, MountType type = MountType.Hand) where T : MountRefactor
+	{
+		T item = Scenes.Prop<T>(name, Robby, pos, 0.3f, 0.3f);
+		item.m_Type = type;
+		return item;
+	}
+
+	/// <summary>Drags an object by its centre onto a point (the pick lifts it 0.2) and releases it there.</summary>
+	static void Drop(Component item, Vector3 to)
+	{
+		Press(item.transform.position);
+		DragTo(to - new Vector3(0f, 0.2f, 0f));
+		Release();
+	}
+
+	[Fact]
+	public void HandHoldsAnItemInItsPoseMirroredOnTheLeftAndSwapsItForAnother()
+	{
+		StartGame();
+		ArmsUpMount cup = null, spoon = null;
+		Engine.Build(() =>
+		{
+			cup = Item<ArmsUpMount>("Cup", new Vector3(1f, 3f, 0f));
+			cup.addCustomInitTrs = true;
+			cup.m_Position = new Vector3(0.1f, 0.2f, 0f);
+			cup.m_Rotation = new Vector3(0f, 0f, 30f);
+			spoon = Item<ArmsUpMount>("Spoon", new Vector3(3f, 3f, 0f));
+		});
+		CharacterTriggerHand right = Part("RightHand").GetComponent<CharacterTriggerHand>();
+		Drop(cup, right.transform.position);
+		Assert.Same(right.transform, cup.transform.parent);
+		Assert.Same(cup, right.m_MountedObject);
+		Assert.Equal(new Vector3(0.1f, 0.2f, 0f), cup.transform.localPosition);
+		Assert.Equal(30f, cup.transform.localEulerAngles.z, 3);
+		Assert.True(Played(SoriJongryu.Pick));
+
+		// A second hand item takes the place; the first drops to the floor.
+		Drop(spoon, right.transform.position);
+		Engine.Run(1f);
+		Assert.Same(spoon, right.m_MountedObject);
+		Assert.Equal(OnGround, cup.transform.position.y, 2);
+		Assert.Equal(Vector3.one, cup.transform.localScale);
+		// It is an ordinary item again: released in the air, it falls.
+		Drop(cup, new Vector3(2f, 3f, 0f));
+		Engine.Run(1f);
+		Assert.Equal(OnGround, cup.transform.position.y, 2);
+
+		Drop(cup, Part("LeftHand").position);
+		Assert.Same(Part("LeftHand"), cup.transform.parent);
+		Assert.Equal(new Vector3(0.1f, -0.2f, 0f), cup.transform.localPosition);
+		Assert.Equal(new Vector3(0f, 180f, 210f), cup.transform.localEulerAngles);
+
+		// Pressing the held spoon takes it out of the hand; let go away from it, it falls.
+		Drop(spoon, new Vector3(3f, 2f, 0f));
+		Engine.Run(1f);
+		Assert.Null(right.m_MountedObject);
+		Assert.Same(Robby, spoon.transform.parent);
+		Assert.Equal(new Vector2(3f, OnGround), (Vector2)spoon.transform.position);
+	}
+
+	[Fact]
+	public void PlainHandTurnsItsSpriteForAnArmsUpItemAndBackWhenItIsBumped()
+	{
+		StartGame();
+		JuingongTrigger hand = null;
+		ArmsUpMount bat = null;
+		MountRefactor pen = null;
+		Engine.Build(() =>
+		{
+			// A character rigged with plain hand triggers that carry a hand sprite.
+			Part("RightHand").gameObject.SetActive(false);
+			hand = Scenes.BodyTrigger<JuingongTrigger>("RightHand", Part("RightHand").parent, new Vector3(0.5f, 0.1f, -0.1f), MountType.Hand);
+			Scenes.Obj("Hand", hand.transform, Vector3.zero, typeof(SpriteRenderer));
+			bat = Item<ArmsUpMount>("Bat", new Vector3(1f, 3f, 0f));
+			pen = Item<MountRefactor>("Pen", new Vector3(3f, 3f, 0f));
+		});
+		SpriteRenderer sprite = hand.transform.Find("Hand").GetComponent<SpriteRenderer>();
+		Drop(bat, hand.transform.position);
+		Assert.Same(bat, hand.m_MountedObject);
+		Assert.True(sprite.flipY);
+		Drop(pen, hand.transform.position);
+		Assert.Same(pen, hand.m_MountedObject);
+		Assert.False(sprite.flipY);
+	}
+
+	[Fact]
+	public void ItemsWithTheirOwnStartKeepTheirSizeWhenTheyLeaveTheHand()
+	{
+		StartGame();
+		MountRefactor[] items = null;
+		Engine.Build(() =>
+		{
+			var cup = Item<CoffeeMachineCup>("CoffeeMachineCup", new Vector3(-2f, 3f, 0f));
+			cup.liquidTrs = Scenes.Obj("Liquid", cup.transform, Vector3.zero, typeof(SpriteRenderer)).transform;
+			cup.Cm = Scenes.Prop<CoffeeMachine>("CoffeeMachine", Robby, new Vector3(-6f, 0f, 0f));
+			var extinguisher = Item<FireExtinguish>("FireExtinguish", new Vector3(-1f, 3f, 0f));
+			foreach (string part in new[] { "Idle", "Spray", "Nozzle" })
+				Scenes.Obj(part, extinguisher.transform, Vector3.right, typeof(SpriteRenderer));
+			var kettle = Item<Kettle>("Kettle", new Vector3(0f, 3f, 0f));
+			kettle.ptc = kettle.gameObject.AddComponent<ParticleSystem>();
+			var mop = Item<Mappe>("Mappe", new Vector3(1f, 3f, 0f));
+			mop.headTrs = Scenes.Obj("Head", mop.transform, new Vector3(0f, -1f, 0f), typeof(SpriteRenderer)).transform;
+			mop.liquidA = mop.headTrs.gameObject.AddComponent<ParticleSystem>();
+			items = new MountRefactor[] { cup, extinguisher, kettle, mop, Item<ArmsUpMount>("Spoon", new Vector3(2f, 3f, 0f)) };
+			foreach (MountRefactor item in items) item.gameObject.AddComponent<AudioSource>();
+		});
+		// Each one held in turn is bumped out of the hand by the next.
+		Transform hand = Part("RightHand");
+		for (int i = 0; i < items.Length; i++)
+		{
+			Drop(items[i], hand.position);
+			Assert.Same(hand, items[i].transform.parent);
+			if (i > 0) Assert.Equal(Vector3.one, items[i - 1].transform.localScale);
+		}
+	}
+
+	[Fact]
+	public void ToolStaysOnItsStandAndFallsWhenTakenOffAndTrashSwallowsWhatLandsOnIt()
+	{
+		StartGame();
+		ArmsUpMount tool = null, junk = null;
+		Transform holder = null;
+		Engine.Build(() =>
+		{
+			tool = Item<ArmsUpMount>("Scalpel", new Vector3(1f, 3f, 0f));
+			tool.tag = "Tool";
+			junk = Item<ArmsUpMount>("Junk", new Vector3(3f, 3f, 0f));
+			Transform stand = Scenes.Obj("ToolStand", Robby, new Vector3(-4f, 1f, -2f), typeof(SpriteRenderer)).transform;
+			holder = Scenes.Obj("ToolBaseHolder", stand, Vector3.zero, typeof(ToolBaseHolder)).transform;
+			Scenes.Box(holder.gameObject, 2f, 1f);
+			// The bin stands just behind the floor's plane.
+			Scenes.Prop<Trash>("Trash", Robby, new Vector3(-1f, -1f, 0.3f)).m_CanOrder = false;
+		});
+		Drop(tool, holder.position);
+		Engine.Run(1f);
+		Assert.Same(holder, tool.transform.parent);
+		Assert.Equal(holder.position.y, tool.transform.position.y, 3);
+		Drop(tool, new Vector3(1f, 3f, 0f));
+		Engine.Run(1f);
+		Assert.Same(Robby, tool.transform.parent);
+		Assert.Equal(OnGround, tool.transform.position.y, 2);
+
+		Drop(junk, new Vector3(-1f, 1f, 0f));
+		Engine.Run(1f);
+		Assert.True(Played(SoriJongryu.Trash));
+		Assert.Equal(0.35f, junk.transform.localPosition.z, 3);
+		Engine.Run(1.1f);
+		Assert.False(junk);
+	}
+}
