@@ -104,10 +104,11 @@ public class ArmsUpMount : MountRefactor
         }
 
         // Leaving a stand climbs three levels from the tool to the holder's grandparent, undoing
-        // the parenting done on release.
+        // the parenting and the gravity switch done on release.
         if (transform.parent != null && transform.parent.name == "ToolBaseHolder")
         {
             transform.parent = transform.parent.parent.parent;
+            m_UseGravity = true;
         }
 
         if (touchSoundOn)

@@ -179,7 +179,7 @@ public class JuingongTrigger : BaneungMulchae
 
         MountRefactor tmpMount = m_MountedObject;
         tmpMount.RemoveEvent(ActionType.Down, this.gameObject);
-        tmpMount.EnableGravity(false);
+        tmpMount.EnableGravity(true);
         tmpMount.EnableOrder(true);
         tmpMount.transform.SetParent(null);
         tmpMount.ResetVisual(this);
@@ -189,7 +189,7 @@ public class JuingongTrigger : BaneungMulchae
         TweenMountDown(tmpMount.gameObject, Vector3.zero);
 
         // Restores the hand sprite that an arms-up item had flipped.
-        if (!tmpMount.GetComponent<ArmsUpMount>() && transform.Find("Hand"))
+        if (tmpMount.GetComponent<ArmsUpMount>() && transform.Find("Hand"))
         {
             (transform.Find("Hand")).GetComponent<SpriteRenderer>().flipY = false;
         }

@@ -70,7 +70,8 @@ public class CharacterItemTests : GameTest
 		Engine.Run(1f);
 		Assert.Null(right.m_MountedObject);
 		Assert.Same(Robby, spoon.transform.parent);
-		Assert.Equal(new Vector2(3f, OnGround), (Vector2)spoon.transform.position);
+		Assert.Equal(3f, spoon.transform.position.x, 2);
+		Assert.Equal(OnGround, spoon.transform.position.y, 2);
 	}
 
 	[Fact]
@@ -159,7 +160,8 @@ public class CharacterItemTests : GameTest
 		Engine.Run(1f);
 		Assert.True(Played(SoriJongryu.Trash));
 		Assert.Equal(0.35f, junk.transform.localPosition.z, 3);
-		Engine.Run(1.1f);
+		Assert.True(junk);
+		Engine.Run(1.5f);
 		Assert.False(junk);
 	}
 }
