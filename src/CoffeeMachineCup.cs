@@ -20,8 +20,9 @@ public class CoffeeMachineCup : ArmsUpMount
         liquidTrs.transform.GetComponent<SpriteRenderer>().SetPropertyBlock(p);
     }
 
-    public void Start()
+    protected override void Start()
     {
+        base.Start();
         initialOffset = 0.5f;
     }
 

@@ -16,8 +16,9 @@ public class FireExtinguish:ArmsUpMount
 
     private bool isIng;
 
-    void Start()
+    protected override void Start()
     {
+        base.Start();
         curJuingongLst = new List<Juingong>();
 
         m_Source = GetComponent<AudioSource> ();

@@ -20,8 +20,9 @@ public class Kettle : StoveObject
 	private AudioSource m_Source = null;
 	public AudioClip m_MusicSound = null;
 
-	public void Start ()
+	protected override void Start ()
 	{
+		base.Start();
 		this.ptcEm = this.ptc.emission;
 		this.tempPtcEmisstionRate = 0f;
 		this.m_Source = this.GetComponent<AudioSource>();

@@ -17,8 +17,9 @@ public class Mappe : ArmsUpMount {
     public AudioClip m_MusicSound;
 
     // Use this for initialization
-    public void Start ()
+    protected override void Start ()
     {
+        base.Start();
         m_Source = GetComponent<AudioSource>();
     }
 

@@ -126,7 +126,7 @@ public class CharacterItemTests : GameTest
 		{
 			Drop(items[i], hand.position);
 			Assert.Same(hand, items[i].transform.parent);
-			if (i > 0) Assert.Equal(Vector3.one, items[i - 1].transform.localScale);
+			if (i > 0) Assert.True(items[i - 1].transform.localScale == Vector3.one, items[i - 1].name + " shrank");
 		}
 	}
 
