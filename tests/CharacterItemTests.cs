@@ -1,4 +1,7 @@
+using System.Collections.Generic;
 using System.Linq;
+using Spine;
+using Spine.Unity;
 using UnityEngine;
 using Xunit;
 
@@ -163,5 +166,106 @@ public class CharacterItemTests : GameTest
 		Assert.True(junk);
 		Engine.Run(1.5f);
 		Assert.False(junk);
+	}
+	/// <summary>Skeleton data whose skins origin, custom and customB each dress every slot; the shirt is a mesh.</summary>
+	static SkeletonDataAsset Outfits()
+	{
+		var data = new SkeletonData();
+		data.slotNames.AddRange(new[] { "top", "pants", "shirt", "glove", "shoe" });
+		foreach (string name in new[] { "origin", "custom", "customB" })
+		{
+			var skin = new Skin(name);
+			for (int i = 0; i < data.slotNames.Count; i++)
+				skin.SetAttachment(i, data.slotNames[i], i == 2 ? (Attachment)new MeshAttachment(name + "/shirt") : new RegionAttachment(name + "/" + data.slotNames[i]));
+			data.skins.Add(skin);
+		}
+		data.defaultSkin = data.skins[0];
+		SkeletonDataAsset asset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
+		asset.skeletonData = data;
+		return asset;
+	}
+
+	[Fact]
+	public void WorkingClothesGlovesAndShoesChangeTheCharactersAttachments()
+	{
+		StartGame();
+		SpineChangeObj dress = null;
+		MountRefactor clothes = null, gloveB = null, gloveA = null, shoes = null;
+		ArmsUpMount goggles = null;
+		Engine.Build(() =>
+		{
+			SkeletonDataAsset outfits = Outfits();
+			Hero.gameObject.AddComponent<SkeletonAnimator>().skeletonDataAsset = outfits;
+			dress = Hero.gameObject.AddComponent<SpineChangeObj>();
+			dress.Exskel = outfits;
+			dress.slotNameLst = new List<string> { "top", "pants" };
+			dress.attachmentNameLst = new List<string> { "top", "pants" };
+			dress.globeSlotNameLst = dress.globeAttachnameLst = new List<string> { "glove" };
+			dress.shoesSlotNameLst = dress.shoesAttachnameLst = new List<string> { "shoe" };
+			dress.topClothColor = Color.red;
+			var linked = Hero.gameObject.AddComponent<LinkedMesh>();
+			linked.Exskel = outfits;
+			linked.atlasAsset = ScriptableObject.CreateInstance<AtlasAsset>();
+			linked.atlasAsset.atlas = new Atlas();
+			linked.slotName2 = linked.parentAttachment2 = "pants";
+			linked.skinOfParent = "customB";
+
+			clothes = Item<MountRefactor>("WorkingClothes", new Vector3(0f, 3f, 0f));
+			var work = clothes.gameObject.AddComponent<WorkingClothes>();
+			work.originSprite = Scenes.Sprite("OwnClothes");
+			work.top = Scenes.Obj("Top", clothes.transform, Vector3.zero, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+			work.bottom = Scenes.Obj("Bottom", clothes.transform, Vector3.zero, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+			gloveB = Item<MountRefactor>("GlovesB", new Vector3(1f, 3f, 0f));
+			gloveB.gameObject.AddComponent<WorkingGlobe>().isTypeA = false;
+			gloveA = Item<MountRefactor>("GlovesA", new Vector3(2f, 3f, 0f));
+			gloveA.gameObject.AddComponent<WorkingGlobe>();
+			shoes = Item<MountRefactor>("Shoes", new Vector3(3f, 3f, 0f), MountType.Foot);
+			shoes.gameObject.AddComponent<WorkingShoes>();
+			goggles = Item<ArmsUpMount>("Goggles", new Vector3(4f, 3f, 0f), MountType.Eye);
+			goggles.gameObject.AddComponent<WorkingGoggle>().wornSprite = Scenes.Sprite("GogglesOn");
+		});
+		Engine.Step();
+		Skeleton skeleton = Hero.GetComponent<SkeletonAnimator>().skeleton;
+		string Worn(string slot) => skeleton.FindSlot(slot).Attachment?.Name;
+		Assert.Equal("customB/pants", Worn("pants"));
+
+		Drop(clothes, Hero.transform.position + new Vector3(0f, -0.3f, 0f));
+		Assert.Equal(new[] { "custom/top", "custom/pants", "custom/shirt" }, new[] { Worn("top"), Worn("pants"), Worn("shirt") });
+		Assert.True(clothes.GetComponent<WorkingClothes>().isChanged);
+		Assert.Same(Scenes.Sprite("OwnClothes"), clothes.GetComponent<SpriteRenderer>().sprite);
+		Assert.Equal(Color.red, clothes.GetComponent<WorkingClothes>().top.color);
+		Assert.NotNull(Find("ClothesWear(Clone)"));
+
+		Drop(gloveB, Part("RightHand").position);
+		Assert.Equal("customB/glove", Worn("glove"));
+		Assert.False(gloveB.gameObject.activeSelf);
+		// New gloves put the worn pair back at the hand, from where it falls.
+		Drop(gloveA, Part("RightHand").position);
+		Engine.Run(1f);
+		Assert.Equal("custom/glove", Worn("glove"));
+		Assert.False(gloveA.gameObject.activeSelf);
+		Assert.True(gloveB.gameObject.activeSelf);
+		Assert.Equal(Part("RightHand").position.x, gloveB.transform.position.x, 3);
+		Assert.Equal(OnGround, gloveB.transform.position.y, 2);
+		Drop(shoes, Part("Foot").position);
+		Assert.Equal("custom/shoe", Worn("shoe"));
+		Assert.False(shoes.gameObject.activeSelf);
+		Drop(goggles, Part("Eye").position);
+		Assert.Same(Part("Eye"), goggles.transform.parent);
+		Assert.Same(Scenes.Sprite("GogglesOn"), goggles.GetComponent<SpriteRenderer>().sprite);
+
+		// The work clothes dropped again give back the character's own, and the gloves and shoes
+		// fall at its feet.
+		Drop(clothes, Hero.transform.position + new Vector3(0f, -0.3f, 0f));
+		Engine.Run(1f);
+		Assert.Equal(new[] { "origin/top", "origin/pants", "origin/shirt", "origin/glove", "origin/shoe" },
+			new[] { Worn("top"), Worn("pants"), Worn("shirt"), Worn("glove"), Worn("shoe") });
+		Assert.False(clothes.GetComponent<WorkingClothes>().isChanged);
+		foreach (MountRefactor worn in new[] { gloveA, shoes })
+		{
+			Assert.True(worn.gameObject.activeSelf);
+			Assert.Equal(Hero.transform.position.x, worn.transform.position.x, 3);
+			Assert.Equal(OnGround, worn.transform.position.y, 2);
+		}
 	}
 }
