@@ -82,9 +82,9 @@ public class CharacterTriggerFoot : JuingongTrigger
                     {
                         // Only type BandageB medicine heals, and only when a foot bandage already
                         // exists.
-                        if (mountTarget.GetComponent<Medicine>().medicineType == MedicineType.BandageB && transform.parent.Find("BandageFoot") != null)
+                        if (mountTarget.GetComponent<Medicine>().medicineType == MedicineType.BandageB && transform.Find("BandageFoot") != null)
                         {
-                            m_Parent.transform.GetComponent<BodyData>().DoHealBandage(transform.parent.Find("BandageFoot"));
+                            m_Parent.transform.GetComponent<BodyData>().DoHealBandage(transform.Find("BandageFoot"));
                             Destroy(mountTarget.gameObject);
                         }
                         mountTarget.AddEvent(ActionType.Down, this.gameObject, () => { }, 3);

@@ -84,7 +84,7 @@ public class CharacterTriggerHand : JuingongTrigger
                     // hand; otherwise it heals that bandage instead.
                     if (target.GetComponent<ArmsUpMount>() && medicine.medicineType != MedicineType.BandageB)
                         m_HandTarget = target;
-                    else if (target.GetComponent<ArmsUpMount>() && medicine.medicineType == MedicineType.BandageB && transform.parent.Find("BandageHand") == null)
+                    else if (target.GetComponent<ArmsUpMount>() && medicine.medicineType == MedicineType.BandageB && transform.Find("BandageHand") == null)
                         m_HandTarget = target;
 
                     // Fires 1.5 seconds of priority on release; the medicine type decides whether
@@ -94,9 +94,9 @@ public class CharacterTriggerHand : JuingongTrigger
                         if (medicine.medicineType == MedicineType.BandageB)
                         {
                             // 빵댄지 치료 방식 >> 만약 손에 붕대가 붙어있다면... else 들고오는 로직
-                            if (transform.parent.Find("BandageHand") != null)
+                            if (transform.Find("BandageHand") != null)
                             {
-                                m_Parent.transform.GetComponent<BodyData>().DoHealBandage(transform.parent.Find("BandageHand"));
+                                m_Parent.transform.GetComponent<BodyData>().DoHealBandage(transform.Find("BandageHand"));
                                 Destroy(target.gameObject);
                             }
                             else

@@ -81,11 +81,11 @@ public class HatTrigger:JuingongTrigger
                 {
                     trg.AddEvent(ActionType.Up, gameObject, delegate
                     {
-                        // Healing needs a BandageHat sibling; if there is none, the drop does
+                        // Healing needs a BandageHead child; if there is none, the drop does
                         // nothing and the item is kept.
-                        if (trg.GetComponent<Medicine>().medicineType == MedicineType.BandageB && transform.parent.Find("BandageHat") != null)
+                        if (trg.GetComponent<Medicine>().medicineType == MedicineType.BandageB && transform.Find("BandageHead") != null)
                         {
-                            m_Parent.transform.GetComponent<BodyData>().DoHealBandage(transform.parent.Find("BandageHat"));
+                            m_Parent.transform.GetComponent<BodyData>().DoHealBandage(transform.Find("BandageHead"));
                             Destroy(trg.gameObject);
                         }
 

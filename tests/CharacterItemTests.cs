@@ -268,4 +268,87 @@ public class CharacterItemTests : GameTest
 			Assert.Equal(OnGround, worn.transform.position.y, 2);
 		}
 	}
+	/// <summary>The bandage prefabs BGHelper hands out, as the main scene holds them.</summary>
+	static void BandagePrefabs()
+	{
+		BGHelper helper = Find("Jungang/BGHelper").GetComponent<BGHelper>();
+		GameObject Prefab(string name) => Engine.Prefab(new GameObject(name, typeof(SpriteRenderer)));
+		helper.BandageHand = Prefab("BandageHand");
+		helper.BandageFoot = Prefab("BandageFoot");
+		helper.BandageHead = Prefab("BandageHead");
+		helper.BandageEye = Prefab("BandageEye");
+		helper.BandageB = Prefab("BandAidPatch");
+	}
+
+	[Fact]
+	public void BandagesMakeTheCharacterFrownAndABandAidHealsThem()
+	{
+		StartGame();
+		var spots = new[] { ("RightHand", "BandageHand", MountType.Hand), ("Foot", "BandageFoot", MountType.Foot), ("Hat", "BandageHead", MountType.Head), ("Eye", "BandageEye", MountType.Eye) };
+		Bandage[] bandages = null;
+		Medicine[] bandAids = null;
+		Engine.Build(() =>
+		{
+			BandagePrefabs();
+			bandages = spots.Select((s, i) => Item<Bandage>("Bandage" + i, new Vector3(i, 3f, 0f), s.Item3)).ToArray();
+			bandAids = spots.Take(3).Select((s, i) => Item<Medicine>("BandAid" + i, new Vector3(i - 3f, 3f, 0f))).ToArray();
+			foreach (Medicine m in bandAids) m.medicineType = MedicineType.BandageB;
+		});
+		for (int i = 0; i < spots.Length; i++)
+		{
+			Drop(bandages[i], Part(spots[i].Item1).position);
+			Assert.True(Shows(ExpressionType.Frown));
+			Engine.Step();
+			Assert.False(bandages[i]);
+			Assert.NotNull(Part(spots[i].Item1).Find(spots[i].Item2));
+		}
+		Assert.True(Played(SoriJongryu.Swing));
+		Assert.Equal(4, Hero.GetComponent<BodyData>().curBandageList.Count);
+
+		// A band-aid on a bandaged hand, foot or head takes the bandage off.
+		for (int i = 0; i < bandAids.Length; i++)
+		{
+			Drop(bandAids[i], Part(spots[i].Item1).position);
+			Assert.True(Shows(ExpressionType.Smile));
+			Engine.Step();
+			Assert.False(bandAids[i]);
+			Assert.Null(Part(spots[i].Item1).Find(spots[i].Item2));
+		}
+		Assert.True(Played(SoriJongryu.Healing));
+	}
+
+	[Fact]
+	public void IllnessTintsAndHeatsTheCharacterAndHealingCoolsIt()
+	{
+		StartGame();
+		BodyData body = Hero.GetComponent<BodyData>();
+		Color Tint()
+		{
+			var block = new MaterialPropertyBlock();
+			Hero.GetComponent<MeshRenderer>().GetPropertyBlock(block);
+			return block.GetColor("_FillColor");
+		}
+		var illnesses = new (System.Action, Color, ParticleJongryu)[]
+		{
+			(body.DoDiseaseCold, Color.red, ParticleJongryu.Dodisease),
+			(body.DoDiseaseVirusA, new Color(0f, 1f, 0f, 1f), ParticleJongryu.DodiseaseB),
+			(body.DoDiseaseVirusB, Color.blue, ParticleJongryu.DodiseaseC),
+			(body.DoDiseaseVirusD, Color.blue, ParticleJongryu.DodiseaseD),
+		};
+		foreach (var (fallIll, tint, particle) in illnesses)
+		{
+			fallIll();
+			Assert.Equal(tint, Tint());
+			Assert.Equal(40f, body.temperature);
+			Assert.True(body.isPatient);
+			Assert.NotNull(Find(particle + "(Clone)"));
+			Assert.True(Shows(ExpressionType.Frown));
+			body.DoHealing();
+			Assert.Equal(Color.white, Tint());
+			Assert.Equal(30f, body.temperature);
+			Assert.False(body.isPatient);
+			Assert.True(Shows(ExpressionType.Smile));
+		}
+		Assert.NotNull(Find("HealingParticle(Clone)"));
+	}
 }
