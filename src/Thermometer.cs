@@ -132,10 +132,10 @@ public class Thermometer : ArmsUpMount
         // in 20 steps.
         yield return new WaitForSeconds(animTimeLen/2);
 
-        for (int i = 0; i < 20; i++)
+        for (int i = 0; i <= 20; i++)
         {
             // The bar length scales to the temperature mapped from 10–45 onto 0–1, times 4; for
-            // example, 45 degrees on the final step gives close to 4.
+            // example, 45 degrees on the final step gives 4.
             var upImgLen = HelperMethods.Remap(i, 0, 20, 0, 4 * HelperMethods.Remap(characterTemper,10,45,0,1));
             var remappedTemper = HelperMethods.Remap(i, 0, 20, 0, characterTemper);
             theromometerUI.transform.GetChild(1).GetComponent<TextMesh>().text = remappedTemper.ToString() + "ºC";

@@ -351,4 +351,70 @@ public class CharacterItemTests : GameTest
 		}
 		Assert.NotNull(Find("HealingParticle(Clone)"));
 	}
+	/// <summary>A syringe-like tool: child 0 turns toward the patient, its child plays "syringeAnim" (1 s).</summary>
+	static T Injector<T>(string name, Vector3 pos) where T : ArmsUpMount
+	{
+		T tool = Item<T>(name, pos);
+		Transform tilt = Scenes.Obj("Tilt", tool.transform, Vector3.zero).transform;
+		Scenes.Obj("Body", tilt, Vector3.zero, typeof(Animation)).GetComponent<Animation>().AddClip(new AnimationClip("syringeAnim", 1f), "syringeAnim");
+		return tool;
+	}
+
+	[Fact]
+	public void SyringeReleasedOnASickCharacterHealsIt()
+	{
+		StartGame();
+		Syringe syringe = null;
+		Engine.Build(() =>
+		{
+			syringe = Injector<Syringe>("Syringe", new Vector3(1f, 3f, 0f));
+			syringe.ptc = syringe.gameObject.AddComponent<ParticleSystem>();
+		});
+		BodyData body = Hero.GetComponent<BodyData>();
+		body.DoDiseaseCold();
+		Vector3 start = syringe.transform.position;
+		Drop(syringe, Hero.transform.position + new Vector3(0f, -0.3f, 0f));
+		Assert.Equal(-20f, syringe.transform.position.z);
+		Assert.True(syringe.transform.GetChild(0).GetChild(0).GetComponent<Animation>().IsPlaying("syringeAnim"));
+		Engine.Run(0.6f);
+		Assert.True(syringe.ptc.isPlaying);
+		Assert.Equal(40f, body.temperature);
+		Engine.Run(0.5f);
+		Assert.Equal(30f, body.temperature);
+		Assert.True(Shows(ExpressionType.Smile));
+		Assert.True(Played(SoriJongryu.Healing));
+		Engine.Run(1f);
+		Assert.Equal((Vector2)start, (Vector2)syringe.transform.position);
+		Assert.Same(Robby, syringe.transform.parent);
+		Assert.True(Shows(ExpressionType.Neutral));
+	}
+
+	[Fact]
+	public void ThermometerOnASickCharacterCountsUpToItsTemperature()
+	{
+		StartGame();
+		Thermometer thermometer = null;
+		Engine.Build(() =>
+		{
+			thermometer = Injector<Thermometer>("Thermometer", new Vector3(1f, 3f, 0f));
+			GameObject ui = Engine.Prefab(new GameObject("ThermometerUI"));
+			Scenes.Obj("Bar", ui.transform, Vector3.zero, typeof(SpriteRenderer));
+			Scenes.Obj("Reading", ui.transform, Vector3.zero, typeof(TextMesh));
+			thermometer.thermometerUIObject = ui;
+		});
+		Hero.GetComponent<BodyData>().DoDiseaseCold();
+		Drop(thermometer, Hero.transform.position + new Vector3(0f, -0.3f, 0f));
+		Assert.True(Shows(ExpressionType.Open));
+		Transform ui = Hero.transform.Find("ThermometerUI(Clone)");
+		TextMesh reading = ui.GetChild(1).GetComponent<TextMesh>();
+		Engine.Run(0.75f);
+		Assert.InRange(float.Parse(reading.text.Replace("ºC", "")), 10f, 30f);
+		Engine.Run(0.5f);
+		Assert.Equal("40ºC", reading.text);
+		Assert.Equal(4f * 30f / 35f, ui.GetChild(0).localScale.y, 3);
+		Engine.Run(1.5f);
+		Assert.False(ui);
+		Assert.Equal(new Vector2(1f, 3.2f), (Vector2)thermometer.transform.position);
+		Assert.True(Shows(ExpressionType.Neutral));
+	}
 }
