@@ -417,4 +417,52 @@ public class CharacterItemTests : GameTest
 		Assert.Equal(new Vector2(1f, 3.2f), (Vector2)thermometer.transform.position);
 		Assert.True(Shows(ExpressionType.Neutral));
 	}
+	[Fact]
+	public void RingerMountsRecolourAndConnectTheIVAndTheGraphBeepsWhenTapped()
+	{
+		StartGame();
+		RingerPack pack = null;
+		RingerPackMount colour = null;
+		RingerLineMount line = null;
+		RingerGraph graph = null;
+		Engine.Build(() =>
+		{
+			pack = Scenes.Prop<RingerPack>("RingerPack", Robby, new Vector3(-4f, 1f, 0f), 1f, 2f);
+			Transform Part(string name) => Scenes.Obj(name, pack.transform, Vector3.zero, typeof(SpriteRenderer)).transform;
+			(pack.ringerA, pack.ringerB, pack.ringerLine_B, pack.ringerLineB, pack.ringerLineB_B) = (Part("A"), Part("B"), Part("Line_B"), Part("LineB"), Part("LineB_B"));
+			pack.ringerLine = Part("Line");
+			pack.ringerLine.gameObject.SetActive(false);
+			colour = Item<RingerPackMount>("RedRinger", new Vector3(0f, 3f, 0f));
+			colour.tgColor = Color.red;
+			line = Item<RingerLineMount>("RingerLine", new Vector3(1f, 3f, 0f));
+			graph = Scenes.Button<RingerGraph>("RingerGraph", Robby, new Vector3(-7f, 4f, -1f));
+			graph.rootTrs = Scenes.Obj("Root", graph.transform, new Vector3(-0.5f, 0f, 0f)).transform;
+			graph.linePoint = Engine.Prefab(new GameObject("Point", typeof(SpriteRenderer)));
+			graph.lineLen = 2f;
+			graph.pointNum = 4;
+		});
+		Drop(colour, pack.transform.position);
+		Engine.Step();
+		Assert.False(colour);
+		Assert.True(Played(SoriJongryu.RingerPack));
+		Assert.All(new[] { pack.ringerA, pack.ringerB, pack.ringerLine, pack.ringerLine_B, pack.ringerLineB, pack.ringerLineB_B },
+			part => Assert.Equal(Color.red, part.GetComponent<SpriteRenderer>().color));
+		Drop(line, pack.transform.position);
+		Engine.Step();
+		Assert.False(line);
+		Assert.True(Played(SoriJongryu.RingerPacKLine));
+		Assert.True(pack.ringerLine.gameObject.activeSelf);
+		Assert.False(pack.ringerLineB.gameObject.activeSelf);
+
+		// The graph's points stand lineLen / pointNum apart and wave within half a unit above the root.
+		Transform root = graph.rootTrs;
+		Assert.Equal(4, root.childCount);
+		Assert.Equal(root.position.x + 1.5f, root.GetChild(3).position.x, 3);
+		float before = root.GetChild(0).position.y;
+		Engine.Run(0.5f);
+		Assert.NotEqual(before, root.GetChild(0).position.y);
+		Assert.All(Enumerable.Range(0, 4), i => Assert.InRange(root.GetChild(i).position.y, root.position.y, root.position.y + 0.5f));
+		Tap(graph.transform.position);
+		Assert.True(Played(SoriJongryu.Beef));
+	}
 }
