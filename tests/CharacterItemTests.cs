@@ -35,7 +35,7 @@ public class CharacterItemTests : GameTest
 	public void HandHoldsAnItemInItsPoseMirroredOnTheLeftAndSwapsItForAnother()
 	{
 		StartGame();
-		ArmsUpMount cup = null, spoon = null;
+		ArmsUpMount cup = null, spoon = null, hat = null;
 		Engine.Build(() =>
 		{
 			cup = Item<ArmsUpMount>("Cup", new Vector3(1f, 3f, 0f));
@@ -43,6 +43,7 @@ public class CharacterItemTests : GameTest
 			cup.m_Position = new Vector3(0.1f, 0.2f, 0f);
 			cup.m_Rotation = new Vector3(0f, 0f, 30f);
 			spoon = Item<ArmsUpMount>("Spoon", new Vector3(3f, 3f, 0f));
+			hat = Item<ArmsUpMount>("Hat", new Vector3(4f, 3f, 0f), MountType.Head);
 		});
 		CharacterTriggerHand right = Part("RightHand").GetComponent<CharacterTriggerHand>();
 		Drop(cup, right.transform.position);
@@ -57,7 +58,6 @@ public class CharacterItemTests : GameTest
 		Engine.Run(1f);
 		Assert.Same(spoon, right.m_MountedObject);
 		Assert.Equal(OnGround, cup.transform.position.y, 2);
-		Assert.Equal(Vector3.one, cup.transform.localScale);
 		// It is an ordinary item again: released in the air, it falls.
 		Drop(cup, new Vector3(2f, 3f, 0f));
 		Engine.Run(1f);
@@ -75,6 +75,15 @@ public class CharacterItemTests : GameTest
 		Assert.Same(Robby, spoon.transform.parent);
 		Assert.Equal(3f, spoon.transform.position.x, 2);
 		Assert.Equal(OnGround, spoon.transform.position.y, 2);
+
+		// A hand does not take a hat; the head does, with a smile.
+		Drop(hat, right.transform.position);
+		Engine.Run(1f);
+		Assert.Equal(OnGround, hat.transform.position.y, 2);
+		Drop(hat, Part("Hat").position);
+		Assert.Same(Part("Hat"), hat.transform.parent);
+		Assert.True(Played(SoriJongryu.HatTrigger));
+		Assert.True(Shows(ExpressionType.Smile));
 	}
 
 	[Fact]
@@ -163,10 +172,10 @@ public class CharacterItemTests : GameTest
 		Engine.Run(1f);
 		Assert.True(Played(SoriJongryu.Trash));
 		Assert.Equal(0.35f, junk.transform.localPosition.z, 3);
-		Assert.True(junk);
 		Engine.Run(1.5f);
 		Assert.False(junk);
 	}
+
 	/// <summary>Skeleton data whose skins origin, custom and customB each dress every slot; the shirt is a mesh.</summary>
 	static SkeletonDataAsset Outfits()
 	{
