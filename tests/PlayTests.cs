@@ -1,0 +1,167 @@
+using System;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Jobs J44-J53: toys, pool and slide, small house, boards, ladder, easel, drawer, weather, clock.</summary>
+public class PlayTests : GameTest
+{
+	static Transform Level => Find("Robby").transform;
+
+	static string[] Shots => Find("Jungang/Sounds").GetComponent<AudioSource>().playedOneShots.Select(c => c.name).ToArray();
+
+	static T Build<T>(Func<T> build)
+	{
+		T made = default(T);
+		Engine.Build(() => made = build());
+		return made;
+	}
+
+	/// <summary>A level character with the Snapper the slide, ladder and board look for.</summary>
+	static Juingong Kid(string name, Vector3 position)
+	{
+		Juingong kid = Scenes.Character(name, Level, position);
+		kid.gameObject.AddComponent<Snapper>();
+		return kid;
+	}
+
+	static Animation Clips(GameObject go, params string[] names)
+	{
+		var anim = go.AddComponent<Animation>();
+		foreach (string name in names) anim.AddClip(new AnimationClip(name, 1f), name);
+		return anim;
+	}
+
+	static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 1e-3f, "expected " + expected + ", got " + actual);
+
+	static void Drag(Vector3 from, Vector3 to)
+	{
+		Press(from);
+		DragTo(to);
+		Release();
+	}
+
+	[Fact]
+	public void BallInAHandPlaysBallUntilPickedAgain()
+	{
+		StartGame();
+		Juingong kid = Find("Robby/Juingong").GetComponent<Juingong>();
+		Ball ball = Build(() => Scenes.Prop<Ball>("PlayBall", Level, new Vector3(3f, 0f, 0f), 0.6f, 0.6f));
+		ball.m_Type = MountType.Hand;
+		Engine.Step();
+		Drag(ball.transform.position, kid.handTrigger.transform.position + new Vector3(0.1f, -0.1f, 0f));
+		Assert.Same(kid.handTrigger.transform, ball.transform.parent);
+		Assert.True(kid.m_Animator.GetBool("PlayBall"));
+		Press(ball.transform.position);
+		Assert.False(kid.m_Animator.GetBool("PlayBall"));
+		Assert.Null(kid.handTrigger.m_MountedObject);
+		Release();
+	}
+
+	[Fact]
+	public void ReleasedBalloonFloatsUpAndPopsAfterItsFourthPress()
+	{
+		StartGame();
+		Balloon balloon = Build(() => Scenes.Prop<Balloon>("Balloon", Level, new Vector3(0f, 1f, 0f), 0.8f, 1f));
+		Engine.Step();
+		for (int i = 1; i <= 3; i++)
+		{
+			float y = balloon.transform.position.y;
+			Tap(balloon.transform.position);
+			Engine.Run(0.5f);
+			Assert.True(balloon.transform.position.y > y, "press " + i);
+		}
+		Assert.DoesNotContain("PopBalloon", Shots);
+		Tap(balloon.transform.position);
+		Engine.Step();
+		Assert.True(balloon == null);
+		Assert.Contains("PopBalloon", Shots);
+		Assert.Equal(4, Shots.Count(s => s == "BalloonTouch"));
+	}
+
+	static BlockToy Block(string name, Vector3 position)
+	{
+		BlockToy block = Scenes.Prop<BlockToy>(name, Level, position);
+		block.gameObject.layer = Scenes.BlockToyLayer;
+		block.holder = Scenes.Obj("Holder", block.transform, Vector3.zero).transform;
+		block.anim = Clips(block.gameObject, "BlockAnim", "BlockAnimIdle", "BlockAnimFall");
+		return block;
+	}
+
+	[Fact]
+	public void BlockDroppedOnABlockStacksAndCarriesTheOnesAbove()
+	{
+		StartGame();
+		BlockToy a = null, b = null, c = null;
+		Engine.Build(() =>
+		{
+			a = Block("BlockA", new Vector3(-4f, -1f, 0f));
+			b = Block("BlockB", new Vector3(-2f, -1f, 0f));
+			c = Block("BlockC", new Vector3(0f, -1f, 0f));
+		});
+		Engine.Step();
+		Drag(b.transform.position, a.transform.position);
+		Assert.Same(a.holder, b.transform.parent);
+		Near(new Vector2(-4f, 0f), (Vector2)b.transform.position);
+		Assert.True(a.anim.IsPlaying("BlockAnim") && b.anim.IsPlaying("BlockAnim"));
+		Assert.Contains("BlockSpring", Shots);
+		// A block dropped on the bottom one goes to the top of its stack.
+		Drag(c.transform.position, a.transform.position);
+		Assert.Same(b.holder, c.transform.parent);
+		Assert.Equal((b.transform, c.transform), (a.childBlock, b.childBlock));
+		Engine.Run(1f);
+		// Picking the middle block takes the top one along and leaves the bottom one.
+		Press(b.transform.position);
+		DragTo(new Vector3(2f, 3f, 0f));
+		Assert.Null(a.childBlock);
+		Assert.Equal((1, 2), (b.index, c.index));
+		Assert.Equal(b.transform.position.x, c.transform.position.x, 3);
+		Assert.Equal(b.transform.position.y + 1f, c.transform.position.y, 3);
+		Near(new Vector2(-4f, -1f), (Vector2)a.transform.position);
+		Release();
+	}
+
+	[Fact]
+	public void TubeDroppedOnATubeStacksOnIt()
+	{
+		StartGame();
+		TubeToy low = null, high = null;
+		Engine.Build(() =>
+		{
+			low = Scenes.Prop<TubeToy>("TubeLow", Level, new Vector3(2f, -1f, 0f));
+			high = Scenes.Prop<TubeToy>("TubeHigh", Level, new Vector3(4f, -1f, 0f));
+			low.gameObject.layer = high.gameObject.layer = Scenes.BlockToyLayer;
+			// Tubes stay where they are let go: nothing in TubeToy turns a fall off once stacked.
+			low.m_UseGravity = high.m_UseGravity = false;
+		});
+		Engine.Step();
+		Drag(high.transform.position, low.transform.position + new Vector3(0f, 0.2f, 0f));
+		Engine.Run(1f);
+		Assert.Same(low.transform, high.transform.parent);
+		Near(new Vector3(0f, 0.5f, -0.05f), high.transform.localPosition);
+	}
+
+	[Fact]
+	public void TrailToyStaysOnItsLineWithinItsRange()
+	{
+		StartGame();
+		TrailToy toy = Build(() =>
+		{
+			TrailToy t = Scenes.Prop<TrailToy>("Trail", Level, new Vector3(-6f, 3f, 0f));
+			t.minX = -8f;
+			t.maxX = -4f;
+			t.IsCanSlide = true;
+			return t;
+		});
+		Engine.Step();
+		Press(toy.transform.position);
+		DragTo(new Vector3(0f, 5f, 0f), 5);
+		Near(new Vector3(-4f, 3f, -5.49f), toy.transform.position);
+		Release();
+		Engine.Run(1f);
+		Near(new Vector3(-4f, 3f, -5.49f), toy.transform.position);
+		Drag(toy.transform.position, new Vector3(-9.5f, 3f, 0f));
+		Engine.Run(1f);
+		Near(new Vector3(-8f, 3f, -5.49f), toy.transform.position);
+	}
+}
