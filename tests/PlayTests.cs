@@ -28,8 +28,19 @@ public class PlayTests : GameTest
 	static Animation Clips(GameObject go, params string[] names)
 	{
 		var anim = go.AddComponent<Animation>();
-		foreach (string name in names) anim.AddClip(new AnimationClip(name, 1f), name);
+		foreach (string name in names) anim.AddClip(new AnimationClip(name, 5f), name);
 		return anim;
+	}
+
+	/// <summary>An object of the level with a trigger area and component T (not ordered by depth).</summary>
+	static T Area<T>(string name, Transform parent, Vector3 position, float width, float height) where T : Component
+	{
+		GameObject go = Scenes.Obj(name, parent, position);
+		Scenes.Box(go, width, height, true);
+		go.AddComponent<Rigidbody2D>().isKinematic = true;
+		T t = go.AddComponent<T>();
+		if (t is SunserMulchae s) s.m_CanOrder = false;
+		return t;
 	}
 
 	static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 1e-3f, "expected " + expected + ", got " + actual);
@@ -95,14 +106,14 @@ public class PlayTests : GameTest
 		BlockToy a = null, b = null, c = null;
 		Engine.Build(() =>
 		{
-			a = Block("BlockA", new Vector3(-4f, -1f, 0f));
-			b = Block("BlockB", new Vector3(-2f, -1f, 0f));
-			c = Block("BlockC", new Vector3(0f, -1f, 0f));
+			a = Block("BlockA", new Vector3(-1f, -1f, 0f));
+			b = Block("BlockB", new Vector3(1f, -1f, 0f));
+			c = Block("BlockC", new Vector3(3.5f, -1f, 0f));
 		});
 		Engine.Step();
 		Drag(b.transform.position, a.transform.position);
 		Assert.Same(a.holder, b.transform.parent);
-		Near(new Vector2(-4f, 0f), (Vector2)b.transform.position);
+		Near(new Vector2(-1f, 0f), (Vector2)b.transform.position);
 		Assert.True(a.anim.IsPlaying("BlockAnim") && b.anim.IsPlaying("BlockAnim"));
 		Assert.Contains("BlockSpring", Shots);
 		// A block dropped on the bottom one goes to the top of its stack.
@@ -117,7 +128,7 @@ public class PlayTests : GameTest
 		Assert.Equal((1, 2), (b.index, c.index));
 		Assert.Equal(b.transform.position.x, c.transform.position.x, 3);
 		Assert.Equal(b.transform.position.y + 1f, c.transform.position.y, 3);
-		Near(new Vector2(-4f, -1f), (Vector2)a.transform.position);
+		Near(new Vector2(-1f, -1f), (Vector2)a.transform.position);
 		Release();
 	}
 
@@ -163,5 +174,78 @@ public class PlayTests : GameTest
 		Drag(toy.transform.position, new Vector3(-9.5f, 3f, 0f));
 		Engine.Run(1f);
 		Near(new Vector3(-8f, 3f, -5.49f), toy.transform.position);
+	}
+
+	static Pool BuildPool()
+	{
+		Pool pool = Area<Pool>("Pool", Level, new Vector3(-1f, -1f, 2f), 3f, 1.5f);
+		pool.animA = Clips(Scenes.Obj("BallA", pool.transform, Vector3.zero), "BallA_anim", "BallA_anim_Loop");
+		pool.animB = Clips(Scenes.Obj("BallB", pool.transform, Vector3.zero), "BallB_anim", "BallB_anim_Loop");
+		return pool;
+	}
+
+	[Fact]
+	public void CharacterInThePoolPlaysUntilTakenOut()
+	{
+		StartGame();
+		Juingong kid = null;
+		Pool pool = null;
+		Engine.Build(() =>
+		{
+			pool = BuildPool();
+			kid = Kid("Kid", new Vector3(-8f, 1f, 0f));
+		});
+		Engine.Run(1f);
+		Drag(kid.transform.position, pool.transform.position);
+		Assert.True(kid.m_Animator.GetBool("PlayInthePool"));
+		Assert.True(pool.animA.IsPlaying("BallA_anim_Loop") && pool.animB.IsPlaying("BallB_anim_Loop"));
+		Engine.Run(1f);
+		Press(kid.transform.position);
+		DragTo(new Vector3(2f, 3f, 0f));
+		Assert.False(kid.m_Animator.GetBool("PlayInthePool"));
+		Assert.False(pool.animA.isPlaying || pool.animB.isPlaying);
+		Release();
+	}
+
+	[Fact]
+	public void CharacterOnTheSlideSeatRidesItAndANewSeatComes()
+	{
+		StartGame();
+		Juingong kid = null;
+		Sliding slide = null;
+		Engine.Build(() =>
+		{
+			slide = Area<Sliding>("Slide", Level, new Vector3(4f, 1f, 1f), 1f, 1f);
+			slide.Pool = BuildPool();
+			slide.slidingStartHolder = Scenes.Obj("Start", slide.transform, new Vector3(0f, 1f, -0.5f)).transform;
+			var ride = new AnimationClip("SlidingOn", 2f);
+			ride.AddEvent(new AnimationEvent { time = 2f, functionName = "FinishAnim" });
+			GameObject Seat(Transform parent)
+			{
+				SlidingSnapper seat = Area<SlidingSnapper>("Seat", parent, Vector3.zero, 1.5f, 1.5f);
+				seat.gameObject.AddComponent<Animation>().AddClip(ride, "SlidingOn");
+				seat.sliding = slide;
+				return seat.gameObject;
+			}
+			Seat(slide.slidingStartHolder);
+			slide.SlidingPrefab = Engine.Prefab(Seat(null));
+			kid = Kid("Kid", new Vector3(-8f, 1f, 0f));
+		});
+		Engine.Run(1f);
+		Transform first = slide.slidingStartHolder.GetChild(0);
+		Drag(kid.transform.position, first.position);
+		Assert.Same(first, kid.transform.parent);
+		Near(Vector3.zero, kid.transform.localPosition);
+		Assert.True(first.GetComponent<Animation>().IsPlaying("SlidingOn"));
+		Assert.Contains("SlidingEffect", Shots);
+		Engine.Run(2f);
+		Assert.Same(Jungang.CharInitHolder, kid.transform.parent);
+		Assert.True(kid.m_UseGravity && kid.m_CanOrder);
+		Assert.True(first == null);
+		Transform next = slide.slidingStartHolder.GetChild(0);
+		Assert.Equal("Seat(Clone)", next.name);
+		Assert.Same(slide, next.GetComponent<SlidingSnapper>().sliding);
+		Assert.True(slide.Pool.animA.IsPlaying("BallA_anim"));
+		Assert.Contains("BallShake", Shots);
 	}
 }
