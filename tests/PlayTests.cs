@@ -248,4 +248,103 @@ public class PlayTests : GameTest
 		Assert.True(slide.Pool.animA.IsPlaying("BallA_anim"));
 		Assert.Contains("BallShake", Shots);
 	}
+
+	static SmallHouse House()
+	{
+		SmallHouse house = Area<SmallHouse>("SmallHouse", Level, new Vector3(-1f, 1f, 2f), 3f, 3f);
+		house.holderPos = Scenes.Obj("HolderPos", house.transform, new Vector3(0f, -1f, -1f)).transform;
+		house.m_StateName = "SitDownHouse";
+		return house;
+	}
+
+	[Fact]
+	public void ChildInTheSmallHouseSitsAtItsSpotUntilPicked()
+	{
+		StartGame();
+		SmallHouse house = null;
+		Juingong kid = null;
+		Engine.Build(() =>
+		{
+			house = House();
+			kid = Kid("Kid", new Vector3(-8f, 1f, 0f));
+			kid.isChild = true;
+		});
+		Engine.Run(1f);
+		Drag(kid.transform.position, house.transform.position);
+		Engine.Run(1f);
+		Assert.Same(house.holderPos, kid.transform.parent);
+		Near(Vector3.zero, kid.transform.localPosition);
+		Assert.True(kid.m_Animator.GetBool("SitDownHouse"));
+		Assert.Equal(StateTypes.SitDownHouse, kid.curStateTypes);
+		Press(kid.transform.position);
+		Assert.Same(Level, kid.transform.parent);
+		Assert.False(kid.m_Animator.GetBool("SitDownHouse"));
+		Assert.Equal(StateTypes.Idle, kid.curStateTypes);
+		DragTo(new Vector3(-6f, 3f, 0f));
+		Release();
+		Engine.Run(1f);
+		Assert.Equal(-0.5f, kid.transform.position.y, 3);
+	}
+
+	[Fact]
+	public void SmallHouseTakesItemsButNotBalloonsOrGrownUps()
+	{
+		StartGame();
+		SmallHouse house = null;
+		ArmsUpMount toy = null;
+		Balloon balloon = null;
+		Juingong adult = null;
+		Engine.Build(() =>
+		{
+			house = House();
+			toy = Scenes.Prop<ArmsUpMount>("Toy", Level, new Vector3(-8f, 2f, 0f));
+			balloon = Scenes.Prop<Balloon>("Balloon", Level, new Vector3(-6.5f, 2f, 0f));
+			balloon.m_UseGravity = false;
+			adult = Kid("Adult", new Vector3(2.5f, 1f, 0f));
+		});
+		Engine.Run(1f);
+		Drag(toy.transform.position, house.transform.position);
+		Assert.Same(house.holderPos, toy.transform.parent);
+		Assert.False(toy.m_UseGravity);
+		Drag(adult.transform.position, house.transform.position);
+		Engine.Run(1f);
+		Assert.Same(Level, adult.transform.parent);
+		Assert.False(adult.m_Animator.GetBool("SitDownHouse"));
+		Drag(balloon.transform.position, house.transform.position + Vector3.up);
+		Assert.Same(Level, balloon.transform.parent);
+	}
+
+	static SandArmsUpMount Sand(Vector3 position)
+	{
+		SandArmsUpMount sand = Scenes.Prop<SandArmsUpMount>("Sand", Level, position);
+		sand.GetComponent<BoxCollider2D>().isTrigger = true;
+		sand.gameObject.AddComponent<Snapper>();
+		sand.gameObject.AddComponent<SandCastleHolder>().m_SnapName = "Sand";
+		return sand;
+	}
+
+	[Fact]
+	public void SandPiecesStackOnTheCastle()
+	{
+		StartGame();
+		SandCastleHolder castle = null;
+		SandArmsUpMount first = null, second = null;
+		Engine.Build(() =>
+		{
+			castle = Area<SandCastleHolder>("Castle", Level, new Vector3(3.5f, -1f, 0f), 1f, 1f);
+			castle.m_SnapName = "Sand";
+			first = Sand(new Vector3(-7f, 1f, 0f));
+			second = Sand(new Vector3(-8.5f, 1f, 0f));
+		});
+		Engine.Run(1f);
+		Drag(first.transform.position, castle.transform.position);
+		Assert.Same(castle.transform, first.transform.parent);
+		Near(new Vector3(0f, 1f, -0.05f), first.transform.localPosition);
+		Near(Vector3.one * 0.8f, first.transform.localScale);
+		Drag(second.transform.position, first.transform.position);
+		Assert.Same(first.transform, second.transform.parent);
+		Near(new Vector3(3.5f, 0.8f, 0f), (Vector2)second.transform.position);
+		Assert.Equal(2, Shots.Count(s => s == "Bang"));
+		Assert.NotNull(Find("ClothesWear(Clone)"));
+	}
 }
