@@ -347,4 +347,68 @@ public class PlayTests : GameTest
 		Assert.Equal(2, Shots.Count(s => s == "Bang"));
 		Assert.NotNull(Find("ClothesWear(Clone)"));
 	}
+
+	[Fact]
+	public void CharacterOnTheBoardRidesItAsTheBoardSlides()
+	{
+		StartGame();
+		RollerBoard board = null;
+		BoardSnapperHolder seat = null;
+		Juingong kid = null;
+		Engine.Build(() =>
+		{
+			board = Scenes.Prop<RollerBoard>("Board", Level, new Vector3(2.5f, -1.25f, 0f), 3f, 0.5f);
+			board.IsCanSlide = true;
+			seat = Area<BoardSnapperHolder>("BoardSeat", board.transform, new Vector3(0f, 0.4f, -0.1f), 1f, 0.6f);
+			seat.m_SnapName = "Foot";
+			kid = Kid("Kid", new Vector3(-8f, 1f, 0f));
+		});
+		Engine.Run(1f);
+		Drag(kid.transform.position, seat.transform.position + new Vector3(0f, 0.85f, 0f));
+		Engine.Run(0.5f);
+		Assert.Same(seat.transform, kid.transform.parent);
+		Near(new Vector3(0f, 2.11f, -0.1f), kid.transform.localPosition);
+		Assert.True(kid.m_Animator.GetBool("Board2"));
+		// A flick of the board: it slides on after the release and takes its rider along.
+		Press(board.transform.position + new Vector3(1.3f, 0f, 0f));
+		DragTo(board.transform.position + new Vector3(4f, 0f, 0f), 4);
+		Release();
+		float released = board.transform.position.x;
+		Engine.Run(1.5f);
+		Assert.True(board.transform.position.x > released + 1f);
+		Assert.Equal(board.transform.position.x, kid.transform.position.x, 3);
+		Assert.Equal(new[] { "SkateBoardOff", "SkateBoardOn" }, Shots.Where(s => s.StartsWith("SkateBoard")));
+		Press(kid.transform.position);
+		Assert.Same(Jungang.CharInitHolder, kid.transform.parent);
+		Assert.False(kid.m_Animator.GetBool("Board2") || seat.m_HoldingObject);
+		Release();
+	}
+
+	[Fact]
+	public void CharacterOnTheLadderClimbsAndComesDownWhenPicked()
+	{
+		StartGame();
+		LadderSnapper ladder = null;
+		Juingong kid = null;
+		Engine.Build(() =>
+		{
+			ladder = Area<LadderSnapper>("Ladder", Level, new Vector3(2.5f, 1f, 2f), 1f, 3f);
+			Clips(ladder.gameObject, "LadderOn");
+			ladder.slot = Scenes.Obj("Slot", ladder.transform, new Vector3(0f, 0.5f, -0.5f)).transform;
+			kid = Kid("Kid", new Vector3(-8f, 1f, 0f));
+		});
+		Engine.Run(1f);
+		Drag(kid.transform.position, ladder.transform.position);
+		Assert.Same(ladder.slot, kid.transform.parent);
+		Near(Vector3.zero, kid.transform.localPosition);
+		Assert.True(ladder.GetComponent<Animation>().IsPlaying("LadderOn"));
+		Assert.True(kid.m_Animator.GetBool("Climbing"));
+		Engine.Run(1f);
+		Press(kid.transform.position);
+		Assert.Same(Jungang.CharInitHolder, kid.transform.parent);
+		Assert.False(kid.m_Animator.GetBool("Climbing"));
+		Release();
+		Engine.Run(1f);
+		Assert.Equal(-0.5f, kid.transform.position.y, 3);
+	}
 }
