@@ -1,5 +1,6 @@
 using System;
 using System.Linq;
+using GoogleMobileAds.Api;
 using UnityEngine;
 using Xunit;
 
@@ -410,5 +411,213 @@ public class PlayTests : GameTest
 		Release();
 		Engine.Run(1f);
 		Assert.Equal(-0.5f, kid.transform.position.y, 3);
+	}
+
+	static readonly Color Blue = new Color(0f, 0f, 1f, 1f), Red = new Color(1f, 0f, 0f, 1f), Green = new Color(0f, 1f, 0f, 1f);
+
+	/// <summary>An easel of 3 by 2 centred at (-1, 4) with its paper and the dot it paints.</summary>
+	static T Easel<T>() where T : BaneungMulchae
+	{
+		GameObject go = Scenes.Obj("Easel", Level, new Vector3(-1f, 4f, 2f));
+		Scenes.Box(go, 3f, 2f);
+		T easel = go.AddComponent<T>();
+		easel.m_CanOrder = false;
+		Scenes.Obj("paper", go.transform, new Vector3(0f, 0f, -0.1f));
+		GameObject dot = Engine.Prefab(new GameObject("Dot", typeof(SpriteRenderer)));
+		typeof(T).GetField("linePoint").SetValue(easel, dot);
+		return easel;
+	}
+
+	static SpriteRenderer[] Dots(Component easel) => easel.transform.Find("paper").GetComponentsInChildren<SpriteRenderer>();
+
+	[Fact]
+	public void HoldingThePointerOnTheEaselPaintsInTheSwatchColour()
+	{
+		StartGame();
+		DrawEasel easel = null;
+		EaselSelectColor swatch = null;
+		Engine.Build(() =>
+		{
+			easel = Easel<DrawEasel>();
+			easel.colorList = new System.Collections.Generic.List<Color> { Red, Green };
+			Transform palette = Scenes.Obj("Palette", easel.transform, Vector3.zero).transform;
+			swatch = Scenes.Button<EaselSelectColor>("Swatch", palette, new Vector3(2.5f, 0f, -0.2f));
+			swatch.curColor = Blue;
+		});
+		Engine.Step();
+		Tap(swatch.transform.position);
+		Assert.Equal(Blue, easel.curColor);
+		Assert.Empty(Dots(easel));
+		Press(new Vector3(-2f, 4f, 0f));
+		Assert.Single(Dots(easel));
+		DragTo(new Vector3(0f, 4.5f, 0f));
+		SpriteRenderer[] dots = Dots(easel);
+		Assert.True(dots.Length > 10);
+		Assert.All(dots, d => Assert.Equal(Blue, d.color));
+		Assert.All(dots, d => Assert.InRange(d.transform.position.x, -2f, 0f));
+		Release();
+		// Each stroke on the easel ends with a colour of its list.
+		Assert.Contains(easel.curColor, easel.colorList);
+	}
+
+	[Fact]
+	public void ReservationEaselKeepsItsColourAndAStrokeOffThePaperBreaks()
+	{
+		StartGame();
+		DrawEaselReservation easel = Build(() => Easel<DrawEaselReservation>());
+		easel.curColor = Green;
+		Engine.Step();
+		Press(new Vector3(-2f, 4.8f, 0f));
+		DragTo(new Vector3(-2f, 6f, 0f), 4);
+		DragTo(new Vector3(0f, 6f, 0f), 4);
+		DragTo(new Vector3(0f, 4.8f, 0f), 4);
+		Release();
+		SpriteRenderer[] dots = Dots(easel);
+		Assert.NotEmpty(dots);
+		Assert.All(dots, d => Assert.Equal(Green, d.color));
+		// Nothing is painted between where the stroke left the paper and where it came back.
+		Assert.DoesNotContain(dots, d => d.transform.position.x > -1.5f && d.transform.position.x < -0.5f);
+		Assert.Equal(Green, easel.curColor);
+	}
+
+	[Fact]
+	public void ItemInTheDrawerTakesItsSnappedScaleAndGetsItsOwnBack()
+	{
+		StartGame();
+		DrawerSnapperHolder drawer = null;
+		DrawerSnapper toy = null;
+		Engine.Build(() =>
+		{
+			drawer = Area<DrawerSnapperHolder>("DrawerSlot", Level, new Vector3(2.5f, 1f, 1f), 1.5f, 1f);
+			drawer.m_SnapName = "Toy";
+			toy = Scenes.Prop<ArmsUpMount>("Toy", Level, new Vector3(-7f, 1f, 0f)).gameObject.AddComponent<DrawerSnapper>();
+			toy.originScale = Vector3.one;
+			toy.snappedScale = new Vector3(0.5f, 0.5f, 1f);
+		});
+		Engine.Run(1f);
+		Drag(toy.transform.position, drawer.transform.position);
+		Engine.Run(0.5f);
+		Assert.Same(drawer, toy.m_Parent);
+		Near(new Vector3(0f, 0f, -0.05f), toy.transform.localPosition);
+		Near(toy.snappedScale, toy.transform.localScale);
+		Press(toy.transform.position);
+		Assert.Same(Level, toy.transform.parent);
+		Near(Vector3.one, toy.transform.localScale);
+		DragTo(new Vector3(-3f, 2f, 0f));
+		Release();
+		Engine.Run(1f);
+		Near(Vector3.one, toy.transform.localScale);
+		Assert.Equal(Vector3.one, toy.GetComponent<ArmsUpMount>().m_ManualInitScale);
+	}
+
+	static WeatherController Weather()
+	{
+		Transform panel = Scenes.Obj("WeatherButton", Find("Jungang/GUI/Button").transform, new Vector3(880f, 300f, 0f)).transform;
+		foreach (string name in new[] { "Night", "Sunset", "Day", "Rain" })
+			Scenes.Obj(name, panel, Vector3.zero).AddComponent<BoxCollider>().enabled = false;
+		var weather = Scenes.Obj("Weather", Find("Jungang").transform, Vector3.zero).AddComponent<WeatherController>();
+		weather.buttonSpace = 100f;
+		Scenes.Obj("RainSound", weather.transform, Vector3.zero, typeof(AudioSource)).GetComponent<AudioSource>().loop = true;
+		return weather;
+	}
+
+	[Fact]
+	public void WeatherButtonOpensAndClosesItsPanelButNotWhileLocked()
+	{
+		StartGame();
+		WeatherController weather = Build(Weather);
+		Transform[] buttons = Find("Jungang/GUI/Button/WeatherButton").transform.Cast<Transform>().ToArray();
+		Engine.Step();
+		int requests = InterstitialAd.Requests;
+		weather.PushButton();
+		Engine.Run(1.5f);
+		for (int i = 0; i < buttons.Length; i++)
+		{
+			Assert.Equal(-100f * (i + 1), buttons[i].localPosition.x, 3);
+			Assert.True(buttons[i].GetComponent<BoxCollider>().enabled);
+		}
+		Assert.Equal(requests + 1, InterstitialAd.Requests);
+		weather.PushButton();
+		Engine.Run(1.5f);
+		Assert.All(buttons, b => Assert.Equal(0f, b.localPosition.x, 3));
+		Assert.All(buttons, b => Assert.False(b.GetComponent<BoxCollider>().enabled));
+		Jungang.guiHelper.LockOpen();
+		weather.PushButton();
+		Engine.Run(1.5f);
+		Assert.All(buttons, b => Assert.Equal(0f, b.localPosition.x, 3));
+		Assert.Equal(requests + 1, InterstitialAd.Requests);
+	}
+
+	[Fact]
+	public void SkyBlendsToNightSunsetAndDayAndRainToggles()
+	{
+		StartGame();
+		WeatherController weather = null;
+		BackgroundBlending[] skies = null;
+		ParticleSystem rain = null;
+		Engine.Build(() =>
+		{
+			weather = Weather();
+			var front = Scenes.Obj("CamFront", Level, Vector3.zero, typeof(SpriteRenderer)).transform;
+			Transform group = Scenes.Obj("BGSkyGroup", Level, Vector3.zero).transform;
+			skies = new[] { "Sky", "Cloud" }.Select(name =>
+			{
+				var sky = Scenes.Obj(name, group, Vector3.zero).AddComponent<BackgroundBlending>();
+				Scenes.Obj("bg", sky.transform, Vector3.zero, typeof(SpriteRenderer));
+				sky.camfrontSprite = front;
+				(sky.DayTimeColor, sky.SunsetColor, sky.NightColor) = (Color.white, Red, Blue);
+				(sky.DayTimeFrontColor, sky.SunsetFrontColor, sky.NightFrontColor) = (Color.clear, Red * 0.5f, Blue * 0.5f);
+				return sky;
+			}).ToArray();
+			rain = Scenes.Obj("RainParticle", Level, Vector3.zero, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+		});
+		SpriteRenderer Bg(BackgroundBlending sky) => sky.transform.Find("bg").GetComponent<SpriteRenderer>();
+		SpriteRenderer front = skies[0].camfrontSprite.GetComponent<SpriteRenderer>();
+		weather.ToNight();
+		Engine.Run(0.5f);
+		// A change asked during a blend is ignored.
+		weather.ToDayTime();
+		Engine.Run(1f);
+		Assert.All(skies, s => Assert.Equal(Blue, Bg(s).color));
+		Assert.Equal(Blue * 0.5f, front.color);
+		weather.ToSunSet();
+		Engine.Run(1.1f);
+		Assert.All(skies, s => Assert.Equal(Red, Bg(s).color));
+		weather.ToDayTime();
+		Engine.Run(1.1f);
+		Assert.All(skies, s => Assert.Equal(Color.white, Bg(s).color));
+		Assert.Equal(Color.clear, front.color);
+		AudioSource sound = weather.transform.Find("RainSound").GetComponent<AudioSource>();
+		weather.ToRainyDay();
+		Assert.True(rain.isPlaying && sound.isPlaying);
+		weather.ToRainyDay();
+		Assert.False(rain.isPlaying || sound.isPlaying);
+	}
+
+	[Fact]
+	public void ClockHandsShowTheSystemTime()
+	{
+		StartGame();
+		Clock clock = Build(() =>
+		{
+			var c = Scenes.Obj("Clock", Level, new Vector3(0f, 6f, 3f)).AddComponent<Clock>();
+			c.hoursArm = Scenes.Obj("Hours", c.transform, Vector3.zero).transform;
+			c.minutesArm = Scenes.Obj("Minutes", c.transform, Vector3.zero).transform;
+			return c;
+		});
+		float Turn(float a, float b) => Math.Abs(((a - b) % 360f + 540f) % 360f - 180f);
+		void ShowsNow()
+		{
+			DateTime now = DateTime.Now;
+			float hours = (now.Hour % 12 + now.Minute / 60f + now.Second / 3600f) * 30f, minutes = now.Minute * 6f;
+			Assert.InRange(Turn(hours, clock.hoursArm.localEulerAngles.z), 0f, 0.1f);
+			Assert.InRange(Turn(minutes, clock.minutesArm.localEulerAngles.z), 0f, 6f);
+		}
+		Engine.Step();
+		ShowsNow();
+		// The hands are set again every second.
+		clock.hoursArm.localEulerAngles = clock.minutesArm.localEulerAngles = new Vector3(0f, 0f, 180f);
+		Engine.Run(1.1f);
+		ShowsNow();
 	}
 }
