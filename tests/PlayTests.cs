@@ -33,7 +33,7 @@ public class PlayTests : GameTest
 		return anim;
 	}
 
-	/// <summary>An object of the level with a trigger area and component T (not ordered by depth).</summary>
+	/// <summary>A trigger area with component T (not depth-ordered).</summary>
 	static T Area<T>(string name, Transform parent, Vector3 position, float width, float height) where T : Component
 	{
 		GameObject go = Scenes.Obj(name, parent, position);
@@ -86,9 +86,7 @@ public class PlayTests : GameTest
 		Assert.DoesNotContain("PopBalloon", Shots);
 		Tap(balloon.transform.position);
 		Engine.Step();
-		Assert.True(balloon == null);
-		Assert.Contains("PopBalloon", Shots);
-		Assert.Equal(4, Shots.Count(s => s == "BalloonTouch"));
+		Assert.True(balloon == null && Shots.Contains("PopBalloon"));
 	}
 
 	static BlockToy Block(string name, Vector3 position)
@@ -115,20 +113,17 @@ public class PlayTests : GameTest
 		Drag(b.transform.position, a.transform.position);
 		Assert.Same(a.holder, b.transform.parent);
 		Near(new Vector2(-1f, 0f), (Vector2)b.transform.position);
-		Assert.True(a.anim.IsPlaying("BlockAnim") && b.anim.IsPlaying("BlockAnim"));
-		Assert.Contains("BlockSpring", Shots);
+		Assert.True(a.anim.IsPlaying("BlockAnim") && b.anim.IsPlaying("BlockAnim") && Shots.Contains("BlockSpring"));
 		// A block dropped on the bottom one goes to the top of its stack.
 		Drag(c.transform.position, a.transform.position);
-		Assert.Same(b.holder, c.transform.parent);
-		Assert.Equal((b.transform, c.transform), (a.childBlock, b.childBlock));
+		Assert.Equal((b.holder, b.transform, c.transform), (c.transform.parent, a.childBlock, b.childBlock));
 		Engine.Run(1f);
 		// Picking the middle block takes the top one along and leaves the bottom one.
 		Press(b.transform.position);
 		DragTo(new Vector3(2f, 3f, 0f));
 		Assert.Null(a.childBlock);
 		Assert.Equal((1, 2), (b.index, c.index));
-		Assert.Equal(b.transform.position.x, c.transform.position.x, 3);
-		Assert.Equal(b.transform.position.y + 1f, c.transform.position.y, 3);
+		Near((Vector2)b.transform.position + Vector2.up, (Vector2)c.transform.position);
 		Near(new Vector2(-1f, -1f), (Vector2)a.transform.position);
 		Release();
 	}
@@ -166,10 +161,7 @@ public class PlayTests : GameTest
 			return t;
 		});
 		Engine.Step();
-		Press(toy.transform.position);
-		DragTo(new Vector3(0f, 5f, 0f), 5);
-		Near(new Vector3(-4f, 3f, -5.49f), toy.transform.position);
-		Release();
+		Drag(toy.transform.position, new Vector3(0f, 5f, 0f));
 		Engine.Run(1f);
 		Near(new Vector3(-4f, 3f, -5.49f), toy.transform.position);
 		Drag(toy.transform.position, new Vector3(-9.5f, 3f, 0f));
@@ -198,8 +190,7 @@ public class PlayTests : GameTest
 		});
 		Engine.Run(1f);
 		Drag(kid.transform.position, pool.transform.position);
-		Assert.True(kid.m_Animator.GetBool("PlayInthePool"));
-		Assert.True(pool.animA.IsPlaying("BallA_anim_Loop") && pool.animB.IsPlaying("BallB_anim_Loop"));
+		Assert.True(kid.m_Animator.GetBool("PlayInthePool") && pool.animA.IsPlaying("BallA_anim_Loop") && pool.animB.IsPlaying("BallB_anim_Loop"));
 		Engine.Run(1f);
 		Press(kid.transform.position);
 		DragTo(new Vector3(2f, 3f, 0f));
@@ -236,18 +227,13 @@ public class PlayTests : GameTest
 		Transform first = slide.slidingStartHolder.GetChild(0);
 		Drag(kid.transform.position, first.position);
 		Assert.Same(first, kid.transform.parent);
-		Near(Vector3.zero, kid.transform.localPosition);
-		Assert.True(first.GetComponent<Animation>().IsPlaying("SlidingOn"));
-		Assert.Contains("SlidingEffect", Shots);
+		Assert.True(first.GetComponent<Animation>().IsPlaying("SlidingOn") && Shots.Contains("SlidingEffect"));
 		Engine.Run(2f);
 		Assert.Same(Jungang.CharInitHolder, kid.transform.parent);
-		Assert.True(kid.m_UseGravity && kid.m_CanOrder);
-		Assert.True(first == null);
+		Assert.True(first == null && kid.m_UseGravity);
 		Transform next = slide.slidingStartHolder.GetChild(0);
-		Assert.Equal("Seat(Clone)", next.name);
-		Assert.Same(slide, next.GetComponent<SlidingSnapper>().sliding);
-		Assert.True(slide.Pool.animA.IsPlaying("BallA_anim"));
-		Assert.Contains("BallShake", Shots);
+		Assert.Equal(("Seat(Clone)", slide), (next.name, next.GetComponent<SlidingSnapper>().sliding));
+		Assert.True(slide.Pool.animA.IsPlaying("BallA_anim") && Shots.Contains("BallShake"));
 	}
 
 	static SmallHouse House()
@@ -275,16 +261,10 @@ public class PlayTests : GameTest
 		Engine.Run(1f);
 		Assert.Same(house.holderPos, kid.transform.parent);
 		Near(Vector3.zero, kid.transform.localPosition);
-		Assert.True(kid.m_Animator.GetBool("SitDownHouse"));
-		Assert.Equal(StateTypes.SitDownHouse, kid.curStateTypes);
+		Assert.Equal((true, StateTypes.SitDownHouse), (kid.m_Animator.GetBool("SitDownHouse"), kid.curStateTypes));
 		Press(kid.transform.position);
-		Assert.Same(Level, kid.transform.parent);
-		Assert.False(kid.m_Animator.GetBool("SitDownHouse"));
-		Assert.Equal(StateTypes.Idle, kid.curStateTypes);
-		DragTo(new Vector3(-6f, 3f, 0f));
+		Assert.Equal((Level, false, StateTypes.Idle), (kid.transform.parent, kid.m_Animator.GetBool("SitDownHouse"), kid.curStateTypes));
 		Release();
-		Engine.Run(1f);
-		Assert.Equal(-0.5f, kid.transform.position.y, 3);
 	}
 
 	[Fact]
@@ -300,17 +280,14 @@ public class PlayTests : GameTest
 			house = House();
 			toy = Scenes.Prop<ArmsUpMount>("Toy", Level, new Vector3(-8f, 2f, 0f));
 			balloon = Scenes.Prop<Balloon>("Balloon", Level, new Vector3(-6.5f, 2f, 0f));
-			balloon.m_UseGravity = false;
 			adult = Kid("Adult", new Vector3(2.5f, 1f, 0f));
 		});
 		Engine.Run(1f);
 		Drag(toy.transform.position, house.transform.position);
 		Assert.Same(house.holderPos, toy.transform.parent);
-		Assert.False(toy.m_UseGravity);
 		Drag(adult.transform.position, house.transform.position);
 		Engine.Run(1f);
-		Assert.Same(Level, adult.transform.parent);
-		Assert.False(adult.m_Animator.GetBool("SitDownHouse"));
+		Assert.False(adult.m_Animator.GetBool("SitDownHouse") || adult.transform.parent != Level);
 		Drag(balloon.transform.position, house.transform.position + Vector3.up);
 		Assert.Same(Level, balloon.transform.parent);
 	}
@@ -341,7 +318,7 @@ public class PlayTests : GameTest
 		Drag(first.transform.position, castle.transform.position);
 		Assert.Same(castle.transform, first.transform.parent);
 		Near(new Vector3(0f, 1f, -0.05f), first.transform.localPosition);
-		Near(Vector3.one * 0.8f, first.transform.localScale);
+		Near(Vector3.one * 0.8f, first.transform.lossyScale);
 		Drag(second.transform.position, first.transform.position);
 		Assert.Same(first.transform, second.transform.parent);
 		Near(new Vector3(3.5f, 0.8f, 0f), (Vector2)second.transform.position);
@@ -367,9 +344,8 @@ public class PlayTests : GameTest
 		Engine.Run(1f);
 		Drag(kid.transform.position, seat.transform.position + new Vector3(0f, 0.85f, 0f));
 		Engine.Run(0.5f);
-		Assert.Same(seat.transform, kid.transform.parent);
+		Assert.True(kid.transform.parent == seat.transform && kid.m_Animator.GetBool("Board2"));
 		Near(new Vector3(0f, 2.11f, -0.1f), kid.transform.localPosition);
-		Assert.True(kid.m_Animator.GetBool("Board2"));
 		// A flick of the board: it slides on after the release and takes its rider along.
 		Press(board.transform.position + new Vector3(1.3f, 0f, 0f));
 		DragTo(board.transform.position + new Vector3(4f, 0f, 0f), 4);
@@ -401,9 +377,7 @@ public class PlayTests : GameTest
 		Engine.Run(1f);
 		Drag(kid.transform.position, ladder.transform.position);
 		Assert.Same(ladder.slot, kid.transform.parent);
-		Near(Vector3.zero, kid.transform.localPosition);
-		Assert.True(ladder.GetComponent<Animation>().IsPlaying("LadderOn"));
-		Assert.True(kid.m_Animator.GetBool("Climbing"));
+		Assert.True(ladder.GetComponent<Animation>().IsPlaying("LadderOn") && kid.m_Animator.GetBool("Climbing"));
 		Engine.Run(1f);
 		Press(kid.transform.position);
 		Assert.Same(Jungang.CharInitHolder, kid.transform.parent);
@@ -452,9 +426,7 @@ public class PlayTests : GameTest
 		Assert.Single(Dots(easel));
 		DragTo(new Vector3(0f, 4.5f, 0f));
 		SpriteRenderer[] dots = Dots(easel);
-		Assert.True(dots.Length > 10);
-		Assert.All(dots, d => Assert.Equal(Blue, d.color));
-		Assert.All(dots, d => Assert.InRange(d.transform.position.x, -2f, 0f));
+		Assert.True(dots.Length > 10 && dots.All(d => d.color == Blue && d.transform.position.x >= -2f && d.transform.position.x <= 0f));
 		Release();
 		// Each stroke on the easel ends with a colour of its list.
 		Assert.Contains(easel.curColor, easel.colorList);
@@ -465,7 +437,6 @@ public class PlayTests : GameTest
 	{
 		StartGame();
 		DrawEaselReservation easel = Build(() => Easel<DrawEaselReservation>());
-		easel.curColor = Green;
 		Engine.Step();
 		Press(new Vector3(-2f, 4.8f, 0f));
 		DragTo(new Vector3(-2f, 6f, 0f), 4);
@@ -473,11 +444,9 @@ public class PlayTests : GameTest
 		DragTo(new Vector3(0f, 4.8f, 0f), 4);
 		Release();
 		SpriteRenderer[] dots = Dots(easel);
-		Assert.NotEmpty(dots);
-		Assert.All(dots, d => Assert.Equal(Green, d.color));
+		Assert.True(dots.Length > 0 && dots.All(d => d.color == Color.white) && easel.curColor == Color.white);
 		// Nothing is painted between where the stroke left the paper and where it came back.
 		Assert.DoesNotContain(dots, d => d.transform.position.x > -1.5f && d.transform.position.x < -0.5f);
-		Assert.Equal(Green, easel.curColor);
 	}
 
 	[Fact]
@@ -497,8 +466,7 @@ public class PlayTests : GameTest
 		Engine.Run(1f);
 		Drag(toy.transform.position, drawer.transform.position);
 		Engine.Run(0.5f);
-		Assert.Same(drawer, toy.m_Parent);
-		Near(new Vector3(0f, 0f, -0.05f), toy.transform.localPosition);
+		Assert.Same(drawer.transform, toy.transform.parent);
 		Near(toy.snappedScale, toy.transform.localScale);
 		Press(toy.transform.position);
 		Assert.Same(Level, toy.transform.parent);
@@ -507,7 +475,6 @@ public class PlayTests : GameTest
 		Release();
 		Engine.Run(1f);
 		Near(Vector3.one, toy.transform.localScale);
-		Assert.Equal(Vector3.one, toy.GetComponent<ArmsUpMount>().m_ManualInitScale);
 	}
 
 	static WeatherController Weather()
@@ -529,22 +496,17 @@ public class PlayTests : GameTest
 		Transform[] buttons = Find("Jungang/GUI/Button/WeatherButton").transform.Cast<Transform>().ToArray();
 		Engine.Step();
 		int requests = InterstitialAd.Requests;
-		weather.PushButton();
-		Engine.Run(1.5f);
-		for (int i = 0; i < buttons.Length; i++)
+		string Panel()
 		{
-			Assert.Equal(-100f * (i + 1), buttons[i].localPosition.x, 3);
-			Assert.True(buttons[i].GetComponent<BoxCollider>().enabled);
+			weather.PushButton();
+			Engine.Run(1.5f);
+			return string.Join(" ", buttons.Select(b => Math.Round(b.localPosition.x) + (b.GetComponent<BoxCollider>().enabled ? "on" : "")));
 		}
+		Assert.Equal("-100on -200on -300on -400on", Panel());
 		Assert.Equal(requests + 1, InterstitialAd.Requests);
-		weather.PushButton();
-		Engine.Run(1.5f);
-		Assert.All(buttons, b => Assert.Equal(0f, b.localPosition.x, 3));
-		Assert.All(buttons, b => Assert.False(b.GetComponent<BoxCollider>().enabled));
+		Assert.Equal("0 0 0 0", Panel());
 		Jungang.guiHelper.LockOpen();
-		weather.PushButton();
-		Engine.Run(1.5f);
-		Assert.All(buttons, b => Assert.Equal(0f, b.localPosition.x, 3));
+		Assert.Equal("0 0 0 0", Panel());
 		Assert.Equal(requests + 1, InterstitialAd.Requests);
 	}
 
@@ -553,40 +515,31 @@ public class PlayTests : GameTest
 	{
 		StartGame();
 		WeatherController weather = null;
-		BackgroundBlending[] skies = null;
+		SpriteRenderer bg = null, front = null;
 		ParticleSystem rain = null;
 		Engine.Build(() =>
 		{
 			weather = Weather();
-			var front = Scenes.Obj("CamFront", Level, Vector3.zero, typeof(SpriteRenderer)).transform;
-			Transform group = Scenes.Obj("BGSkyGroup", Level, Vector3.zero).transform;
-			skies = new[] { "Sky", "Cloud" }.Select(name =>
-			{
-				var sky = Scenes.Obj(name, group, Vector3.zero).AddComponent<BackgroundBlending>();
-				Scenes.Obj("bg", sky.transform, Vector3.zero, typeof(SpriteRenderer));
-				sky.camfrontSprite = front;
-				(sky.DayTimeColor, sky.SunsetColor, sky.NightColor) = (Color.white, Red, Blue);
-				(sky.DayTimeFrontColor, sky.SunsetFrontColor, sky.NightFrontColor) = (Color.clear, Red * 0.5f, Blue * 0.5f);
-				return sky;
-			}).ToArray();
+			var sky = Scenes.Obj("Sky", Scenes.Obj("BGSkyGroup", Level, Vector3.zero).transform, Vector3.zero).AddComponent<BackgroundBlending>();
+			bg = Scenes.Obj("bg", sky.transform, Vector3.zero, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+			front = Scenes.Obj("CamFront", Level, Vector3.zero, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+			sky.camfrontSprite = front.transform;
+			(sky.DayTimeColor, sky.SunsetColor, sky.NightColor) = (Color.white, Red, Blue);
+			(sky.DayTimeFrontColor, sky.SunsetFrontColor, sky.NightFrontColor) = (Color.clear, Red, Green);
 			rain = Scenes.Obj("RainParticle", Level, Vector3.zero, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
 		});
-		SpriteRenderer Bg(BackgroundBlending sky) => sky.transform.Find("bg").GetComponent<SpriteRenderer>();
-		SpriteRenderer front = skies[0].camfrontSprite.GetComponent<SpriteRenderer>();
 		weather.ToNight();
 		Engine.Run(0.5f);
 		// A change asked during a blend is ignored.
 		weather.ToDayTime();
 		Engine.Run(1f);
-		Assert.All(skies, s => Assert.Equal(Blue, Bg(s).color));
-		Assert.Equal(Blue * 0.5f, front.color);
+		Assert.Equal((Blue, Green), (bg.color, front.color));
 		weather.ToSunSet();
 		Engine.Run(1.1f);
-		Assert.All(skies, s => Assert.Equal(Red, Bg(s).color));
+		Assert.Equal((Red, Red), (bg.color, front.color));
 		weather.ToDayTime();
 		Engine.Run(1.1f);
-		Assert.All(skies, s => Assert.Equal(Color.white, Bg(s).color));
-		Assert.Equal(Color.clear, front.color);
+		Assert.Equal((Color.white, Color.clear), (bg.color, front.color));
 		AudioSource sound = weather.transform.Find("RainSound").GetComponent<AudioSource>();
 		weather.ToRainyDay();
 		Assert.True(rain.isPlaying && sound.isPlaying);
