@@ -6,6 +6,9 @@ public class Toast : ArmsUpMount
 
     public override void ActionUp(Vector3 mousePosition)
     {
+        // Out of a slot the toast falls and is ordered again; a toaster below turns both off.
+        m_UseGravity = true;
+        m_CanOrder = true;
         Ray ray = new Ray(transform.position, new Vector3(0, 0, -1));
         // A zero-distance cast with radius 0.5 works as an overlap test for a nearby toaster.
         RaycastHit2D[] hits = Physics2D.CircleCastAll(transform.position, 0.5f, Vector2.zero, 0);
