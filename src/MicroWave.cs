@@ -35,14 +35,14 @@ public class MicroWave : MonoBehaviour
                 // particle attached, and food that has one is switched to cooling.
                 if (holder.GetChild(i).transform.GetComponent<PantryFood>() != null)
                 {
-                    if (holder.transform.GetChild(i).GetComponent<ParticleCook>() == null)
+                    if (holder.transform.GetChild(i).GetComponentInChildren<ParticleCook>(true) == null)
                     {
 
                         JungangJojulja._Instance.m_Particles.CreateLocalParticle(ParticleJongryu.CookSmoke, holder.transform.GetChild(i), false);
                     }
                     else
                     {
-                        holder.transform.GetChild(i).GetComponent<ParticleCook>().SetCooling();
+                        holder.transform.GetChild(i).GetComponentInChildren<ParticleCook>(true).SetCooling();
 
                     }
                 }
@@ -66,7 +66,7 @@ public class MicroWave : MonoBehaviour
 
         // Cooking is applied only after the 2 s run ends, and the door opens after that.
         DoCook();
-        microWaveDoor.DoOpen();
+        microWaveDoor.PushDoor();
         yield return null;
 
     }

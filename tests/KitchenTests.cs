@@ -87,4 +87,66 @@ public class KitchenTests : GameTest
 		Assert.Equal(-1.25f, a.transform.position.y, 3);
 		Assert.Equal(0f, a.transform.position.z, 3);
 	}
+
+	[Fact]
+	public void MicrowaveCooksTheFoodInsideWithOneSmokeAndOpens()
+	{
+		StartGame();
+		MicroWave microwave = null;
+		MicrowaveDoor door = null;
+		MicroWaveButton button = null;
+		ArmsUpMount food = null;
+		Engine.Build(() =>
+		{
+			GameObject go = Scenes.Obj("MicroWave", Level, new Vector3(0f, 1f, -2f), typeof(SpriteRenderer), typeof(MicroWave));
+			Scenes.Box(go, 2f, 1.2f);
+			microwave = go.GetComponent<MicroWave>();
+			microwave.lightImg = Scenes.Obj("Light", go.transform, Vector3.zero).transform;
+			microwave.lightImg.gameObject.SetActive(false);
+			GameObject holder = Scenes.Obj("Holder", go.transform, new Vector3(0f, -0.3f, -0.1f), typeof(Rigidbody2D), typeof(MicroWaveHolder));
+			holder.GetComponent<MicroWaveHolder>().m_CanOrder = false;
+			microwave.holder = holder.transform;
+			// The door stands open to the left; the food holder shows only while it is open.
+			door = Scenes.Button<MicrowaveDoor>("Door", go.transform, new Vector3(0f, 0f, -0.3f));
+			door.OnTrs = Scenes.Obj("Opened", door.transform, Vector3.zero).transform;
+			door.OffTrs = Scenes.Obj("Closed", door.transform, Vector3.zero).transform;
+			door.OffTrs.gameObject.SetActive(false);
+			door.isOpen = true;
+			door.closedScale = new Vector2(2f, 1.2f);
+			door.openedOffset = new Vector2(-1.3f, 0f);
+			door.openedScale = new Vector2(0.6f, 1.2f);
+			door.GetComponent<BoxCollider2D>().offset = door.openedOffset;
+			door.GetComponent<BoxCollider2D>().size = door.openedScale;
+			door.gravityList = new System.Collections.Generic.List<Transform> { holder.transform };
+			microwave.microWaveDoor = door;
+			button = Scenes.Button<MicroWaveButton>("Button", go.transform, new Vector3(1.3f, 0f, -0.1f));
+			button.transform.localScale = Vector3.one * 0.4f;
+			button.btnImg = Scenes.Obj("ButtonOn", button.transform, Vector3.zero).transform;
+			button.btnImg.gameObject.SetActive(false);
+			button.microwave = microwave;
+			microwave.microButton = button;
+			food = Scenes.Prop<ArmsUpMount>("Food", Level, new Vector3(-4f, -1.25f, 0f), 0.5f, 0.5f);
+			food.gameObject.AddComponent<PantryFood>();
+		});
+		Engine.Step();
+		Drop(food, new Vector3(0f, 0.8f, 0f));
+		Assert.Same(microwave.holder, food.transform.parent);
+		// With the door open the button does nothing.
+		Tap(button.transform.position);
+		Assert.False(microwave.isOn);
+
+		for (int cook = 0; cook < 2; cook++)
+		{
+			Tap(door.transform.position + new Vector3(-1.3f, 0f, 0f));
+			Assert.False(door.isOpen || food.gameObject.activeInHierarchy);
+			Tap(button.transform.position);
+			Assert.True(microwave.isOn && microwave.lightImg.gameObject.activeSelf);
+			Engine.Run(2.1f);
+			Assert.False(microwave.isOn);
+			Assert.True(door.isOpen);
+			Assert.True(food.gameObject.activeInHierarchy);
+			ParticleCook smoke = Assert.Single(food.GetComponentsInChildren<ParticleCook>());
+			Assert.False(smoke.isTempHigh);
+		}
+	}
 }

@@ -66,7 +66,7 @@ namespace UnityEngine
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
 		public T[] GetComponents<T>() => gameObject.GetComponents<T>();
-		public T GetComponentInChildren<T>() => gameObject.GetComponentInChildren<T>();
+		public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
 		public T GetComponentInParent<T>() => gameObject.GetComponentInParent<T>();
 		public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
 		public void SendMessage(string methodName, object value = null) => gameObject.SendMessage(methodName, value);
@@ -155,13 +155,13 @@ namespace UnityEngine
 
 		public T[] GetComponents<T>() => m_Components.Where(c => !c.m_Destroyed).OfType<T>().ToArray();
 
-		public T GetComponentInChildren<T>()
+		public T GetComponentInChildren<T>(bool includeInactive = false)
 		{
-			T own = activeInHierarchy ? GetComponent<T>() : default(T);
+			T own = includeInactive || activeInHierarchy ? GetComponent<T>() : default(T);
 			if (own != null) return own;
 			foreach (Transform child in m_Transform)
 			{
-				T found = child.gameObject.GetComponentInChildren<T>();
+				T found = child.gameObject.GetComponentInChildren<T>(includeInactive);
 				if (found != null) return found;
 			}
 			return default(T);
