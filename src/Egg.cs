@@ -77,8 +77,8 @@ public class Egg : ArmsUpMount
     {
         if (Cook == false)
         {
-            // Cools only a single ParticleCook child whose emission rate is above 3.
-            if (transform.childCount == 1 && transform.GetChild(0).GetComponent<ParticleCook>() != null && transform.GetChild(0).GetComponent<ParticleCook>().tempPtcEmisstionRate > 3)
+            // Cools only a single ParticleCook child that still smokes (emission rate above 0).
+            if (transform.childCount == 1 && transform.GetChild(0).GetComponent<ParticleCook>() != null && transform.GetChild(0).GetComponent<ParticleCook>().tempPtcEmisstionRate > 0)
             {
                 transform.GetChild(0).GetComponent<ParticleCook>().SetCooling();
             }

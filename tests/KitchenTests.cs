@@ -54,8 +54,8 @@ public class KitchenTests : GameTest
 			lever = Scenes.Button<ToastLever>("Lever", go.transform, new Vector3(0.9f, 0f, -0.1f));
 			lever.transform.localScale = Vector3.one * 0.4f;
 			lever.toaster = toaster;
-			a = Scenes.Prop<Toast>("ToastA", Level, new Vector3(-3f, -1.25f, 0f), 0.5f, 0.5f);
-			b = Scenes.Prop<Toast>("ToastB", Level, new Vector3(-4f, -1.25f, 0f), 0.5f, 0.5f);
+			a = Scenes.Prop<Toast>("ToastA", Level, new Vector3(3.5f, -1.25f, 0f), 0.5f, 0.5f);
+			b = Scenes.Prop<Toast>("ToastB", Level, new Vector3(4.5f, -1.25f, 0f), 0.5f, 0.5f);
 			a.cookedToast = b.cookedToast = Scenes.Sprite("CookedToast");
 			a.UseAutoBgParent = b.UseAutoBgParent = true;
 		});
@@ -81,7 +81,7 @@ public class KitchenTests : GameTest
 		Assert.False(toaster.isOn);
 
 		// Taken out, the toast falls back onto the ground and takes its depth from the floor.
-		Drop(a, new Vector3(-3f, 2f, 0f));
+		Drop(a, new Vector3(3.5f, 2f, 0f));
 		Engine.Run(1f);
 		Assert.Same(Level, a.transform.parent);
 		Assert.Equal(-1.25f, a.transform.position.y, 3);
@@ -125,7 +125,7 @@ public class KitchenTests : GameTest
 			button.btnImg.gameObject.SetActive(false);
 			button.microwave = microwave;
 			microwave.microButton = button;
-			food = Scenes.Prop<ArmsUpMount>("Food", Level, new Vector3(-4f, -1.25f, 0f), 0.5f, 0.5f);
+			food = Scenes.Prop<ArmsUpMount>("Food", Level, new Vector3(4f, -1.25f, 0f), 0.5f, 0.5f);
 			food.gameObject.AddComponent<PantryFood>();
 		});
 		Engine.Step();
@@ -148,5 +148,109 @@ public class KitchenTests : GameTest
 			ParticleCook smoke = Assert.Single(food.GetComponentsInChildren<ParticleCook>());
 			Assert.False(smoke.isTempHigh);
 		}
+	}
+
+	static StoveHolder Stove()
+	{
+		GameObject go = Scenes.Obj("Stove", Level, new Vector3(0f, 0.5f, -2f), typeof(Rigidbody2D), typeof(StoveHolder));
+		Scenes.Box(go, 1.5f, 0.6f, true);
+		var stove = go.GetComponent<StoveHolder>();
+		stove.m_CanOrder = false;
+		stove.m_SnapTags.Add("Cookware");
+		return stove;
+	}
+
+	static T Cookware<T>(string name, Vector3 position, float width, float height, Vector2 colliderOffset) where T : StoveObject
+	{
+		T pot = Scenes.Prop<T>(name, Level, position, width, height);
+		pot.GetComponent<BoxCollider2D>().offset = colliderOffset;
+		pot.GetComponent<ObjectBottom>().m_Center += (Vector3)colliderOffset;
+		pot.tag = "Cookware";
+		pot.gameObject.AddComponent<AudioSource>();
+		pot.gameObject.AddComponent<Snapper>();
+		return pot;
+	}
+
+	[Fact]
+	public void PanOnTheStoveCooksTheEggAndStopsWhenTakenOff()
+	{
+		StartGame();
+		StoveHolder stove = null;
+		FryPan pan = null;
+		Egg egg = null;
+		Engine.Build(() =>
+		{
+			stove = Stove();
+			pan = Cookware<FryPan>("FryPan", new Vector3(9f, -1.2f, 0f), 1.4f, 0.6f, Vector2.zero);
+			pan.m_MusicSound = new AudioClip("Sizzle", 2f);
+			pan.holder = Scenes.Obj("Holder", pan.transform, new Vector3(0f, 0.1f, -0.05f)).transform;
+			egg = Scenes.Prop<Egg>("Egg", Level, new Vector3(4f, -1.3f, 0f), 0.4f, 0.4f);
+			egg.EggImgA = Scenes.Sprite("EggA");
+			egg.EggImgB = Scenes.Sprite("EggB");
+		});
+		Engine.Step();
+		AudioSource sizzle = pan.GetComponent<AudioSource>();
+		Drop(egg, pan.transform.position);
+		Assert.Same(pan.holder, egg.transform.parent);
+		Assert.True(Played(SoriJongryu.EggBreake));
+		Assert.Contains(egg.GetComponent<SpriteRenderer>().sprite, new[] { egg.EggImgA, egg.EggImgB });
+
+		var grab = new Vector3(0.55f, 0f, 0f);
+		Drop(pan, stove.transform.position, grab);
+		Engine.Run(0.5f);
+		Assert.Same(stove.transform, pan.transform.parent);
+		Assert.True(pan.isCooking && sizzle.isPlaying);
+		ParticleCook smoke = egg.GetComponentInChildren<ParticleCook>();
+		Assert.True(smoke.isTempHigh);
+		Engine.Run(1.5f);
+
+		// Taken out, the egg cools and the pan goes quiet; dropped back in the hot pan it sizzles.
+		Drop(egg, new Vector3(3.5f, 2f, 0f));
+		Assert.False(smoke.isTempHigh || sizzle.isPlaying);
+		Drop(egg, pan.transform.position);
+		Assert.True(smoke.isTempHigh && sizzle.isPlaying);
+
+		Drop(pan, new Vector3(9f, 0f, 0f), grab);
+		Assert.False(pan.isCooking || sizzle.isPlaying);
+		Engine.Run(1f);
+		Assert.Same(Level, pan.transform.parent);
+		Assert.Equal(-1.2f, pan.transform.position.y, 3);
+	}
+
+	[Fact]
+	public void KettleOnTheStoveSteamsAndItsLidOpensAndCloses()
+	{
+		StartGame();
+		StoveHolder stove = null;
+		Kettle kettle = null;
+		KettleTop top = null;
+		Engine.Build(() =>
+		{
+			stove = Stove();
+			kettle = Cookware<Kettle>("Kettle", new Vector3(9f, -1.1f, 0f), 0.8f, 0.8f, Vector2.zero);
+			kettle.m_MusicSound = new AudioClip("Boil", 2f);
+			kettle.smokeHolder = Scenes.Obj("Steam", kettle.transform, new Vector3(0.3f, 0.4f, -0.1f), typeof(ParticleSystem)).transform;
+			kettle.ptc = kettle.smokeHolder.GetComponent<ParticleSystem>();
+			top = Scenes.Button<KettleTop>("KettleTop", kettle.transform, new Vector3(0f, 0.35f, -0.1f));
+			top.transform.localScale = new Vector3(0.4f, 0.2f, 1f);
+			top.anim = Clips(top.gameObject, ("KettleOpen", null), ("KettleClose", null));
+		});
+		Engine.Step();
+		AudioSource boil = kettle.GetComponent<AudioSource>();
+		var grab = new Vector3(0f, -0.2f, 0f);
+		Drop(kettle, stove.transform.position, grab);
+		Engine.Run(1f);
+		Assert.Same(stove.transform, kettle.transform.parent);
+		Assert.True(boil.isPlaying && kettle.ptc.isPlaying);
+
+		Drop(kettle, new Vector3(9f, 0f, 0f), grab);
+		Assert.False(boil.isPlaying);
+		Engine.Run(1f);
+		Assert.False(kettle.ptc.isPlaying);
+
+		Tap(top.transform.position);
+		Assert.True(top.isOpen && top.anim.IsPlaying("KettleOpen"));
+		Tap(top.transform.position);
+		Assert.True(!top.isOpen && top.anim.IsPlaying("KettleClose"));
 	}
 }
