@@ -253,4 +253,68 @@ public class KitchenTests : GameTest
 		Tap(top.transform.position);
 		Assert.True(!top.isOpen && top.anim.IsPlaying("KettleClose"));
 	}
+
+	static ParticleSystem Particle(string name, Component parent) => Scenes.Obj(name, parent.transform, Vector3.zero, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
+
+	[Fact]
+	public void ValveAndFaucetRunWaterAndABucketUnderTheFaucetFills()
+	{
+		StartGame();
+		SinkDae sink = null;
+		SpriteRenderer bubbles = null;
+		PantryWaterValve valve = null;
+		FaucetButton hot = null;
+		Bucket bucket = null;
+		Engine.Build(() =>
+		{
+			sink = Scenes.Obj("SinkDae", Level, new Vector3(0f, 1f, -2f), typeof(SinkDae)).GetComponent<SinkDae>();
+			GameObject bubble = Scenes.Obj("Bubble", sink.transform, new Vector3(0f, 0f, -0.1f), typeof(SpriteRenderer), typeof(SincDaeBubble));
+			bubble.GetComponent<SincDaeBubble>().sincdae = sink;
+			bubble.GetComponent<SincDaeBubble>().bubbleAddTime = 0.05f;
+			bubbles = bubble.GetComponent<SpriteRenderer>();
+			valve = Scenes.Button<PantryWaterValve>("Valve", Level, new Vector3(1f, 2f, -2f));
+			valve.gameObject.AddComponent<AudioSource>();
+			valve.m_MusicSound = new AudioClip("Water", 2f);
+			valve.ptcA = Particle("WaterA", valve);
+			valve.ptcB = Particle("WaterB", valve);
+			valve.Sincdae = sink;
+			GameObject faucet = Scenes.Obj("Faucet", Level, new Vector3(8f, 2f, -2f), typeof(Faucet));
+			Scenes.Box(faucet, 0.5f, 0.5f);
+			hot = Scenes.Button<FaucetButton>("HotButton", Level, new Vector3(9f, 2.5f, -2f));
+			hot.gameObject.AddComponent<AudioSource>();
+			hot.m_MusicSound = valve.m_MusicSound;
+			hot.isHotButton = true;
+			hot.ptcA = Particle("WaterA", hot);
+			hot.ptcB = Particle("WaterB", hot);
+			hot.ptcC = Particle("Steam", hot);
+			hot.faucet = faucet.GetComponent<Faucet>();
+			bucket = Scenes.Prop<Bucket>("Bucket", Level, new Vector3(4f, -1.1f, 0f), 0.8f, 0.8f);
+			bucket.liquidTrs = Scenes.Obj("Water", bucket.transform, new Vector3(0f, -0.3f, -0.01f)).transform;
+		});
+		Engine.Step();
+		AudioSource valveSound = valve.GetComponent<AudioSource>(), hotSound = hot.GetComponent<AudioSource>();
+		Tap(valve.transform.position);
+		Assert.True(Played(SoriJongryu.FaucetOpen));
+		Assert.True(sink.isWaterOn && valve.ptcA.isPlaying && valve.ptcB.isPlaying && valveSound.isPlaying);
+		Engine.Run(0.5f);
+		Assert.True(bubbles.color.a < 0.01f);
+		Tap(valve.transform.position);
+		Assert.False(sink.isWaterOn || valve.ptcA.isPlaying || valve.ptcB.isPlaying || valveSound.isPlaying);
+		Engine.Run(0.5f);
+		Assert.True(bubbles.color.a > 0.99f);
+
+		Tap(hot.transform.position);
+		Assert.True(hot.faucet.isWaterOn && hot.ptcA.isPlaying && hot.ptcB.isPlaying && hot.ptcC.isPlaying && hotSound.isPlaying);
+		Carry(bucket, new Vector3(8f, 0.5f, 0f));
+		Engine.Run(0.5f);
+		Release();
+		float level = bucket.liquidTrs.localPosition.y;
+		Assert.InRange(level, -0.2f, -0.07f);
+		Tap(hot.transform.position);
+		Assert.False(hot.faucet.isWaterOn || hot.ptcC.isPlaying || hotSound.isPlaying);
+		Carry(bucket, new Vector3(8f, 0.5f, 0f));
+		Engine.Run(0.5f);
+		Release();
+		Assert.Equal(level, bucket.liquidTrs.localPosition.y);
+	}
 }
