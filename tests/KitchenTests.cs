@@ -9,10 +9,10 @@ public class KitchenTests : GameTest
 	static AudioSource SoundSource => Find("Jungang/Sounds").GetComponent<AudioSource>();
 	static bool Played(SoriJongryu sound) => SoundSource.playedOneShots.Any(c => c.name == sound.ToString());
 
-	/// <summary>Picks a prop (at an offset from its pivot), carries its pivot to a point and keeps holding it.</summary>
+	/// <summary>Picks a prop (at an offset from its collider's centre), carries its pivot to a point and keeps holding it.</summary>
 	static void Carry(Component item, Vector3 to, Vector3 grab = default(Vector3))
 	{
-		Press(item.transform.position + grab);
+		Press(item.GetComponent<Collider2D>().bounds.center + grab);
 		Vector3 offset = Camera.main.ScreenToWorldPoint(Input.mousePosition) - item.transform.position;
 		DragTo(to + offset);
 	}
@@ -160,11 +160,9 @@ public class KitchenTests : GameTest
 		return stove;
 	}
 
-	static T Cookware<T>(string name, Vector3 position, float width, float height, Vector2 colliderOffset) where T : StoveObject
+	static T Cookware<T>(string name, Vector3 position, float width, float height) where T : StoveObject
 	{
 		T pot = Scenes.Prop<T>(name, Level, position, width, height);
-		pot.GetComponent<BoxCollider2D>().offset = colliderOffset;
-		pot.GetComponent<ObjectBottom>().m_Center += (Vector3)colliderOffset;
 		pot.tag = "Cookware";
 		pot.gameObject.AddComponent<AudioSource>();
 		pot.gameObject.AddComponent<Snapper>();
@@ -181,7 +179,7 @@ public class KitchenTests : GameTest
 		Engine.Build(() =>
 		{
 			stove = Stove();
-			pan = Cookware<FryPan>("FryPan", new Vector3(9f, -1.2f, 0f), 1.4f, 0.6f, Vector2.zero);
+			pan = Cookware<FryPan>("FryPan", new Vector3(9f, -1.2f, 0f), 1.4f, 0.6f);
 			pan.m_MusicSound = new AudioClip("Sizzle", 2f);
 			pan.holder = Scenes.Obj("Holder", pan.transform, new Vector3(0f, 0.1f, -0.05f)).transform;
 			egg = Scenes.Prop<Egg>("Egg", Level, new Vector3(4f, -1.3f, 0f), 0.4f, 0.4f);
@@ -227,7 +225,7 @@ public class KitchenTests : GameTest
 		Engine.Build(() =>
 		{
 			stove = Stove();
-			kettle = Cookware<Kettle>("Kettle", new Vector3(9f, -1.1f, 0f), 0.8f, 0.8f, Vector2.zero);
+			kettle = Cookware<Kettle>("Kettle", new Vector3(9f, -1.1f, 0f), 0.8f, 0.8f);
 			kettle.m_MusicSound = new AudioClip("Boil", 2f);
 			kettle.smokeHolder = Scenes.Obj("Steam", kettle.transform, new Vector3(0.3f, 0.4f, -0.1f), typeof(ParticleSystem)).transform;
 			kettle.ptc = kettle.smokeHolder.GetComponent<ParticleSystem>();
@@ -316,5 +314,82 @@ public class KitchenTests : GameTest
 		Engine.Run(0.5f);
 		Release();
 		Assert.Equal(level, bucket.liquidTrs.localPosition.y);
+	}
+
+	/// <summary>A prop that pours: its pivot is the spout, just above its body (the pour ray starts there).</summary>
+	static T Pourer<T>(string name, Vector3 position, float width, float height) where T : SunserMulchae
+	{
+		T item = Scenes.Prop<T>(name, Level, position, width, height);
+		var offset = new Vector2(0f, -height / 2f - 0.1f);
+		item.GetComponent<BoxCollider2D>().offset = offset;
+		item.GetComponent<ObjectBottom>().m_Center += (Vector3)offset;
+		return item;
+	}
+
+	static T Cup<T>(string name, Vector3 position) where T : SunserMulchae
+	{
+		T cup = Scenes.Prop<T>(name, Level, position, 0.6f, 0.8f);
+		Transform liquid = Scenes.Obj("liquid", cup.transform, new Vector3(0f, -0.1f, -0.01f), typeof(SpriteRenderer)).transform;
+		Scenes.Obj("liquid", liquid, Vector3.zero, typeof(SpriteRenderer));
+		return cup;
+	}
+
+	static float WorldY(Component c) 
+	{
+		var block = new MaterialPropertyBlock();
+		c.GetComponent<SpriteRenderer>().GetPropertyBlock(block);
+		return block.GetFloat("_worldY");
+	}
+
+	[Fact]
+	public void JuiceBottleAndMixerPourIntoACupAndFruitMixes()
+	{
+		StartGame();
+		JuiceCup cup = null;
+		JuiceBottle bottle = null;
+		MixerMachine mixer = null;
+		MixerFruits fruit = null;
+		Engine.Build(() =>
+		{
+			cup = Cup<JuiceCup>("JuiceCup", new Vector3(0f, -1.1f, 0f));
+			cup.transform.Find("liquid").localScale = new Vector3(1f, 0f, 1f);
+			bottle = Pourer<ArmsUpMount>("JuiceBottle", new Vector3(3.5f, -0.4f, 0f), 0.5f, 1f).gameObject.AddComponent<JuiceBottle>();
+			Scenes.Obj("juiceLiquid", bottle.transform, new Vector3(0f, -0.6f, -0.01f), typeof(SpriteRenderer));
+			bottle.liquidColor = new Color(1f, 0.8f, 0f);
+			mixer = Pourer<JungryuckMulchae>("Mixer", new Vector3(8.5f, -0.3f, 0f), 0.8f, 1f).gameObject.AddComponent<MixerMachine>();
+			mixer.gameObject.AddComponent<Animator>();
+			Scenes.Obj("mixerMachineLiquid", mixer.transform, new Vector3(0f, -0.6f, -0.01f), typeof(SpriteRenderer));
+			fruit = Scenes.Prop<JungryuckMulchae>("Strawberry", Level, new Vector3(4.5f, -1.3f, 0f), 0.4f, 0.4f).gameObject.AddComponent<MixerFruits>();
+			fruit.color = Color.red;
+		});
+		Engine.Step();
+		Transform level = cup.transform.Find("liquid");
+		SpriteRenderer juice = level.Find("liquid").GetComponent<SpriteRenderer>();
+		Carry(bottle, cup.transform.position + new Vector3(0f, 0.2f, 0f));
+		Engine.Run(40 / 60f);
+		Release();
+		Assert.True(Played(SoriJongryu.WaterPouring));
+		Assert.InRange(level.localScale.y, 0.35f, 0.45f);
+		Assert.True(juice.color.b < 0.5f && juice.color.g > 0.7f);
+		Engine.Run(1f);
+		Assert.InRange(bottle.transform.position.y + 0.5f - WorldY(bottle.transform.Find("juiceLiquid")), 0.035f, 0.045f);
+
+		Drop(fruit, mixer.transform.position + new Vector3(0f, -0.6f, 0f));
+		Assert.True(Played(SoriJongryu.Mixing) && mixer.GetComponent<Animator>().GetBool("mixing"));
+		Assert.NotNull(Find("MixingParticle(Clone)"));
+		Assert.Equal(Color.red, mixer.curColor);
+		Engine.Run(1.1f);
+		Assert.False(fruit || mixer.GetComponent<Animator>().GetBool("mixing"));
+		Assert.InRange(mixer.subtOffset, 0.7f, 0.73f);
+
+		// The mixer's red blends into the yellow juice.
+		float green = juice.color.g;
+		Carry(mixer, cup.transform.position + new Vector3(0f, 0.2f, 0f));
+		Engine.Run(20 / 60f);
+		Assert.True(mixer.GetComponent<Animator>().GetBool("flowing"));
+		Release();
+		Assert.InRange(level.localScale.y, 0.55f, 0.65f);
+		Assert.InRange(juice.color.g, 0.05f, green - 0.2f);
+		Assert.InRange(mixer.subtOffset, 0.6f, 0.65f);
 	}
 }
