@@ -392,4 +392,62 @@ public class KitchenTests : GameTest
 		Assert.InRange(juice.color.g, 0.05f, green - 0.2f);
 		Assert.InRange(mixer.subtOffset, 0.6f, 0.65f);
 	}
+
+	[Fact]
+	public void CoffeeMachineFillsTheCupWithBeansAndTheCupPours()
+	{
+		StartGame();
+		CoffeeMachine machine = null;
+		CoffeeMachineCup cup = null;
+		CoffeeBeanPack beans = null;
+		CoffeeCup mug = null;
+		Engine.Build(() =>
+		{
+			machine = Scenes.Button<CoffeeMachine>("CoffeeMachine", Level, new Vector3(0f, 1f, -2f));
+			machine.GetComponent<BoxCollider2D>().size = new Vector2(1.6f, 1.6f);
+			machine.anim = Clips(machine.gameObject, ("CoffeMachineOpen", null), ("CoffeMachineClose", null), ("CoffeMachineUsing", null));
+			machine.coffemachineTopTrs = Scenes.Obj("Top", machine.transform, new Vector3(0f, 0.7f, -0.1f)).transform;
+			machine.coffeeWonduTrs = Scenes.Obj("Beans", machine.transform, Vector3.zero).transform;
+			machine.particleEmitPos = Scenes.Obj("EmitPos", machine.transform, new Vector3(0f, 0.8f, -0.5f)).transform;
+			cup = Pourer<CoffeeMachineCup>("CoffeeMachineCup", new Vector3(0f, 0.5f, -2.25f), 0.5f, 0.5f);
+			cup.liquidTrs = Scenes.Obj("Coffee", cup.transform, new Vector3(0f, -0.3f, -0.01f), typeof(SpriteRenderer)).transform;
+			cup.liquidColor = new Color(0.4f, 0.2f, 0.1f);
+			cup.Cm = machine;
+			GameObject holder = Scenes.Obj("CupHolder", machine.transform, new Vector3(0f, -0.5f, -0.2f), typeof(Rigidbody2D), typeof(CoffeeHolder));
+			Scenes.Box(holder, 0.8f, 0.6f, true);
+			var coffeeHolder = holder.GetComponent<CoffeeHolder>();
+			coffeeHolder.m_CanOrder = false;
+			coffeeHolder.m_SnapName = cup.name;
+			coffeeHolder.Cm = machine;
+			coffeeHolder.m_SnapObject = cup.gameObject.AddComponent<Snapper>();
+			beans = Scenes.Prop<CoffeeBeanPack>("CoffeeBeanPack", Level, new Vector3(4f, -1.1f, 0f), 0.5f, 0.8f);
+			mug = Cup<CoffeeCup>("CoffeeCup", new Vector3(8.5f, -1.1f, 0f));
+			mug.liquid = mug.transform.Find("liquid");
+			mug.liquid.localPosition = new Vector3(0f, -0.109f, -0.01f);
+		});
+		Engine.Step();
+		Assert.Same(cup, machine.CmCup);
+		Carry(beans, machine.transform.position + new Vector3(0f, 0.5f, 0f));
+		Engine.Run(0.2f);
+		Release();
+		Assert.True(machine.isFilled && Played(SoriJongryu.CoffeeBean));
+		Assert.NotNull(Find("ClothesWear(Clone)"));
+
+		Vector3 lid = machine.transform.position + new Vector3(0.5f, 0.5f, 0f);
+		Tap(lid);
+		Assert.True(machine.anim.IsPlaying("CoffeMachineOpen"));
+		Engine.Run(0.6f);
+		Tap(lid);
+		Engine.Run(2.2f);
+		Assert.True(Played(SoriJongryu.CoffeeMachine) && !machine.isFilled);
+		Assert.Equal(cup.transform.position.y, WorldY(cup.liquidTrs), 3);
+
+		Carry(cup, mug.transform.position + new Vector3(0f, 0.2f, 0f));
+		Assert.False(machine.cupIsIn);
+		Engine.Run(20 / 60f);
+		Release();
+		Assert.InRange(mug.liquid.localPosition.y, 0.08f, 0.11f);
+		Assert.True(mug.liquid.GetComponent<SpriteRenderer>().color.b < 0.5f);
+		Assert.InRange(cup.transform.position.y - WorldY(cup.liquidTrs), 0.07f, 0.1f);
+	}
 }
