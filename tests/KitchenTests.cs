@@ -450,4 +450,106 @@ public class KitchenTests : GameTest
 		Assert.True(mug.liquid.GetComponent<SpriteRenderer>().color.b < 0.5f);
 		Assert.InRange(cup.transform.position.y - WorldY(cup.liquidTrs), 0.07f, 0.1f);
 	}
+
+	static T Vending<T>(string name, Vector3 position) where T : BaneungMulchae
+	{
+		GameObject go = Scenes.Obj(name, Level, position, typeof(SpriteRenderer), typeof(T));
+		Scenes.Box(go, 1.2f, 2f);
+		Scenes.Obj("holder", go.transform, new Vector3(0f, -0.3f, -0.2f));
+		Scenes.Obj("Buttons", go.transform, new Vector3(0.4f, 0.5f, -0.1f));
+		go.GetComponent<T>().m_CanOrder = false;
+		return go.GetComponent<T>();
+	}
+
+	[Fact]
+	public void VendingButtonsEmitTheirItemsAndTheCoffeeFills()
+	{
+		StartGame();
+		CoffeeVendingMachine coffee = null;
+		VendingMachine snacks = null;
+		CoffeeVendingMachineButton coffeeButton = null;
+		VendingMachineButton snackButton = null;
+		Engine.Build(() =>
+		{
+			coffee = Vending<CoffeeVendingMachine>("CoffeeVendingMachine", new Vector3(0f, 1f, -1f));
+			coffeeButton = Scenes.Button<CoffeeVendingMachineButton>("Button", coffee.transform.Find("Buttons"), Vector3.zero);
+			VendingCoffeCup cup = Scenes.Prop<VendingCoffeCup>("VendingCoffeCup", null, Vector3.zero, 0.5f, 0.6f);
+			cup.liquid = Scenes.Obj("liquid", cup.transform, new Vector3(0f, 0.1f, -0.01f)).transform;
+			coffeeButton.emitObj = Engine.Prefab(cup.gameObject);
+			snacks = Vending<VendingMachine>("VendingMachine", new Vector3(8.5f, 1f, -1f));
+			snackButton = Scenes.Button<VendingMachineButton>("Button", snacks.transform.Find("Buttons"), Vector3.zero);
+			snackButton.lightObj = Scenes.Obj("Light", snacks.transform, new Vector3(0f, 0.8f, -0.1f), typeof(SpriteRenderer));
+			GameObject lit = Scenes.Obj("ButtonOnImg", snacks.transform, Vector3.zero);
+			for (int i = 0; i < 2; i++) Scenes.Obj("On" + i, lit.transform, Vector3.zero, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>().color = Color.clear;
+			snackButton.emitObj = Engine.Prefab(Scenes.Prop<VendingEatItem>("Snack", null, Vector3.zero, 0.4f, 0.4f).gameObject);
+		});
+		Engine.Step();
+		Tap(coffeeButton.transform.position);
+		Assert.True(Played(SoriJongryu.WaterpurifrierBeep));
+		VendingCoffeCup coffeeCup = coffee.transform.Find("holder").GetComponentInChildren<VendingCoffeCup>();
+		Assert.Equal(Vector3.one * 1.3f, coffeeCup.transform.localScale);
+		Engine.Run(1.5f);
+		Assert.Equal(new Vector3(0f, -0.6f, 0f), coffeeCup.transform.localPosition);
+		Assert.True(Played(SoriJongryu.CoffeeMachine));
+		Assert.Equal(0.17f, coffeeCup.liquid.localPosition.y, 3);
+
+		Tap(snackButton.transform.position);
+		Assert.True(Played(SoriJongryu.AtmBeep));
+		Engine.Run(0.9f);
+		SpriteRenderer on = snacks.transform.Find("ButtonOnImg").GetChild(0).GetComponent<SpriteRenderer>();
+		Assert.Equal(1f, on.color.a);
+		Assert.Null(snacks.transform.Find("holder").GetComponentInChildren<VendingEatItem>());
+		Engine.Run(0.5f);
+		Assert.Equal(0f, on.color.a);
+		Assert.True(Played(SoriJongryu.VendingDrop));
+		Assert.Equal("Snack(Clone)", snacks.transform.Find("holder").GetChild(0).name);
+	}
+
+	[Fact]
+	public void TakingTheFirstWaterCupEmitsTheNextAndACupUnderThePurifierFills()
+	{
+		StartGame();
+		Waterpurifrier purifier = null;
+		WaterpurifrierHolder holder = null;
+		WaterCup first = null;
+		Engine.Build(() =>
+		{
+			purifier = Scenes.Obj("Waterpurifrier", Level, new Vector3(0f, 1.5f, -1f), typeof(Waterpurifrier)).GetComponent<Waterpurifrier>();
+			purifier.waterSprite = Scenes.Obj("Water", purifier.transform, Vector3.zero, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+			purifier.waterLitSprite = Scenes.Obj("WaterLit", purifier.transform, Vector3.zero, typeof(SpriteRenderer)).GetComponent<SpriteRenderer>();
+			purifier.waterLitSprite.enabled = false;
+			purifier.bubbleTrs = purifier.waterSprite.transform;
+			Transform cups = Scenes.Obj("cupHolder", purifier.transform, new Vector3(-1.5f, -0.5f, -0.2f)).transform;
+			WaterCup cup = Scenes.Prop<WaterCup>("WaterCup", null, Vector3.zero, 0.5f, 0.6f);
+			cup.tag = "WaterCup";
+			cup.liquidTrs = Scenes.Obj("liquid", cup.transform, new Vector3(0f, -0.1f, -0.01f)).transform;
+			cup.liquidTrs.localScale = new Vector3(1f, 0f, 1f);
+			Scenes.Obj("liquid", cup.liquidTrs, Vector3.zero, typeof(SpriteRenderer));
+			cup.frontImgTrs = Scenes.Obj("front", cup.transform, new Vector3(0f, 0f, -0.02f)).transform;
+			cup.gameObject.AddComponent<JuiceCup>();
+			cup.gameObject.AddComponent<Snapper>();
+			purifier.cupObj = Engine.Prefab(cup.gameObject);
+			first = Object.Instantiate(cup, cups);
+			first.transform.localPosition = new Vector3(0f, -0.5f, 0f);
+			holder = Scenes.Obj("WaterHolder", purifier.transform, new Vector3(0.5f, -1.5f, -0.2f), typeof(Rigidbody2D), typeof(WaterpurifrierHolder)).GetComponent<WaterpurifrierHolder>();
+			Scenes.Box(holder.gameObject, 0.8f, 0.8f, true);
+			holder.m_CanOrder = false;
+			holder.m_SnapTags.Add("WaterCup");
+			holder.waterpurifrier = purifier;
+		});
+		Engine.Step();
+		float water = WorldY(purifier.waterSprite);
+		Drop(first, holder.transform.position);
+		Assert.True(Played(SoriJongryu.Tap) && Played(SoriJongryu.WaterpurifrierBeep));
+		WaterCup next = Assert.Single(purifier.transform.Find("cupHolder").GetComponentsInChildren<WaterCup>());
+		Assert.True(next != first && next.isAtWallNapkain && !first.isAtWallNapkain);
+		Assert.Same(holder.transform, first.transform.parent);
+		Engine.Run(1.1f);
+		Assert.True(purifier.waterLitSprite.enabled && Played(SoriJongryu.Bubble));
+		Assert.NotNull(Find("BubbleParticle(Clone)"));
+		Engine.Run(1f);
+		Assert.False(purifier.waterLitSprite.enabled);
+		Assert.Equal(1f, first.liquidTrs.localScale.y, 3);
+		Assert.True(WorldY(purifier.waterSprite) < water - 0.2f);
+	}
 }
