@@ -113,7 +113,9 @@ public class JungangJojulja : MonoBehaviour
 			// list position i.
 			for (int i = this.PlayAdsButtonList.Count - 1; i >= 0; i--) {
 				// Slot i must match list position i; for example, a list of 3 buttons unlocks
-				// slots 2, 1 and 0 in that order.
+				// slots 2, 1 and 0 in that order. A button already rewarded is destroyed and its
+				// slot saved, so it is passed over.
+				if (this.PlayAdsButtonList[i] == null) continue;
 				_Instance.localData.SetCharacterPossible(i);
 				Destroy(this.PlayAdsButtonList[i].gameObject);
 				this.PlayAdsButtonList[i].character.isLocked = false;

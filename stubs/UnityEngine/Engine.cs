@@ -360,7 +360,7 @@ namespace UnityEngine
 			{
 				if (c is MonoBehaviour mb) Retire(mb, c.gameObject.activeInHierarchy);
 				c.m_Destroyed = true;
-				c.gameObject.m_Components.Remove(c);
+				c.m_GameObject.m_Components.Remove(c);
 			}
 			else obj.m_Destroyed = true;
 		}

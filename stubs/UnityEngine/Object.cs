@@ -18,13 +18,19 @@ namespace UnityEngine
 			set { if (this is Component c) c.gameObject.m_Name = value; else m_Name = value; }
 		}
 
+		/// <summary>As in Unity, a destroyed object's engine side is gone: reaching it throws.</summary>
+		internal void CheckAlive()
+		{
+			if (m_Destroyed) throw new MissingReferenceException("The object of type '" + GetType().Name + "' has been destroyed but you are still trying to access it.");
+		}
+
 		static bool IsNull(Object o) => o is null || o.m_Destroyed;
 		public static bool operator ==(Object a, Object b) => IsNull(a) ? IsNull(b) : !IsNull(b) && ReferenceEquals(a, b);
 		public static bool operator !=(Object a, Object b) => !(a == b);
 		public static implicit operator bool(Object o) => !IsNull(o);
 		public override bool Equals(object o) => o is Object u ? this == u : o == null && IsNull(this);
 		public override int GetHashCode() => base.GetHashCode();
-		public override string ToString() => name;
+		public override string ToString() => m_Destroyed ? "null" : name;
 
 		public static void Destroy(Object obj) => Engine.Destroy(obj, 0f);
 		public static void Destroy(Object obj, float t) => Engine.Destroy(obj, t);
@@ -61,7 +67,7 @@ namespace UnityEngine
 	public class Component : Object
 	{
 		internal GameObject m_GameObject;
-		public GameObject gameObject => m_GameObject;
+		public GameObject gameObject { get { CheckAlive(); return m_GameObject; } }
 		public Transform transform => m_GameObject.transform;
 		public string tag { get { return gameObject.tag; } set { gameObject.tag = value; } }
 		public T GetComponent<T>() => gameObject.GetComponent<T>();
@@ -204,6 +210,8 @@ namespace UnityEngine
 				Engine.Send(mb, methodName, value == null ? null : new[] { value });
 		}
 	}
+
+	public class MissingReferenceException : Exception { public MissingReferenceException(string message) : base(message) { } }
 
 	[AttributeUsage(AttributeTargets.Field)] public sealed class HideInInspector : Attribute { }
 	[AttributeUsage(AttributeTargets.Field)] public sealed class SerializeField : Attribute { }

@@ -238,10 +238,12 @@ namespace UnityEngine
 			s_Contacts.UnionWith(now);
 		}
 
+		// A pair with a destroyed side goes quietly, as the destroyed collider's scripts are gone.
 		static void Notify((Collider2D a, Collider2D b) pair, string message)
 		{
-			if (pair.a) pair.a.SendMessage(message, pair.b);
-			if (pair.b) pair.b.SendMessage(message, pair.a);
+			if (!pair.a || !pair.b) return;
+			pair.a.SendMessage(message, pair.b);
+			pair.b.SendMessage(message, pair.a);
 		}
 	}
 
