@@ -32,6 +32,25 @@ public class CharacterItemTests : GameTest
 	}
 
 	[Fact]
+	public void ItemWithAnInputChildHandsItsPressOnToItsChildren()
+	{
+		StartGame();
+		ArmsUpMount lamp = null;
+		BaneungMulchae knob = null;
+		Engine.Build(() =>
+		{
+			lamp = Item<ArmsUpMount>("Lamp", new Vector3(1f, 3f, 0f));
+			lamp.gameObject.AddComponent<InputChildComponent>();
+			knob = Scenes.Obj("Knob", lamp.transform, Vector3.zero).AddComponent<BaneungMulchae>();
+			knob.m_CanOrder = false;
+		});
+		Press(lamp.transform.position);
+		Assert.True(knob.m_Pressed);
+		Release();
+		Assert.False(knob.m_Pressed);
+	}
+
+	[Fact]
 	public void HandHoldsAnItemInItsPoseMirroredOnTheLeftAndSwapsItForAnother()
 	{
 		StartGame();
