@@ -43,6 +43,27 @@ public class StartTests : GameTest
 	}
 
 	[Fact]
+	public void TouchDragsAPropAsThePointerDoes()
+	{
+		StartGame();
+		GameObject ball = Find("Robby/Ball");
+		Vector3 from = Screen(ball.transform.position), to = Screen(new Vector3(5f, 4f, 0f));
+		Input.SetTouches(new Touch { position = from, phase = TouchPhase.Began });
+		Engine.Step();
+		for (int i = 1; i <= 10; i++)
+		{
+			Input.SetTouches(new Touch { position = Vector3.Lerp(from, to, i / 10f), phase = TouchPhase.Moved });
+			Engine.Step();
+		}
+		Input.SetTouches(new Touch { position = to, phase = TouchPhase.Ended });
+		Engine.Step();
+		Input.SetTouches();
+		Engine.Run(1f);
+		Assert.Equal(5f, ball.transform.position.x, 2);
+		Assert.Equal(-1.2f, ball.transform.position.y, 2);
+	}
+
+	[Fact]
 	public void DragOnEmptyFloorPansTheCameraWithinItsLimits()
 	{
 		StartGame();

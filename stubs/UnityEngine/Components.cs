@@ -55,7 +55,6 @@ namespace UnityEngine
 	{
 		readonly MaterialPropertyBlock m_Block = new MaterialPropertyBlock();
 		public bool enabled { get; set; } = true;
-		public int sortingOrder { get; set; }
 		public void GetPropertyBlock(MaterialPropertyBlock block) => block.CopyFrom(m_Block);
 		public void SetPropertyBlock(MaterialPropertyBlock block) => m_Block.CopyFrom(block);
 	}
@@ -64,7 +63,6 @@ namespace UnityEngine
 	{
 		public Color color { get; set; } = Color.white;
 		public Sprite sprite { get; set; }
-		public bool flipX { get; set; }
 		public bool flipY { get; set; }
 	}
 
@@ -100,11 +98,10 @@ namespace UnityEngine
 		MinMaxCurve m_Rate = 10f;
 		public EmissionModule emission => new EmissionModule { m_System = this };
 		public bool isPlaying { get; private set; }
-		public bool isPaused { get; private set; }
 		public Color startColor { get; set; } = Color.white;
-		public void Play() { isPlaying = true; isPaused = false; }
-		public void Stop() { isPlaying = false; isPaused = false; }
-		public void Pause() { isPlaying = false; isPaused = true; }
+		public void Play() => isPlaying = true;
+		public void Stop() => isPlaying = false;
+		public void Pause() => isPlaying = false;
 	}
 
 	public class AudioClip : Object
@@ -245,7 +242,6 @@ namespace UnityEngine
 		public void SetInteger(string name, int value) => m_Parameters[name] = value;
 		public bool GetBool(string name) => m_Parameters.TryGetValue(name, out object v) && (bool)v;
 		public float GetFloat(string name) => m_Parameters.TryGetValue(name, out object v) ? (float)v : 0f;
-		public int GetInteger(string name) => m_Parameters.TryGetValue(name, out object v) ? (int)v : 0;
 
 		void ITicking.Tick()
 		{

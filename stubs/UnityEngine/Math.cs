@@ -210,9 +210,6 @@ namespace UnityEngine
 		public Vector3 center { get; set; }
 		public Vector3 extents { get; set; }
 		public Bounds(Vector3 center, Vector3 size) { this.center = center; extents = size * 0.5f; }
-		public Vector3 size => extents * 2f;
-		public Vector3 min => center - extents;
-		public Vector3 max => center + extents;
 	}
 
 	public struct LayerMask
@@ -235,10 +232,6 @@ namespace UnityEngine
 		public static int Clamp(int v, int min, int max) => v < min ? min : (v > max ? max : v);
 		public static float Clamp01(float v) => Clamp(v, 0f, 1f);
 		public static float Floor(float f) => (float)Math.Floor(f);
-		public static float Sin(float f) => (float)Math.Sin(f);
-		public static float Cos(float f) => (float)Math.Cos(f);
-		public static float Sqrt(float f) => (float)Math.Sqrt(f);
-		public static float Pow(float f, float p) => (float)Math.Pow(f, p);
 		public static float Lerp(float a, float b, float t) => a + (b - a) * Clamp01(t);
 		public static float MoveTowards(float current, float target, float maxDelta)
 		{
@@ -270,7 +263,6 @@ namespace UnityEngine
 	{
 		static System.Random s_Random = new System.Random();
 		public static void InitState(int seed) => s_Random = new System.Random(seed);
-		public static float value => (float)s_Random.NextDouble();
 		public static float Range(float min, float max) => min + (float)s_Random.NextDouble() * (max - min);
 		public static int Range(int min, int max) => max <= min ? min : s_Random.Next(min, max);
 		public static float RandomRange(float min, float max) => Range(min, max);
