@@ -181,8 +181,9 @@ public class JuingongTrigger : BaneungMulchae
         tmpMount.RemoveEvent(ActionType.Down, this.gameObject);
         tmpMount.EnableGravity(true);
         tmpMount.EnableOrder(true);
-        tmpMount.transform.SetParent(null);
+        tmpMount.transform.SetParent(JungangJojulja._Instance.m_Camera.m_FloorObjects.transform);
         tmpMount.ResetVisual(this);
+        tmpMount.isMounted = false;
         tmpMount.m_Floor = m_Parent.m_Floor;
         tmpMount.ApplyGravity(false);
 

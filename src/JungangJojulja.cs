@@ -302,9 +302,10 @@ public class JungangJojulja : MonoBehaviour
 	void Update ()
 	{
 		// The back key returns to the intro; isInIntro blocks loading it again while it is already
-		// shown.
+		// shown, and an open lock popup ignores it as Home does.
 		if(Input.GetKeyDown( KeyCode.Escape ) == false) return;
 		if(this.isInIntro) return;
+		if(this.guiHelper.isLockOpen) return;
 
 		StartCoroutine(this.Load());
 		// 인트로 Scene으로 이동

@@ -181,7 +181,10 @@ public class SceneJojulja : MainComponent
         // If the target is the current level, it is deactivated and then switched straight back
         // on.
         DeactivateLevel(currentLevelNum);
+        // Characters of other levels go into the tray, and those of this level come back.
+        JungangJojulja._Instance.m_CharSelectionR.MoveCharacterToGUIAutomatic(NameToLevelNum(levelName));
         ActivateLevel(NameToLevelNum(levelName));
+        JungangJojulja._Instance.m_CharSelectionR.MoveCharacterToGameAutomatic(NameToLevelNum(levelName));
         JungangJojulja._Instance.m_Camera.transform.parent.Find("FadeFrontSprite").GetComponent<FaderInScene>().FadeToAlpha(null);
 
         yield return new WaitForSeconds(0.5f);

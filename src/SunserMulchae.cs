@@ -130,6 +130,7 @@ public class SunserMulchae : MonoBehaviour
 	{
 		if (m_CameraControll.m_FloorRects.Contains(position))
 		{
+			m_Floor = m_CameraControll.m_Floor;
 		}
 	}
 

@@ -188,6 +188,8 @@ public class CentralTests : GameTest
 		InterstitialAd.Fill = true;
 		StartGame();
 		int shown = InterstitialAd.Shown;
+		Juingong hero = Find("Robby/Juingong").GetComponent<Juingong>();
+		Vector3 spot = hero.transform.position;
 		Camera.main.transform.position = new Vector3(19.51f, 3.3f, -30f);
 		Tap(Find("Robby/GardenSign").transform.position);
 		Engine.Run(0.25f);
@@ -199,10 +201,14 @@ public class CentralTests : GameTest
 		Assert.Equal(Find("Garden").GetComponent<SceneData>().m_FloorRects, Jungang.m_Camera.m_FloorRects);
 		Assert.Equal(-10f + 5.9f * 1920f / 1080f, Camera.main.transform.position.x, 3);
 		Assert.Equal(0f, FadeAlpha);
+		// Robby's character waits in the tray and comes back to its spot with its level.
+		Assert.True(hero.m_InGUI && Tray.m_CharactersInGUI.Contains(hero));
 
 		Tap(Find("Garden/RobbySign").transform.position);
 		Engine.Run(1.5f);
 		Assert.False(Level(SceneList.Garden).gameObject.activeSelf);
+		Assert.True(!hero.m_InGUI && Tray.m_CharactersInScene.Contains(hero));
+		Assert.Equal(spot, hero.transform.position);
 		Assert.Equal(30f - 5.9f * 1920f / 1080f, Camera.main.transform.position.x, 3);
 		Assert.Equal(shown, InterstitialAd.Shown);
 		Tap(Find("Robby/GardenSign").transform.position);
@@ -237,6 +243,10 @@ public class CentralTests : GameTest
 		Assert.Equal(1, Jungang.AdCounter);
 		Tray.TogglePanel();
 		Assert.False(Tray.m_Opened);
+		// The back key, like Home, does not pass the lock.
+		Input.PressKey(KeyCode.Escape);
+		Engine.Run(1f);
+		Assert.False(Jungang.isInIntro);
 
 		Jungang.PushExitButton();
 		Engine.Run(1.5f);

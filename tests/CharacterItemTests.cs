@@ -77,6 +77,8 @@ public class CharacterItemTests : GameTest
 		Engine.Run(1f);
 		Assert.Same(spoon, right.m_MountedObject);
 		Assert.Equal(OnGround, cup.transform.position.y, 2);
+		Assert.Same(Robby, cup.transform.parent);
+		Assert.False(cup.isMounted);
 		// It is an ordinary item again: released in the air, it falls.
 		Drop(cup, new Vector3(2f, 3f, 0f));
 		Engine.Run(1f);
