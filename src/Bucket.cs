@@ -3,11 +3,9 @@ using UnityEngine;
 public class Bucket : ArmsUpMount
 {
     public Transform liquidTrs;
-    /// <summary>
-    /// Overridden empty, so any setup in the base Start is skipped.
-    /// </summary>
     protected override void Start()
     {
+        base.Start();
     }
 
 

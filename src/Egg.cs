@@ -14,6 +14,9 @@ public class Egg : ArmsUpMount
 
     public override void ActionUp(Vector3 mousePosition)
     {
+        // Out of a pan the egg falls and is ordered again; a pan below turns both off.
+        m_UseGravity = true;
+        m_CanOrder = true;
         Ray ray = new Ray(transform.position, new Vector3(0, 0, -1));
         // Circle of radius 1 with zero distance, so it works as an overlap test. Pans are matched
         // by the GameObject name "FryPan" and must carry a FryPan component.

@@ -35,10 +35,10 @@ public class FryPan : StoveObject
         {
             for (int i = 0; i < holder.transform.childCount; i++)
             {
-                if (holder.transform.GetChild(i).GetComponent<ParticleCook>() == null)
+                if (holder.transform.GetChild(i).GetComponentInChildren<ParticleCook>(true) == null)
                     JungangJojulja._Instance.m_Particles.CreateLocalParticle(ParticleJongryu.CookSmoke, holder.transform.GetChild(i), true);
                 else
-                    holder.transform.GetChild(i).GetComponent<ParticleCook>().SetInitStart();
+                    holder.transform.GetChild(i).GetComponentInChildren<ParticleCook>(true).SetInitStart();
             }
 
             // The sizzle only plays when there is food, but isCooking is set either way.

@@ -64,9 +64,10 @@ public class MicroWave : MonoBehaviour
         isOn = false;
         microButton.btnImg.gameObject.SetActive(false);
 
-        // Cooking is applied only after the 2 s run ends, and the door opens after that.
+        // Cooking is applied only after the 2 s run ends, and the door opens after that (one left
+        // open during the run stays open).
         DoCook();
-        microWaveDoor.PushDoor();
+        if (!microWaveDoor.isOpen) microWaveDoor.PushDoor();
         yield return null;
 
     }

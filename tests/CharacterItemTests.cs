@@ -150,7 +150,7 @@ public class CharacterItemTests : GameTest
 			var mop = Item<Mappe>("Mappe", new Vector3(1f, 3f, 0f));
 			mop.headTrs = Scenes.Obj("Head", mop.transform, new Vector3(0f, -1f, 0f), typeof(SpriteRenderer)).transform;
 			mop.liquidA = mop.headTrs.gameObject.AddComponent<ParticleSystem>();
-			items = new MountRefactor[] { cup, extinguisher, kettle, mop, Item<ArmsUpMount>("Spoon", new Vector3(2f, 3f, 0f)) };
+			items = new MountRefactor[] { cup, extinguisher, kettle, mop, Item<Bucket>("Bucket", new Vector3(2f, 3f, 0f)), Item<ArmsUpMount>("Spoon", new Vector3(3f, 3f, 0f)) };
 			foreach (MountRefactor item in items) item.gameObject.AddComponent<AudioSource>();
 		});
 		// Each one held in turn is bumped out of the hand by the next.

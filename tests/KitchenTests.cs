@@ -176,6 +176,13 @@ public class KitchenTests : GameTest
 			Assert.True(door.isOpen && food.gameObject.activeInHierarchy);
 			Assert.False(Assert.Single(food.GetComponentsInChildren<ParticleCook>()).isTempHigh);
 		}
+		// A second tap on the button during a run still leaves the door open.
+		Tap(door.transform.position + V(-1.3f, 0f));
+		Tap(button.transform.position);
+		Engine.Run(1f);
+		Tap(button.transform.position);
+		Engine.Run(2.1f);
+		Assert.True(door.isOpen && food.gameObject.activeInHierarchy);
 	}
 
 	static T Cookware<T>(string name, float x, float width, float height) where T : StoveObject
@@ -226,14 +233,21 @@ public class KitchenTests : GameTest
 		Assert.True(smoke.isTempHigh);
 		Engine.Run(1.5f);
 
-		// Taken out, the egg cools and the pan goes quiet; dropped back in the hot pan it sizzles.
+		// Taken out, the egg cools, falls, and the pan goes quiet; dropped back in the hot pan it sizzles.
 		Drop(egg, V(3.5f, 2f));
 		Assert.False(smoke.isTempHigh || sizzle.isPlaying);
+		Engine.Run(1f);
+		Assert.Equal(-1.3f, egg.transform.position.y, 2);
 		Drop(egg, pan.transform.position);
 		Assert.True(smoke.isTempHigh && sizzle.isPlaying);
 
 		Drop(pan, V(9f, 0f), grab);
 		Assert.False(pan.isCooking || sizzle.isPlaying);
+		// Back on the stove, the egg keeps its one smoke.
+		Drop(pan, stove.transform.position, grab);
+		Engine.Run(0.5f);
+		Assert.Same(smoke, Assert.Single(egg.GetComponentsInChildren<ParticleCook>()));
+		Drop(pan, V(9f, 0f), grab);
 
 		grab = V(0f, -0.2f);
 		Drop(kettle, stove.transform.position, grab);

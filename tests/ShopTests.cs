@@ -355,7 +355,8 @@ public class ShopTests : GameTest
 		AudioSource mopSound = mop.GetComponent<AudioSource>();
 		for (int i = 0; i < 4; i++)
 		{
-			Press(mop.transform.position);
+			// Taken by its handle, above the bucket that stands in front of it.
+			Press(mop.transform.position + new Vector3(0f, 0.5f, 0f));
 			Assert.True(mop.liquidA.isPlaying && mopSound.isPlaying);
 			DragTo(new Vector3(0.5f * i, 0f, 0f));
 			Release();
