@@ -109,7 +109,8 @@ public static class Scenes
 		BodyTrigger<JuingongTrigger>("Mouth", body.transform, new Vector3(0f, 0.55f, -0.1f), MountType.Mouth);
 		BodyTrigger<EyeTrigger>("Eye", body.transform, new Vector3(0f, 0.75f, -0.1f), MountType.Eye);
 		BodyTrigger<HatTrigger>("Hat", body.transform, new Vector3(0f, 1f, -0.1f), MountType.Head);
-		BodyTrigger<CharacterTriggerFoot>("Foot", body.transform, new Vector3(0f, -0.85f, -0.1f), MountType.Foot);
+		BodyTrigger<CharacterTriggerFoot>("RightShoes", body.transform, new Vector3(0.2f, -0.85f, -0.1f), MountType.Foot);
+		BodyTrigger<CharacterTriggerFoot>("LeftShoes", body.transform, new Vector3(-0.2f, -0.85f, -0.1f), MountType.Foot);
 		return c;
 	}
 

@@ -277,7 +277,7 @@ public class CharacterItemTests : GameTest
 		Assert.True(gloveB.gameObject.activeSelf);
 		Assert.Equal(Part("RightHand").position.x, gloveB.transform.position.x, 3);
 		Assert.Equal(OnGround, gloveB.transform.position.y, 2);
-		Drop(shoes, Part("Foot").position);
+		Drop(shoes, Part("RightShoes").position);
 		Assert.Equal("custom/shoe", Worn("shoe"));
 		Assert.False(shoes.gameObject.activeSelf);
 		Drop(goggles, Part("Eye").position);
@@ -314,7 +314,7 @@ public class CharacterItemTests : GameTest
 	public void BandagesMakeTheCharacterFrownAndABandAidHealsThem()
 	{
 		StartGame();
-		var spots = new[] { ("RightHand", "BandageHand", MountType.Hand), ("Foot", "BandageFoot", MountType.Foot), ("Hat", "BandageHead", MountType.Head), ("Eye", "BandageEye", MountType.Eye) };
+		var spots = new[] { ("RightHand", "BandageHand", MountType.Hand), ("RightShoes", "BandageFoot", MountType.Foot), ("Hat", "BandageHead", MountType.Head), ("Eye", "BandageEye", MountType.Eye) };
 		Bandage[] bandages = null;
 		Medicine[] bandAids = null;
 		Engine.Build(() =>
@@ -334,6 +334,7 @@ public class CharacterItemTests : GameTest
 		}
 		Assert.True(Played(SoriJongryu.Swing));
 		Assert.Equal(4, Hero.GetComponent<BodyData>().curBandageList.Count);
+		Assert.True(Vector3.Distance(Part("RightShoes").position, Part("RightShoes").Find("BandageFoot").position) < 0.01f);
 
 		// A band-aid on a bandaged hand, foot or head takes the bandage off.
 		for (int i = 0; i < bandAids.Length; i++)

@@ -132,20 +132,25 @@ public class PlayTests : GameTest
 	public void TubeDroppedOnATubeStacksOnIt()
 	{
 		StartGame();
-		TubeToy low = null, high = null;
+		TubeToy low = null, high = null, top = null;
 		Engine.Build(() =>
 		{
 			low = Scenes.Prop<TubeToy>("TubeLow", Level, new Vector3(2f, -1f, 0f));
 			high = Scenes.Prop<TubeToy>("TubeHigh", Level, new Vector3(4f, -1f, 0f));
-			low.gameObject.layer = high.gameObject.layer = Scenes.BlockToyLayer;
+			top = Scenes.Prop<TubeToy>("TubeTop", Level, new Vector3(6f, -1f, 0f));
+			low.gameObject.layer = high.gameObject.layer = top.gameObject.layer = Scenes.BlockToyLayer;
 			// Tubes stay where they are let go: nothing in TubeToy turns a fall off once stacked.
-			low.m_UseGravity = high.m_UseGravity = false;
+			low.m_UseGravity = high.m_UseGravity = top.m_UseGravity = false;
 		});
 		Engine.Step();
 		Drag(high.transform.position, low.transform.position + new Vector3(0f, 0.2f, 0f));
 		Engine.Run(1f);
 		Assert.Same(low.transform, high.transform.parent);
 		Near(new Vector3(0f, 0.5f, -0.05f), high.transform.localPosition);
+		// Let go where the two stacked tubes overlap, a tube stands on the stack.
+		Drag(top.transform.position, low.transform.position + new Vector3(0f, 0.05f, 0f));
+		Engine.Run(1f);
+		Assert.Same(high.transform, top.transform.parent);
 	}
 
 	[Fact]
@@ -338,7 +343,7 @@ public class PlayTests : GameTest
 			board = Scenes.Prop<RollerBoard>("Board", Level, new Vector3(2.5f, -1.25f, 0f), 3f, 0.5f);
 			board.IsCanSlide = true;
 			seat = Area<BoardSnapperHolder>("BoardSeat", board.transform, new Vector3(0f, 0.4f, -0.1f), 1f, 0.6f);
-			seat.m_SnapName = "Foot";
+			seat.m_SnapName = "RightShoes";
 			kid = Kid("Kid", new Vector3(-8f, 1f, 0f));
 		});
 		Engine.Run(1f);

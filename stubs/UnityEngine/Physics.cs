@@ -90,7 +90,8 @@ namespace UnityEngine
 				if (sign != 0 && s != sign) return false;
 				sign = s;
 			}
-			return true;
+			// No edge decided: a shape with no area, which contains no point.
+			return sign != 0;
 		}
 
 		/// <summary>Distance along the ray to the polygon (0 from inside), or null when it is missed.</summary>

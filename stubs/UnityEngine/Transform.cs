@@ -68,6 +68,8 @@ namespace UnityEngine
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
 			if (p == m_Parent) return;
+			// As in Unity, a transform never stands under itself or one of its children.
+			for (Transform t = p; t != null; t = t.m_Parent) if (t == this) return;
 			Vector3 pos = position, scale = lossyScale;
 			Quaternion rot = rotation;
 			bool before = gameObject.activeInHierarchy;
