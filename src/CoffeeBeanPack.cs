@@ -6,6 +6,7 @@ public class CoffeeBeanPack : ArmsUpMount
 
     public override void ActionUp(Vector3 mousePosition)
     {
+        isStaying = false;
         base.ActionUp(mousePosition);
     }
 

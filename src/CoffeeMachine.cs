@@ -11,7 +11,7 @@ public class CoffeeMachine : BaneungMulchae
     public Animation anim;
     public CoffeeMachineCup CmCup = null;
     public Transform particleEmitPos;
-    public bool cupIsIn = true;
+    public bool cupIsIn = false;
 
     /// <summary>
     /// Each press toggles the lid; closing runs the brew cycle.
@@ -21,13 +21,13 @@ public class CoffeeMachine : BaneungMulchae
         base.ActionDown(mousePosition);        
         if (isOpen == true)
         {
-            JungangJojulja._Instance.m_Sounds.PlayOneShot(SoriJongryu.MicrowaveOpen);
+            JungangJojulja._Instance.m_Sounds.PlayOneShot(SoriJongryu.MicrowaveClose);
             isOpen = false;
             StartCoroutine(CloseCo());
         }
         else
         {
-            JungangJojulja._Instance.m_Sounds.PlayOneShot(SoriJongryu.MicrowaveClose);
+            JungangJojulja._Instance.m_Sounds.PlayOneShot(SoriJongryu.MicrowaveOpen);
             isOpen = true;
             StartCoroutine(OpenCo());
         }

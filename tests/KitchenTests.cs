@@ -371,6 +371,17 @@ public class KitchenTests : GameTest
 		Assert.InRange(juice.color.g, 0.05f, green - 0.2f);
 	}
 
+	static CoffeeMachine Brewer()
+	{
+		var machine = Scenes.Button<CoffeeMachine>("CoffeeMachine", Level, V(0f, 1f, -2f));
+		machine.GetComponent<BoxCollider2D>().size = V(1.6f, 1.6f);
+		machine.anim = Clips(machine, "CoffeMachineOpen", "CoffeMachineClose", "CoffeMachineUsing");
+		machine.coffemachineTopTrs = Obj("Top", machine, V(0f, 0.7f, -0.1f)).transform;
+		machine.coffeeWonduTrs = Obj("Beans", machine, Vector3.zero).transform;
+		machine.particleEmitPos = Obj("EmitPos", machine, V(0f, 0.8f, -0.5f)).transform;
+		return machine;
+	}
+
 	[Fact]
 	public void CoffeeMachineFillsTheCupWithBeansAndTheCupPours()
 	{
@@ -381,12 +392,7 @@ public class KitchenTests : GameTest
 		CoffeeCup mug = null;
 		Engine.Build(() =>
 		{
-			machine = Scenes.Button<CoffeeMachine>("CoffeeMachine", Level, V(0f, 1f, -2f));
-			machine.GetComponent<BoxCollider2D>().size = V(1.6f, 1.6f);
-			machine.anim = Clips(machine, "CoffeMachineOpen", "CoffeMachineClose", "CoffeMachineUsing");
-			machine.coffemachineTopTrs = Obj("Top", machine, V(0f, 0.7f, -0.1f)).transform;
-			machine.coffeeWonduTrs = Obj("Beans", machine, Vector3.zero).transform;
-			machine.particleEmitPos = Obj("EmitPos", machine, V(0f, 0.8f, -0.5f)).transform;
+			machine = Brewer();
 			cup = Pourer<CoffeeMachineCup>("CoffeeMachineCup", V(0f, 0.5f, -2.25f), 0.5f, 0.5f);
 			cup.liquidTrs = Add<SpriteRenderer>("Coffee", cup).transform;
 			cup.liquidColor = new Color(0.4f, 0.2f, 0.1f);
@@ -422,6 +428,32 @@ public class KitchenTests : GameTest
 		Assert.InRange(mug.liquid.localPosition.y, 0.08f, 0.11f);
 		Assert.True(mug.liquid.GetComponent<SpriteRenderer>().color.b < 0.5f);
 		Assert.InRange(cup.transform.position.y - WorldY(cup.liquidTrs), 0.07f, 0.1f);
+	}
+
+	[Fact]
+	public void CoffeeMachineWithNoCupKeepsItsBeansAndThePackStandsUpAgain()
+	{
+		StartGame();
+		CoffeeMachine machine = null;
+		CoffeeBeanPack beans = null;
+		Engine.Build(() =>
+		{
+			machine = Brewer();
+			beans = Scenes.Prop<CoffeeBeanPack>("CoffeeBeanPack", Level, V(4f, -1.1f), 0.5f, 0.8f);
+		});
+		Engine.Step();
+		Carry(beans, machine.transform.position + V(0f, 0.5f));
+		Engine.Run(0.2f);
+		Release();
+		Engine.Run(1f);
+		Assert.Equal(0f, beans.transform.localEulerAngles.z, 1);
+
+		Vector3 lid = machine.transform.position + V(0.5f, 0.5f);
+		Tap(lid);
+		Engine.Run(0.6f);
+		Tap(lid);
+		Engine.Run(2.2f);
+		Assert.True(Played(SoriJongryu.CoffeeMachine) && machine.isFilled);
 	}
 
 	static T Vending<T>(string name, Vector3 at) where T : BaneungMulchae
