@@ -17,9 +17,10 @@ public class MicroWave : MonoBehaviour
 
     public void DoMicrowave()
     {
-        // A tap does nothing while the door is open.
+        // A tap does nothing while the door is open; a tap during a run starts it over.
         if (!microWaveDoor.isOpen)
         {
+            StopAllCoroutines();
             StartCoroutine(DoMicrowaveCo());
         }
     }

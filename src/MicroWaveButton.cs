@@ -6,7 +6,7 @@ public class MicroWaveButton : BaneungMulchae
     public Transform btnImg;
 
     /// <summary>
-    /// Every press starts the microwave, whatever state the door is in.
+    /// A press starts the microwave unless its door is open; during a run it starts the run over.
     /// </summary>
     public override void ActionDown(Vector3 mousePosition)
     {

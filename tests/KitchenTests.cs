@@ -176,12 +176,14 @@ public class KitchenTests : GameTest
 			Assert.True(door.isOpen && food.gameObject.activeInHierarchy);
 			Assert.False(Assert.Single(food.GetComponentsInChildren<ParticleCook>()).isTempHigh);
 		}
-		// A second tap on the button during a run still leaves the door open.
+		// A second tap on the button during a run starts it over: one run, whose end opens the door.
 		Tap(door.transform.position + V(-1.3f, 0f));
 		Tap(button.transform.position);
 		Engine.Run(1f);
 		Tap(button.transform.position);
-		Engine.Run(2.1f);
+		Engine.Run(1.1f);
+		Assert.True(microwave.isOn && !door.isOpen);
+		Engine.Run(1f);
 		Assert.True(door.isOpen && food.gameObject.activeInHierarchy);
 	}
 
