@@ -35,14 +35,15 @@ public class Mappe : ArmsUpMount {
         // A zero direction makes this an overlap test of radius 1 around the mop head.
         var hits = Physics2D.CircleCastAll(headtt, 1f, Vector2.zero, 20);
 
-        // Each hit overwrites the flag, so only the last hit decides whether the head counts as in
-        // a bucket.
+        // The head counts as in a bucket when any hit is a bucket; the first bucket hit ends the
+        // search.
         for (int i = 0; i < hits.Length; i++)
         {
             if (hits[i].collider.transform.GetComponent<Bucket>() != null)
             {
                 curBucket = hits[i].collider.transform;
                 isInbucketIng = true;
+                break;
 
             }else
             {

@@ -333,6 +333,8 @@ public class ShopTests : GameTest
 			mop.headliquid = Child(mop.headTrs, "Wet", false);
 			mop.liquidA = Child(mop, "Drops", true, typeof(ParticleSystem)).GetComponent<ParticleSystem>();
 			bucket = Scenes.Prop<Bucket>("MopBucket", Level, new Vector3(8f, -1.1f, 0f), 1f, 0.8f);
+			// A stool beside it is also under the mop's head there.
+			Scenes.Prop<JungryuckMulchae>("Stool", Level, new Vector3(8.8f, -1.25f, 0f), 0.5f, 0.5f);
 		});
 		Press(towel.transform.position);
 		Assert.True(towel.ptc.isPlaying);
