@@ -9,7 +9,8 @@ public class ObjectInstanceCreator : BaneungMulchae
   protected ObjectInstanceLimiter m_Parent;
   Vector3 initPos;
 
-  public void Start(){
+  protected override void Start(){
+    base.Start();
     this.initPos = this.transform.localPosition;
   }
 

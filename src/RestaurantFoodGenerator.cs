@@ -13,8 +13,9 @@ public class RestaurantFoodGenerator : BaneungMulchae
     public bool isJuice;
 
     public bool useInstanceSprite;
-    public void Start()
+    protected override void Start()
     {
+        base.Start();
         initPos = transform.localPosition;
     }
 
