@@ -74,10 +74,9 @@ public class BlockToy : ArmsUpMount
                     SetIndexRecursive(transform, topBlock.GetComponent<BlockToy>().index);
 
                     var k = transform.localPosition;
-                    // The height is read from the hit block's ObjectBottom rather than the top
-                    // block's, so mixed block sizes can misplace the drop.
+                    // The top block's height puts the drop on top of it.
                     transform.localPosition = new Vector3(k.x,
-                                                                                        hit.collider.transform.GetComponent<ObjectBottom>().m_Height,
+                                                                                        topBlock.GetComponent<ObjectBottom>().m_Height,
                                                                                         -0.05f);
 
                     if (childBlock != null)

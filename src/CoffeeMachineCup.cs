@@ -36,6 +36,7 @@ public class CoffeeMachineCup : ArmsUpMount
     public override void ActionUp(Vector3 mousePosition)
     {
         isStaying = false;
+        isOnCup = false;
         base.ActionUp(mousePosition);
     }
 

@@ -24,6 +24,7 @@ public class JuiceBottle : BaneungMulchae
 	public override void ActionUp (Vector3 mousePosition)
 	{
 		isStaying = false;
+		isOnCup = false;
 		base.ActionUp (mousePosition);
 	}
 

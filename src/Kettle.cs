@@ -93,6 +93,7 @@ public class Kettle : StoveObject
 	public override void ActionUp (Vector3 mousePosition)
 	{
 		this.isStaying = false;
+		this.isOnCup = false;
 		base.ActionUp(mousePosition);
 	}
 

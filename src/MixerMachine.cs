@@ -13,6 +13,7 @@ public class MixerMachine : BaneungMulchae {
 
   public override void ActionUp(Vector3 mousePosition) {
     this.isStaying = false;
+    this.isOnCup = false;
 
     base.ActionUp(mousePosition);
   }
