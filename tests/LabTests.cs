@@ -286,6 +286,15 @@ public class LabTests : GameTest
 		Assert.False(auto.isDoorOpen);
 		Assert.Equal((3.5f, 2.5f), (auto.DoorR.position.x, auto.DoorL.position.x));
 		Assert.True(auto.GetComponent<BoxCollider2D>().enabled);
+
+		// A tap while it closes opens it to the same spots, and it closes back to its start.
+		Tap(auto.transform.position);
+		Engine.Run(6.3f);
+		Tap(auto.transform.position);
+		Engine.Run(1f);
+		Assert.Equal((4.5f, 1.5f), (auto.DoorR.position.x, auto.DoorL.position.x));
+		Engine.Run(6f);
+		Assert.Equal((3.5f, 2.5f), (auto.DoorR.position.x, auto.DoorL.position.x));
 	}
 
 	[Fact]
