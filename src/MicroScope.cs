@@ -20,6 +20,8 @@ public class MicroScope : MonoBehaviour
     {
         if (isOpen)
         {
+            // A put-down still waiting on its clip must not show the light and screen later.
+            StopAllCoroutines();
             StartCoroutine(Open());
 
         }

@@ -345,6 +345,13 @@ public class LabTests : GameTest
 		Tap(top.transform.position);
 		Assert.Equal((clips[2], "False False"), (Playing(scope.anim, clips), shows()));
 		Assert.Equal(nameof(S.MicroscopeOn), LastSound);
+
+		// Raised again while it is still going down, the scope stays up with the light and screen off.
+		Tap(top.transform.position);
+		Engine.Run(0.5f);
+		Tap(top.transform.position);
+		Engine.Run(0.7f);
+		Assert.Equal((clips[2], "False False"), (Playing(scope.anim, clips), shows()));
 	}
 
 	/// <summary>The machine with four slots on a turning carousel and its three buttons (stage, slot, colour).</summary>
