@@ -12,9 +12,9 @@ public class RingerLineMount : ArmsUpMount {
     {
         base.ActionStay(mousePosition);
         Ray ray = new Ray(transform.position, new Vector3(0, 0, -1));
-        // Keeps the last RingerPack found; it is never cleared, so one left behind from an earlier
-        // frame still counts on release.
+        // Only a RingerPack under the mount now counts, so moving away from it forgets it.
         RaycastHit2D[] hit = Physics2D.CircleCastAll(transform.position, 1f, Vector2.zero, 20f);
+        curRingerPack = null;
         for (int i = 0; i < hit.Length; i++)
         {
             if (hit[i].collider.transform.GetComponent<RingerPack>() != null)

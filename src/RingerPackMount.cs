@@ -10,8 +10,9 @@ public class RingerPackMount : ArmsUpMount {
     {
         base.ActionStay(mousePosition);
         Ray ray = new Ray(transform.position, new Vector3(0,0,-1));
-        // The last RingerPack hit is kept, even after the mount moves away from it.
+        // Only a RingerPack under the mount now counts, so moving away from it forgets it.
         RaycastHit2D[] hit = Physics2D.CircleCastAll(transform.position, 1f, Vector2.zero,20f);
+        curRingerPack = null;
         for(int i = 0; i < hit.Length; i ++)
         {
             if (hit[i].collider.transform.GetComponent<RingerPack>() != null)

@@ -472,6 +472,17 @@ public class CharacterItemTests : GameTest
 			graph.lineLen = 2f;
 			graph.pointNum = 4;
 		});
+		// Dragged over the bag and away, a mount released in empty space stays and changes nothing.
+		foreach (ArmsUpMount mount in new ArmsUpMount[] { colour, line })
+		{
+			Press(mount.transform.position);
+			DragTo(pack.transform.position);
+			DragTo(new Vector3(-1f, 3f, 0f));
+			Release();
+			Engine.Run(1f);
+			Assert.True(mount);
+		}
+		Assert.Equal((Color.white, false), (pack.ringerA.GetComponent<SpriteRenderer>().color, pack.ringerLine.gameObject.activeSelf));
 		Drop(colour, pack.transform.position);
 		Engine.Step();
 		Assert.False(colour);
