@@ -32,6 +32,16 @@ public class BeakerBottle : BaneungMulchae
             lqdTrs.parent.localScale = new Vector3(1, 0, 1);
         }
 
+        // Letting go over a large beaker ends its pour, as leaving it does.
+        if (curColliderObj != null)
+        {
+            curColliderObj.GetComponent<LargeBeaker>().FinishedFilling();
+        }
+
+        curColliderObj = null;
+
+        isOnAnotherBeaker = false;
+
         base.ActionUp(mousePosition);
     }
 

@@ -396,10 +396,17 @@ public class LabTests : GameTest
 		StartGame();
 		LiquidMachine machine = BuildLiquidMachine(out LiquidMachineButton[] buttons);
 		LongBeaker beaker = null;
+		LargeBeaker large = null;
+		BeakerBottle small = null;
 		Engine.Build(() =>
 		{
 			beaker = Beaker<LongBeaker>("LongBeaker", new Vector3(3.5f, 3f, 0f), Color.white, true, 0f);
 			(beaker.equippedTrs, beaker.nonEquippedTrs) = (Child("Equipped", beaker, false), Child("NonEquipped", beaker));
+			large = Scenes.Obj("LargeBeaker", Level, new Vector3(7.5f, 4f, 0f), typeof(LargeBeaker)).GetComponent<LargeBeaker>();
+			Scenes.Box(large.gameObject, 1.5f, 2f);
+			(large.ptc, large.lqdTrs, large.trailObj, large.SmallBeakerPackHolder) = (Particle(large), Child("Liquid", large), Child("Trail", large), Child("Pack", large, true, -2.5f));
+			Clips((large.trailPrefab = Engine.Prefab(new GameObject("Flow", typeof(TrailRenderer)))).transform, 1f, "SecretLiquidAnim_v01");
+			(small = Beaker<BeakerBottle>("SmallBeaker", Vector3.zero, Color.white, false, 0f)).transform.SetParent(large.SmallBeakerPackHolder, false);
 		});
 		Engine.Run(0.5f);
 		Transform slot1 = machine.LongBeakerSlotHolderTrs.GetChild(1);
@@ -441,6 +448,15 @@ public class LabTests : GameTest
 		Release();
 		Assert.Same(Level, beaker.transform.parent);
 		Assert.Equal("False True0.11", look());
+
+		// Let go while pouring into the large beaker, it ends the pour: the flow runs and fills the pack's beaker.
+		Engine.Run(1f);
+		Press(beaker.transform.position);
+		DragTo(large.transform.position);
+		Release();
+		Engine.Run(2.1f);
+		Assert.Equal(1, large.trailObj.childCount);
+		Assert.Equal((0f, 1f), (beaker.lqdTrs.parent.localScale.y, small.lqdTrs.parent.localScale.y));
 	}
 
 	[Fact]
