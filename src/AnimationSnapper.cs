@@ -18,8 +18,7 @@ public class AnimationSnapper : SnapperHolder
     protected override void MoveToHolder(GameObject g, Vector3 offset = default(Vector3), bool withSound = true)
     {
         initScale = g.transform.localScale.x;
-        // The sound flag is not passed on, so the base call always uses its default.
-        base.MoveToHolder(g, offset);
+        base.MoveToHolder(g, offset, withSound);
         g.GetComponent<Juingong>().SetAnimatorState(m_StateName, true);
 
         g.GetComponent<Juingong>().SetAnimationCurState(m_StateName);

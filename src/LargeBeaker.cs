@@ -45,7 +45,7 @@ public class LargeBeaker : MonoBehaviour
         {
             if (emRateVal > 0)
             {
-                emRateVal--;
+                emRateVal = Mathf.MoveTowards(emRateVal, 0, 1);
             }
             ptcEm.rateOverTime = emRateVal;
         }

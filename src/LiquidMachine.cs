@@ -48,8 +48,7 @@ public class LiquidMachine : MonoBehaviour
 
     public void PlayTopAnimationA()
     {
-        // Taps are ignored while the StageA or StageC animation runs. StageB does not set this
-        // flag.
+        // Taps are ignored while the StageA or StageC animation or the StageB pour runs.
         if (isAnimPlaying)
         {
             
@@ -136,6 +135,7 @@ public class LiquidMachine : MonoBehaviour
 
     IEnumerator PlayStageB()
     {
+        isAnimPlaying = true;
         lqdMachineButton.GetComponent<Animation>().Stop();
         var targetBeakerHolder = curLongBeakerSlot.GetComponent<LiquidMachineSlotHole>().longBeakerHolderTrs;
 
