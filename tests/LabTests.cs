@@ -286,6 +286,15 @@ public class LabTests : GameTest
 		Assert.False(auto.isDoorOpen);
 		Assert.Equal((3.5f, 2.5f), (auto.DoorR.position.x, auto.DoorL.position.x));
 		Assert.True(auto.GetComponent<BoxCollider2D>().enabled);
+
+		// A tap while it closes opens it to the same spots, and it closes back to its start.
+		Tap(auto.transform.position);
+		Engine.Run(6.3f);
+		Tap(auto.transform.position);
+		Engine.Run(1f);
+		Assert.Equal((4.5f, 1.5f), (auto.DoorR.position.x, auto.DoorL.position.x));
+		Engine.Run(6f);
+		Assert.Equal((3.5f, 2.5f), (auto.DoorR.position.x, auto.DoorL.position.x));
 	}
 
 	[Fact]
@@ -336,6 +345,13 @@ public class LabTests : GameTest
 		Tap(top.transform.position);
 		Assert.Equal((clips[2], "False False"), (Playing(scope.anim, clips), shows()));
 		Assert.Equal(nameof(S.MicroscopeOn), LastSound);
+
+		// Raised again while it is still going down, the scope stays up with the light and screen off.
+		Tap(top.transform.position);
+		Engine.Run(0.5f);
+		Tap(top.transform.position);
+		Engine.Run(0.7f);
+		Assert.Equal((clips[2], "False False"), (Playing(scope.anim, clips), shows()));
 	}
 
 	/// <summary>The machine with four slots on a turning carousel and its three buttons (stage, slot, colour).</summary>
@@ -380,10 +396,17 @@ public class LabTests : GameTest
 		StartGame();
 		LiquidMachine machine = BuildLiquidMachine(out LiquidMachineButton[] buttons);
 		LongBeaker beaker = null;
+		LargeBeaker large = null;
+		BeakerBottle small = null;
 		Engine.Build(() =>
 		{
 			beaker = Beaker<LongBeaker>("LongBeaker", new Vector3(3.5f, 3f, 0f), Color.white, true, 0f);
 			(beaker.equippedTrs, beaker.nonEquippedTrs) = (Child("Equipped", beaker, false), Child("NonEquipped", beaker));
+			large = Scenes.Obj("LargeBeaker", Level, new Vector3(7.5f, 4f, 0f), typeof(LargeBeaker)).GetComponent<LargeBeaker>();
+			Scenes.Box(large.gameObject, 1.5f, 2f);
+			(large.ptc, large.lqdTrs, large.trailObj, large.SmallBeakerPackHolder) = (Particle(large), Child("Liquid", large), Child("Trail", large), Child("Pack", large, true, -2.5f));
+			Clips((large.trailPrefab = Engine.Prefab(new GameObject("Flow", typeof(TrailRenderer)))).transform, 1f, "SecretLiquidAnim_v01");
+			(small = Beaker<BeakerBottle>("SmallBeaker", Vector3.zero, Color.white, false, 0f)).transform.SetParent(large.SmallBeakerPackHolder, false);
 		});
 		Engine.Run(0.5f);
 		Transform slot1 = machine.LongBeakerSlotHolderTrs.GetChild(1);
@@ -425,6 +448,15 @@ public class LabTests : GameTest
 		Release();
 		Assert.Same(Level, beaker.transform.parent);
 		Assert.Equal("False True0.11", look());
+
+		// Let go while pouring into the large beaker, it ends the pour: the flow runs and fills the pack's beaker.
+		Engine.Run(1f);
+		Press(beaker.transform.position);
+		DragTo(large.transform.position);
+		Release();
+		Engine.Run(2.1f);
+		Assert.Equal(1, large.trailObj.childCount);
+		Assert.Equal((0f, 1f), (beaker.lqdTrs.parent.localScale.y, small.lqdTrs.parent.localScale.y));
 	}
 
 	[Fact]
