@@ -14,8 +14,9 @@ public class BodyData : MonoBehaviour
     public List<Transform> curBandageList;
 
     /// <summary>
-    /// Set by each DoDisease and DoBandage call; DoHealing only resets colour and temperature when
-    /// this is one of the illness types, then always sets it back to Healthy.
+    /// Set by each DoDisease call, and by a DoBandage call on a healthy body; DoHealing only resets
+    /// colour and temperature when this is one of the illness types, then always sets it back to
+    /// Healthy.
     /// </summary>
     private DiseasesTypes curDiseaseType = DiseasesTypes.Healthy;
     public float temperature;
@@ -337,9 +338,8 @@ public class BodyData : MonoBehaviour
         bdg.transform.localScale = Vector3.one * bandageHandScale;
         curBandageList.Add(bdg.transform);
         JungangJojulja._Instance.m_Particles.CreateParticle(ParticleJongryu.ClothesWear, parent.transform.position + new Vector3(0, 0, -0.2f), 2);
-        // Marking the body as Bandage means a later DoHealing will not restore the tint or
-        // temperature of an earlier illness.
-        curDiseaseType = DiseasesTypes.Bandage;
+        // A bandage marks only a healthy body, so a later DoHealing still cures an earlier illness.
+        if (curDiseaseType == DiseasesTypes.Healthy) curDiseaseType = DiseasesTypes.Bandage;
         juingong.PlayFacialMomentExpression(ExpressionType.Frown);
         JungangJojulja._Instance.m_Sounds.PlayOneShot(SoriJongryu.Swing);
     }
@@ -366,7 +366,7 @@ public class BodyData : MonoBehaviour
 
         curBandageList.Add(bdg.transform);
         JungangJojulja._Instance.m_Particles.CreateParticle(ParticleJongryu.ClothesWear, parent.transform.position + new Vector3(0, 0, -0.2f), 2);
-        curDiseaseType = DiseasesTypes.Bandage;
+        if (curDiseaseType == DiseasesTypes.Healthy) curDiseaseType = DiseasesTypes.Bandage;
         juingong.PlayFacialMomentExpression(ExpressionType.Frown);
         JungangJojulja._Instance.m_Sounds.PlayOneShot(SoriJongryu.Swing);
     }
@@ -383,7 +383,7 @@ public class BodyData : MonoBehaviour
         // The particle is placed at the new bandage rather than the parent, after its local
         // transform is set.
         JungangJojulja._Instance.m_Particles.CreateParticle(ParticleJongryu.ClothesWear, bdg.transform.position + new Vector3(0, 0, -0.2f), 2);
-        curDiseaseType = DiseasesTypes.Bandage;
+        if (curDiseaseType == DiseasesTypes.Healthy) curDiseaseType = DiseasesTypes.Bandage;
         juingong.PlayFacialMomentExpression(ExpressionType.Frown);
         JungangJojulja._Instance.m_Sounds.PlayOneShot(SoriJongryu.Swing);
     }
@@ -398,7 +398,7 @@ public class BodyData : MonoBehaviour
         bdg.transform.localScale = Vector3.one * bandageEyeScale;
         curBandageList.Add(bdg.transform);
         JungangJojulja._Instance.m_Particles.CreateParticle(ParticleJongryu.ClothesWear, bdg.transform.position + new Vector3(0, 0, -0.2f), 2);
-        curDiseaseType = DiseasesTypes.Bandage;
+        if (curDiseaseType == DiseasesTypes.Healthy) curDiseaseType = DiseasesTypes.Bandage;
         juingong.PlayFacialMomentExpression(ExpressionType.Frown);
         JungangJojulja._Instance.m_Sounds.PlayOneShot(SoriJongryu.Swing);
     }

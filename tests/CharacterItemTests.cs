@@ -396,13 +396,18 @@ public class CharacterItemTests : GameTest
 	{
 		StartGame();
 		Syringe syringe = null;
+		Bandage bandage = null;
 		Engine.Build(() =>
 		{
 			syringe = Injector<Syringe>("Syringe", new Vector3(1f, 3f, 0f));
 			syringe.ptc = syringe.gameObject.AddComponent<ParticleSystem>();
+			BandagePrefabs();
+			bandage = Item<Bandage>("Bandage", new Vector3(3f, 3f, 0f));
 		});
 		BodyData body = Hero.GetComponent<BodyData>();
 		body.DoDiseaseCold();
+		// A bandage on the sick character leaves the illness for the syringe to cure.
+		Drop(bandage, Part("RightHand").position);
 		Vector3 start = syringe.transform.position;
 		Drop(syringe, Hero.transform.position + new Vector3(0f, -0.3f, 0f));
 		Assert.Equal(-20f, syringe.transform.position.z);
@@ -412,6 +417,7 @@ public class CharacterItemTests : GameTest
 		Assert.Equal(40f, body.temperature);
 		Engine.Run(0.5f);
 		Assert.Equal(30f, body.temperature);
+		Assert.False(body.isPatient);
 		Assert.True(Shows(ExpressionType.Smile));
 		Assert.True(Played(SoriJongryu.Healing));
 		Engine.Run(1f);
