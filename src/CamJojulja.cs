@@ -350,9 +350,8 @@ public class CamJojulja : MainComponent
         {
             outValue += m_DragPowerList[i];
         }
-        // The conditional binds to the whole division, so this returns Count, or 1 when the list
-        // is empty, not the average.
-        return (outValue / m_DragPowerList.Count != 0 ? m_DragPowerList.Count : 1);   // CurPower.
+        // An empty list gives 0 instead of dividing by zero.
+        return (outValue / (m_DragPowerList.Count != 0 ? m_DragPowerList.Count : 1));   // CurPower.
     }
 
     public void SwitchLevel(int level, float delay)

@@ -81,6 +81,11 @@ public class StartTests : GameTest
 		Assert.Equal(start, Camera.main.transform.position.x, 2);
 		Assert.True(Jungang.LeftHideButton.isDown);
 		Assert.Equal(2f, Find("Robby/Ball").transform.position.x);
+		// A slow drag pans with less power: the power follows the pointer's speed.
+		Press(new Vector3(start + 3f, 7f, 0f));
+		DragTo(new Vector3(start + 1f, 7f, 0f), 60);
+		Assert.InRange(Jungang.m_Camera.m_DragPower, 0.2f, 0.4f);
+		Release();
 	}
 
 	[Fact]
