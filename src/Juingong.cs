@@ -11,6 +11,7 @@ public class Juingong : BwhalsungMulchae
 	public bool m_InGUI = false;
 	private bool m_MovedToGame = false;
 	private float m_DragLayerWeight = 0f;
+	private float m_DragLayerTarget = 0f;
 	private Vector2 m_AnimationDragPower = Vector2.zero;
 	public bool m_AnimationStateValue;
 	private bool isDragging;
@@ -600,6 +601,7 @@ public class Juingong : BwhalsungMulchae
 	
 	private IEnumerator MoveToLayerWeight(float weight)
 	{
+		m_DragLayerTarget = weight;
 		if (m_Animator != null)
 		{
 			FillDragSpeed(0f, ref m_HorizontalValues);
@@ -611,8 +613,8 @@ public class Juingong : BwhalsungMulchae
 			yield return null;
 		
 		// Runs until the weight reaches the target exactly; MoveTowards lands on it, so the loop
-		// ends. Another fade started during a drag runs alongside this one.
-		while (m_DragLayerWeight != weight)
+		// ends. A fade toward another target started meanwhile ends this one.
+		while (m_DragLayerWeight != weight && m_DragLayerTarget == weight)
 		{
 			
 			m_AnimationDragPower = Vector2.MoveTowards(m_AnimationDragPower, Vector2.zero, Time.deltaTime * 1f);

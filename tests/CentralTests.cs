@@ -125,6 +125,10 @@ public class CentralTests : GameTest
 		Assert.Equal(Tray.m_OpenedHeight, TrayCamera.transform.position.y, 3);
 		Assert.Equal(1.3f, Camera.main.transform.position.y, 3);
 		Juingong c = Tray.m_CharactersInGUI[0];
+		// A quick tap lifts it into the drag pose and lets it fade back out.
+		Tap(c.transform.position, TrayCamera);
+		Engine.Run(1f);
+		Assert.Equal(0f, c.m_Animator.GetLayerWeight(3));
 		Press(c.transform.position, TrayCamera);
 		DragTo(c.transform.position + new Vector3(2f, 0.5f, 0f), 10, TrayCamera);
 		DragTo(new Vector3(2f, 3f, 0f), 20);
