@@ -98,7 +98,7 @@ public class JungryuckMulchae : EdongMulchae
 		float min = float.MaxValue;
 		for(int i = 0; i < hits.Count; i++)
 		{
-			if(hits[i].distance <= min)
+			if(hits[i].collider != null && hits[i].distance <= min)
 			{
 				min = hits[i].distance;
 				targetIdx = i;
