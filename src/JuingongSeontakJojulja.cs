@@ -53,6 +53,7 @@ public class JuingongSeontakJojulja : MonoBehaviour
     public float m_OpenedHeight, m_ClosedHeight;
 
     private TweenPosition m_ButtonTween;
+    private Coroutine m_LayoutCo;
 
     void Start()
     {
@@ -136,7 +137,7 @@ public class JuingongSeontakJojulja : MonoBehaviour
 
         if(RigTrs.gameObject.activeSelf && m_CharactersInGUI.Count > 0)
         {
-            StartCoroutine(ProcessGUICharacterPositionsCo(true));
+            m_LayoutCo = StartCoroutine(ProcessGUICharacterPositionsCo(true));
         }
     }
 
@@ -290,12 +291,12 @@ public class JuingongSeontakJojulja : MonoBehaviour
         TweenScale.Begin(c.transform.gameObject, 0.3f, new Vector3(c.inGameScale,c.inGameScale,c.inGameScale));
 
         curSelectedCtrIndex = 0;
-        // Stops the running layout pass first so two passes never tween the same characters
-        // against each other.
-        StopAllCoroutines();
+        // Stops only the running layout pass first so two passes never tween the same characters
+        // against each other; a pending camera move, snap hand-off or rig hide still runs.
+        if (m_LayoutCo != null) StopCoroutine(m_LayoutCo);
         if(m_CharactersInGUI.Count > 0)
         {
-            StartCoroutine(ProcessGUICharacterPositionsCo(isFast));
+            m_LayoutCo = StartCoroutine(ProcessGUICharacterPositionsCo(isFast));
         }
     }
 
@@ -342,10 +343,10 @@ public class JuingongSeontakJojulja : MonoBehaviour
 
         TweenScale.Begin(c.transform.gameObject, 0.3f, new Vector3(c.guiScale,c.guiScale,c.guiScale));
 
-        StopAllCoroutines();
+        if (m_LayoutCo != null) StopCoroutine(m_LayoutCo);
         if(m_CharactersInGUI.Count > 0)
         {
-            StartCoroutine(ProcessGUICharacterPositionsCo(isFast));
+            m_LayoutCo = StartCoroutine(ProcessGUICharacterPositionsCo(isFast));
         }
     }
 
@@ -403,7 +404,7 @@ public class JuingongSeontakJojulja : MonoBehaviour
     {
         if(m_CharactersInGUI.Count > 0)
         {
-            StartCoroutine(ProcessGUICharacterPositionsCo(false));
+            m_LayoutCo = StartCoroutine(ProcessGUICharacterPositionsCo(false));
         }
     }
 
@@ -557,7 +558,7 @@ public class JuingongSeontakJojulja : MonoBehaviour
 
         // as soon as the selected character changes, move GUI characters
         if(tmpIndex != curSelectedCtrIndex){
-            StartCoroutine(ProcessGUICharacterPositionsCo(false));
+            m_LayoutCo = StartCoroutine(ProcessGUICharacterPositionsCo(false));
         }
     }
 

@@ -187,6 +187,29 @@ public class CentralTests : GameTest
 	}
 
 	[Fact]
+	public void TrayOpenedAgainShowsItsRigAndACharacterTakenOutAtOnceStillLowersTheCamera()
+	{
+		StartGame();
+		GameObject rig = Find("Jungang/CharSelection/Rig");
+		Tray.TogglePanel();
+		Engine.Run(1f);
+		Tray.TogglePanel();
+		Engine.Run(1.5f);
+		// Opened again, a character dragged out at once: the level camera still goes down.
+		Tray.TogglePanel();
+		Engine.Run(0.1f);
+		Juingong c = Tray.m_CharactersInGUI[0];
+		Press(c.transform.position, TrayCamera);
+		DragTo(c.transform.position + new Vector3(2f, 0.5f, 0f), 5, TrayCamera);
+		DragTo(new Vector3(2f, 3f, 0f), 10);
+		Release();
+		Engine.Run(1f);
+		Assert.Contains(c, Tray.m_CharactersInScene);
+		Assert.Equal(1.3f, Camera.main.transform.position.y, 3);
+		Assert.True(rig.activeSelf && Tray.RigTrs.gameObject.activeSelf);
+	}
+
+	[Fact]
 	public void SignTapsSwitchLevelsAndEveryThirdMoveAsksForAnAd()
 	{
 		InterstitialAd.Fill = true;
