@@ -447,7 +447,7 @@ public class JuingongSeontakJojulja : MonoBehaviour
         else
         {
            // Hides the rig transform one second after closing starts, after the 0.7 second tween
-           // has finished.
+           // has finished, unless the tray was opened again meanwhile.
            StartCoroutine(DelayHideRig(1));
         }
     }
@@ -642,7 +642,7 @@ public class JuingongSeontakJojulja : MonoBehaviour
     IEnumerator DelayHideRig(float time)
     {
         yield return new WaitForSeconds(time);
-        RigTrs.gameObject.SetActive(false);
+        if (!m_Opened) RigTrs.gameObject.SetActive(false);
         yield return null;
     }
 }
