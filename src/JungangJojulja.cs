@@ -134,7 +134,7 @@ public class JungangJojulja : MonoBehaviour
 		UI2DSprite adLabel2 = this.guiHelper.ADsLabel_CommingSoon.GetComponent<UI2DSprite>();
 
 		// Each label array needs at least two entries; languages not listed fall back to the
-		// English ads labels, not the secret labels.
+		// English secret labels.
 		switch (Application.systemLanguage) {
 		case SystemLanguage.Arabic:
 			adLabel.sprite2D = this.guiHelper.SeceretLabel_SaudiArabia[0];
@@ -165,8 +165,8 @@ public class JungangJojulja : MonoBehaviour
 			adLabel2.sprite2D = this.guiHelper.SeceretLabel_Brazil[1];
 			break;
 		default:
-			adLabel.sprite2D = this.guiHelper.ADsLabel_English[0];
-			adLabel2.sprite2D = this.guiHelper.ADsLabel_English[1];
+			adLabel.sprite2D = this.guiHelper.SeceretLabel_English[0];
+			adLabel2.sprite2D = this.guiHelper.SeceretLabel_English[1];
 			break;
 		}
 	}
