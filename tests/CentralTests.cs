@@ -125,6 +125,10 @@ public class CentralTests : GameTest
 		Assert.Equal(Tray.m_OpenedHeight, TrayCamera.transform.position.y, 3);
 		Assert.Equal(1.3f, Camera.main.transform.position.y, 3);
 		Juingong c = Tray.m_CharactersInGUI[0];
+		// A quick tap lifts it into the drag pose and lets it fade back out.
+		Tap(c.transform.position, TrayCamera);
+		Engine.Run(1f);
+		Assert.Equal(0f, c.m_Animator.GetLayerWeight(3));
 		Press(c.transform.position, TrayCamera);
 		DragTo(c.transform.position + new Vector3(2f, 0.5f, 0f), 10, TrayCamera);
 		DragTo(new Vector3(2f, 3f, 0f), 20);
@@ -180,6 +184,29 @@ public class CentralTests : GameTest
 		Assert.Equal(Tray.m_ClosedHeight, TrayCamera.transform.position.y, 3);
 		Assert.Equal(3.3f, Camera.main.transform.position.y, 3);
 		Assert.False(Tray.transform.Find("Rig").gameObject.activeSelf || Tray.RigTrs.gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void TrayOpenedAgainShowsItsRigAndACharacterTakenOutAtOnceStillLowersTheCamera()
+	{
+		StartGame();
+		GameObject rig = Find("Jungang/CharSelection/Rig");
+		Tray.TogglePanel();
+		Engine.Run(1f);
+		Tray.TogglePanel();
+		Engine.Run(1.5f);
+		// Opened again, a character dragged out at once: the level camera still goes down.
+		Tray.TogglePanel();
+		Engine.Run(0.1f);
+		Juingong c = Tray.m_CharactersInGUI[0];
+		Press(c.transform.position, TrayCamera);
+		DragTo(c.transform.position + new Vector3(2f, 0.5f, 0f), 5, TrayCamera);
+		DragTo(new Vector3(2f, 3f, 0f), 10);
+		Release();
+		Engine.Run(1f);
+		Assert.Contains(c, Tray.m_CharactersInScene);
+		Assert.Equal(1.3f, Camera.main.transform.position.y, 3);
+		Assert.True(rig.activeSelf && Tray.RigTrs.gameObject.activeSelf);
 	}
 
 	[Fact]
