@@ -100,15 +100,15 @@ public class SceneData : MonoBehaviour
 	{
 		if (startPosition == SceneData.StartCamPosition.LeftStart)
 		{
-			float x = this.m_FloorRects.x;
-			float num = 1f * (float)Screen.width / (float)Screen.height;
-			return x + Camera.main.orthographicSize * num;
+			float leftX = this.m_FloorRects.x;
+			float aspect = 1f * Screen.width / Screen.height;
+			return leftX + Camera.main.orthographicSize * aspect;
 		}
 		if (startPosition == SceneData.StartCamPosition.RightStart)
 		{
-			float x2 = this.m_FloorRects.x + this.m_FloorRects.width;
-			float num2 = 1f * (float)Screen.width / (float)Screen.height;
-			return x2 - Camera.main.orthographicSize * num2;
+			float rightX = this.m_FloorRects.x + this.m_FloorRects.width;
+			float aspect = 1f * Screen.width / Screen.height;
+			return rightX - Camera.main.orthographicSize * aspect;
 		}
 		return Camera.main.transform.position.x;
 	}
