@@ -115,14 +115,14 @@ public class SceneJojulja : MainComponent
     int NameToLevelNum(string levelName)
     {
         // Returns -1 when the name is absent.
-        int num = -1;
+        int levelNum = -1;
         var names = Enum.GetNames(typeof(SceneList));
         for (var i = 0; i < names.Length; i++)
         {
             if (names[i] == levelName)
-                num = i;
+                levelNum = i;
         }
-        return num;
+        return levelNum;
     }
 
     public void SetCurLevelNum(string levelName)
