@@ -54,7 +54,7 @@ public class BwhalsungMulchae : JungryuckMulchae
             AddDragPower(Input.GetAxis("Mouse X"));
             // The average of up to four samples smooths out single jerky frames; before four
             // samples exist it divides by fewer.
-            DragVel = GetAvarageDragPower();
+            DragVel = GetAverageDragPower();
 
             DragVel = Mathf.Clamp(DragVel, -1f, 1f);
         }
@@ -70,7 +70,7 @@ public class BwhalsungMulchae : JungryuckMulchae
             m_DragPowerList.Add(0);
         }
 
-        DragVel = GetAvarageDragPower();
+        DragVel = GetAverageDragPower();
 
         DragVel = Mathf.Clamp(DragVel, -1f, 1f);
     }
@@ -99,7 +99,7 @@ public class BwhalsungMulchae : JungryuckMulchae
             m_DragPowerList.Add(value);
         }
     }
-    private float GetAvarageDragPower()
+    private float GetAverageDragPower()
     {
         float outValue = 0;
         for (int i = 0; i < m_DragPowerList.Count; i++)

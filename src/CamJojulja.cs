@@ -197,7 +197,7 @@ public class CamJojulja : MainComponent
             // Only the size of the movement feeds the speed; the direction comes from m_Diference.
             AddDragPower(Mathf.Abs(Input.GetAxis("Mouse X")));
 
-            m_DragPower = GetAvarageDragPower();
+            m_DragPower = GetAverageDragPower();
 
             // The camera pans horizontally only.
             m_Diference.y = 0;
@@ -343,7 +343,7 @@ public class CamJojulja : MainComponent
             m_DragPowerList.Add(value);
         }
     }
-    private float GetAvarageDragPower()
+    private float GetAverageDragPower()
     {
         float outValue = 0f;
         for (int i = 0; i < m_DragPowerList.Count; i++)

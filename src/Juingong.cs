@@ -228,7 +228,7 @@ public class Juingong : BwhalsungMulchae
 		}
 	}
 	
-	private float GetAvarageDragPower(ref List<float> array)
+	private float GetAverageDragPower(ref List<float> array)
 	{
 		float avarage = 0f;
 		for (int i = 0; i < array.Count; i++)
@@ -426,8 +426,8 @@ public class Juingong : BwhalsungMulchae
 		AddDragSpeed(horizontal, ref m_HorizontalValues);
 		AddDragSpeed(vertical, ref m_VertivalValues);
 		
-		m_AnimationDragPower.x = Mathf.MoveTowards(m_AnimationDragPower.x, GetAvarageDragPower(ref m_HorizontalValues), Time.deltaTime * 100f);
-		m_AnimationDragPower.y = Mathf.MoveTowards(m_AnimationDragPower.y, GetAvarageDragPower(ref m_VertivalValues), Time.deltaTime * 100f);
+		m_AnimationDragPower.x = Mathf.MoveTowards(m_AnimationDragPower.x, GetAverageDragPower(ref m_HorizontalValues), Time.deltaTime * 100f);
+		m_AnimationDragPower.y = Mathf.MoveTowards(m_AnimationDragPower.y, GetAverageDragPower(ref m_VertivalValues), Time.deltaTime * 100f);
 		
 		
 		// These raw values overwrite the smoothed ones just computed, so the animator gets the

@@ -516,7 +516,7 @@ public class JuingongSeontakJojulja : MonoBehaviour
         }
     }
 
-    float GetAvarageDragPower()
+    float GetAverageDragPower()
     {
         float res = 0;
 
