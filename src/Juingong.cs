@@ -24,7 +24,7 @@ public class Juingong : BwhalsungMulchae
 	[HideInInspector] public ParticleSystem m_SleepParticle;
 
 	private List<float> m_HorizontalValues = new List<float>();
-	private List<float> m_VertivalValues = new List<float>();
+	private List<float> m_VerticalValues = new List<float>();
 	public bool m_LockedAnimation;
 	public Transform mouthTrs;
 	[HideInInspector] public ExpressionType m_CurrentEmotion;
@@ -230,13 +230,13 @@ public class Juingong : BwhalsungMulchae
 	
 	private float GetAverageDragPower(ref List<float> array)
 	{
-		float avarage = 0f;
+		float sum = 0f;
 		for (int i = 0; i < array.Count; i++)
 		{
-			avarage += array[i];
+			sum += array[i];
 		}
 		// An empty list gives 0 instead of dividing by zero.
-		return avarage / (array.Count != 0 ? (float)array.Count : 1f);
+		return sum / (array.Count != 0 ? array.Count : 1f);
 	}
 
 	// mouse
@@ -424,10 +424,10 @@ public class Juingong : BwhalsungMulchae
 		float vertical = Mathf.Clamp(delta.y * 1.5f, -50f, 50f);
 		
 		AddDragSpeed(horizontal, ref m_HorizontalValues);
-		AddDragSpeed(vertical, ref m_VertivalValues);
+		AddDragSpeed(vertical, ref m_VerticalValues);
 		
 		m_AnimationDragPower.x = Mathf.MoveTowards(m_AnimationDragPower.x, GetAverageDragPower(ref m_HorizontalValues), Time.deltaTime * 100f);
-		m_AnimationDragPower.y = Mathf.MoveTowards(m_AnimationDragPower.y, GetAverageDragPower(ref m_VertivalValues), Time.deltaTime * 100f);
+		m_AnimationDragPower.y = Mathf.MoveTowards(m_AnimationDragPower.y, GetAverageDragPower(ref m_VerticalValues), Time.deltaTime * 100f);
 		
 		
 		// These raw values overwrite the smoothed ones just computed, so the animator gets the
@@ -605,7 +605,7 @@ public class Juingong : BwhalsungMulchae
 		if (m_Animator != null)
 		{
 			FillDragSpeed(0f, ref m_HorizontalValues);
-			FillDragSpeed(0f, ref m_VertivalValues);
+			FillDragSpeed(0f, ref m_VerticalValues);
 			// Starts from the animator's current layer 3 weight so the fade carries on from
 			// wherever a previous fade stopped.
 			m_DragLayerWeight = m_Animator.GetLayerWeight(3);
