@@ -242,11 +242,11 @@ public class CamJojulja : MainComponent
         // size 5, ratio 1.6 and m_MinX 0, the lowest center x is 8.
         if (pos.x - m_Camera.orthographicSize * m_CameraRatio + (soft ? m_SoftOffset : 0) < m_MinX)
         {
-            pos.x = (float)(m_MinX + m_Camera.orthographicSize * m_CameraRatio - (soft ? m_SoftOffset : 0));
+            pos.x = m_MinX + m_Camera.orthographicSize * m_CameraRatio - (soft ? m_SoftOffset : 0);
         }
         if (pos.x + m_Camera.orthographicSize * m_CameraRatio - (soft ? m_SoftOffset : 0) > m_MaxX)
         {
-            pos.x = (float)(m_MaxX - m_Camera.orthographicSize * m_CameraRatio + (soft ? m_SoftOffset : 0));
+            pos.x = m_MaxX - m_Camera.orthographicSize * m_CameraRatio + (soft ? m_SoftOffset : 0);
         }
 
         // The side buttons are pressed while the view is within one unit of a border and released
@@ -356,7 +356,6 @@ public class CamJojulja : MainComponent
 
     public void SwitchLevel(int level, float delay)
     {
-        int tempStartFloor = m_CurrentFloor;
         // A zero-duration tween snaps the camera to the start x at once.
         m_Tween = TweenPosition.Begin(m_Camera.gameObject, 0f, new Vector3(m_StartCamX, m_Camera.transform.position.y, m_Camera.transform.position.z));
         m_DragPower = 0;
