@@ -126,26 +126,26 @@ public class BaneungMulchae : SunserMulchae
             return;
         }
 
-        var flipstruct = new ActionAndDistance();
-        flipstruct.m_Action = del;
-        flipstruct.m_Distance = distance;
+        var entry = new ActionAndDistance();
+        entry.m_Action = del;
+        entry.m_Distance = distance;
 
         switch (type)
         {
             case ActionType.Down:
-                filter.m_ExtraDownEvent.Add(g, flipstruct);
+                filter.m_ExtraDownEvent.Add(g, entry);
                 break;
 
             case ActionType.Up:
-                filter.m_ExtraUpEvent.Add(g, flipstruct);
+                filter.m_ExtraUpEvent.Add(g, entry);
                 break;
 
             case ActionType.Click:
-                filter.m_ExtraClickEvent.Add(g, flipstruct);
+                filter.m_ExtraClickEvent.Add(g, entry);
                 break;
 
             case ActionType.Hold:
-                filter.m_ExtraHoldEvent.Add(g, flipstruct);
+                filter.m_ExtraHoldEvent.Add(g, entry);
                 break;
         }
     }
@@ -271,15 +271,13 @@ public class BaneungMulchae : SunserMulchae
             // default, is out of range.
             if (tempDist < (ignoreDistance ? 1.5f : dic[key].m_Distance))
             {
-                var tempKey = key;
-
                 dist = tempDist;
 
-                cachedDic.Add(tempKey, dic[tempKey]);
+                cachedDic.Add(key, dic[key]);
             }
         }
 
-        var dist2 = float.MaxValue;
+        var nearestDist = float.MaxValue;
 
         foreach (var key in cachedDic.Keys)
         {
@@ -308,13 +306,11 @@ public class BaneungMulchae : SunserMulchae
                 }
             }
 
-            if (tempDist < dist2)
+            if (tempDist < nearestDist)
             {
-                var tempKey = key;
+                nearestDist = tempDist;
 
-                dist2 = tempDist;
-
-                action = dic[tempKey].m_Action;
+                action = dic[key].m_Action;
             }
         }
 
