@@ -432,13 +432,13 @@ public class JuingongSeontakJojulja : MonoBehaviour
 
     void TweenRig(bool value)
     {
-        TweenPosition component = m_Parent.transform.GetComponent<TweenPosition>();
+        TweenPosition tween = m_Parent.transform.GetComponent<TweenPosition>();
 
         float height = 2;
 
-        component.from = value ? new Vector3(0, 0, 0) : new Vector3(0f, height, 0);
-        component.to = value ? new Vector3(0, height, 0) : new Vector3(0, 0, 0);
-        TweenPosition.Begin(m_Parent.transform.gameObject, 0.7f, component.to);
+        tween.from = value ? new Vector3(0, 0, 0) : new Vector3(0f, height, 0);
+        tween.to = value ? new Vector3(0, height, 0) : new Vector3(0, 0, 0);
+        TweenPosition.Begin(m_Parent.transform.gameObject, 0.7f, tween.to);
 
         if (m_Opened)
         {
@@ -454,44 +454,44 @@ public class JuingongSeontakJojulja : MonoBehaviour
 
     void TweenButton(bool value)
     {
-        TweenPosition component = JungangJojulja._Instance.RightHideButton.GetComponent<TweenPosition>();
+        TweenPosition tween = JungangJojulja._Instance.RightHideButton.GetComponent<TweenPosition>();
         Transform trs = JungangJojulja._Instance.RightHideButton.transform;
         Vector3 buttonInitPos = trs.GetComponent<ButtonResponser>().buttonInitPos;
 
         // Computed but not used by the tween below.
         float height = Screen.height / 2.6f;
-        component.to = value ? new Vector3(buttonInitPos.x, 0f, 0) : buttonInitPos;
-        component.from = value ? buttonInitPos : new Vector3(buttonInitPos.x, buttonInitPos.y, 0f);
-        TweenPosition.Begin(component.transform.gameObject, 0.7f, component.to);
+        tween.to = value ? new Vector3(buttonInitPos.x, 0f, 0) : buttonInitPos;
+        tween.from = value ? buttonInitPos : new Vector3(buttonInitPos.x, buttonInitPos.y, 0f);
+        TweenPosition.Begin(tween.transform.gameObject, 0.7f, tween.to);
     }
 
     public void TweenMainCamera(bool value)
     {
         Transform trs = Camera.main.transform;
-        TweenPosition component = trs.GetComponent<TweenPosition>();
+        TweenPosition tween = trs.GetComponent<TweenPosition>();
 
         // The main camera moves between the floor top (floor rect y plus orthographic size) and 2
         // units lower.
         float height = JungangJojulja._Instance.m_Camera.m_FloorRects.y + Camera.main.orthographicSize;
-        float fadeTime = 2;
-        component.from = value ? new Vector3(trs.position.x, height, trs.position.z) : new Vector3(trs.position.x, height - fadeTime, trs.position.z);
-        component.to = value ? new Vector3(trs.position.x, height - fadeTime, trs.position.z) : new Vector3(trs.position.x, height, trs.position.z);
+        float drop = 2;
+        tween.from = value ? new Vector3(trs.position.x, height, trs.position.z) : new Vector3(trs.position.x, height - drop, trs.position.z);
+        tween.to = value ? new Vector3(trs.position.x, height - drop, trs.position.z) : new Vector3(trs.position.x, height, trs.position.z);
 
         // On open the main camera waits 0.5 seconds before moving; on close it moves at once.
         if (value)
         {
-            StartCoroutine(DelayTweenMainCameraCo(trs, component));
+            StartCoroutine(DelayTweenMainCameraCo(trs, tween));
         }
         else
         {
-            TweenPosition.Begin(trs.gameObject, 0.25f, component.to);
+            TweenPosition.Begin(trs.gameObject, 0.25f, tween.to);
         }
     }
 
-    IEnumerator DelayTweenMainCameraCo(Transform trs, TweenPosition component)
+    IEnumerator DelayTweenMainCameraCo(Transform trs, TweenPosition tween)
     {
         yield return new WaitForSeconds(0.5f);
-        TweenPosition.Begin(trs.gameObject, 0.25f, component.to);
+        TweenPosition.Begin(trs.gameObject, 0.25f, tween.to);
         yield return null;
     }
 
@@ -547,7 +547,7 @@ public class JuingongSeontakJojulja : MonoBehaviour
     {
         m_CharactersInGUI = m_CharactersInGUI.OrderBy(x => x.transform.position.x).ToList();
 
-        int tmpIndex = curSelectedCtrIndex;
+        int previousIndex = curSelectedCtrIndex;
 
         for(int i=0;i<m_CharactersInGUI.Count;i++)
         {
@@ -557,7 +557,7 @@ public class JuingongSeontakJojulja : MonoBehaviour
         }
 
         // as soon as the selected character changes, move GUI characters
-        if(tmpIndex != curSelectedCtrIndex){
+        if(previousIndex != curSelectedCtrIndex){
             m_LayoutCo = StartCoroutine(ProcessGUICharacterPositionsCo(false));
         }
     }
@@ -625,9 +625,9 @@ public class JuingongSeontakJojulja : MonoBehaviour
         if(m_CharactersInGUI.Count > 1)
         {
             float CenterPos = m_Camera.ScreenToWorldPoint(new Vector3(Screen.width/2f, 0, 0)).x;
-            float selectedPos = (m_CharactersInGUI[0].transform.position.x + m_CharactersInGUI[m_CharactersInGUI.Count - 1].transform.position.x) / 2;
+            float rowCenterPos = (m_CharactersInGUI[0].transform.position.x + m_CharactersInGUI[m_CharactersInGUI.Count - 1].transform.position.x) / 2;
 
-            TweenPosition.Begin(rigHolderTransform.gameObject, 0.3f, new Vector3(rigHolderTransform.localPosition.x + (CenterPos - selectedPos), 0, 0));
+            TweenPosition.Begin(rigHolderTransform.gameObject, 0.3f, new Vector3(rigHolderTransform.localPosition.x + (CenterPos - rowCenterPos), 0, 0));
         }
         
         // Keeps the GuiChange state on until the holder tween of 0.3 seconds has finished.
