@@ -59,8 +59,8 @@ public class SnapperHolder : BaneungMulchae
 		{
 			return;
 		}
-		Snapper component = c.GetComponent<Snapper>();
-		if (component == null || !component.m_Pressed || HasChild(component.transform))
+		Snapper snapper = c.GetComponent<Snapper>();
+		if (snapper == null || !snapper.m_Pressed || HasChild(snapper.transform))
 		{
 			return;
 		}
@@ -70,7 +70,7 @@ public class SnapperHolder : BaneungMulchae
 		{
 			return;
 		}
-		AddSnappEvent(component);
+		AddSnappEvent(snapper);
 	}
 
 	protected virtual void OnTriggerStay2D(Collider2D c)
@@ -90,10 +90,10 @@ public class SnapperHolder : BaneungMulchae
 		{
 			return;
 		}
-		Snapper component = c.GetComponent<Snapper>();
-		if (!(component == null) && component.m_Pressed)
+		Snapper snapper = c.GetComponent<Snapper>();
+		if (!(snapper == null) && snapper.m_Pressed)
 		{
-			RemoveSnapDelegate(component);
+			RemoveSnapDelegate(snapper);
 		}
 	}
 
@@ -118,25 +118,25 @@ public class SnapperHolder : BaneungMulchae
 
 	protected virtual void RemoveSnapDelegate(Snapper go)
 	{
-		JungryuckMulchae component = go.GetComponent<JungryuckMulchae>();
+		JungryuckMulchae gravityObject = go.GetComponent<JungryuckMulchae>();
 		go.RemoveEvent(ActionType.Up, base.gameObject);
 		go.RemoveEvent(ActionType.Down, base.gameObject);
 		// A Juingong shown in the GUI keeps its parent, order and gravity. Only the handlers and
 		// the holding state are cleared for it.
-		if ((bool)go.GetComponent<Juingong>())
+		if (go.GetComponent<Juingong>())
 		{
 			if (!go.GetComponent<Juingong>().m_InGUI)
 			{
 				go.transform.SetParent(JungangJojulja._Instance.CharInitHolder.transform);
 				go.EnableOrder(enable: true);
-				component.EnableGravity(enable: true);
+				gravityObject.EnableGravity(enable: true);
 			}
 		}
 		else
 		{
 			go.transform.SetParent(JungangJojulja._Instance.sceneJojulja.GetCurLevelTransform());
 			go.EnableOrder(enable: true);
-			component.EnableGravity(enable: true);
+			gravityObject.EnableGravity(enable: true);
 		}
 		go.m_Parent = null;
 		m_SnapObject = null;
@@ -163,7 +163,7 @@ public class SnapperHolder : BaneungMulchae
 		g.transform.SetParent(base.transform);
 		// Example: an m_Offset of (0,1,0) plus an m_MyOffset of (0.5,0,0) tweens to local
 		// (0.5,1,-0.05) over 0.2 seconds.
-		TweenPosition tweenPosition = TweenPosition.Begin(g, 0.2f, Vector3.zero + offset + new Vector3(0f, 0f, -0.05f));
+		TweenPosition.Begin(g, 0.2f, Vector3.zero + offset + new Vector3(0f, 0f, -0.05f));
 	}
 
 	public virtual void OnSnapped(GameObject g)
