@@ -43,13 +43,13 @@ public class SoriJojulja : MainComponent
 
 	public GameObject CreateAudioShot(SoriJongryu type)
 	{
-		GameObject gameObject = Object.Instantiate(m_AudioShot, base.transform);
-		gameObject.GetComponent<AudioSource>().clip = m_Sounds[(int)type];
-		gameObject.GetComponent<AudioSource>().Play();
+		GameObject audioShot = Object.Instantiate(m_AudioShot, base.transform);
+		audioShot.GetComponent<AudioSource>().clip = m_Sounds[(int)type];
+		audioShot.GetComponent<AudioSource>().Play();
 		// Each shot gets its own AudioSource, so shots can overlap. Each one is destroyed when its
 		// clip ends.
-		Object.Destroy(gameObject, m_Sounds[(int)type].length);
-		return gameObject;
+		Object.Destroy(audioShot, m_Sounds[(int)type].length);
+		return audioShot;
 	}
 
 	public GameObject CreateAudioShot(AudioClip clip)
@@ -59,10 +59,10 @@ public class SoriJojulja : MainComponent
 		{
 			return null;
 		}
-		GameObject gameObject = Object.Instantiate(m_AudioShot, base.transform);
-		gameObject.GetComponent<AudioSource>().clip = clip;
-		gameObject.GetComponent<AudioSource>().Play();
-		Object.Destroy(gameObject, clip.length);
-		return gameObject;
+		GameObject audioShot = Object.Instantiate(m_AudioShot, base.transform);
+		audioShot.GetComponent<AudioSource>().clip = clip;
+		audioShot.GetComponent<AudioSource>().Play();
+		Object.Destroy(audioShot, clip.length);
+		return audioShot;
 	}
 }
