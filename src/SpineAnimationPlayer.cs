@@ -15,8 +15,8 @@ public class SpineAnimationPlayer : StateMachineBehaviour
 
 	public override void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex)
 	{
-		SkeletonAnimation component = animator.GetComponent<SkeletonAnimation>();
-		Spine.TrackEntry trackEntry = component.state.SetAnimation(track, animationName, loop: true);
+		SkeletonAnimation skeletonAnimation = animator.GetComponent<SkeletonAnimation>();
+		Spine.TrackEntry trackEntry = skeletonAnimation.state.SetAnimation(track, animationName, loop: true);
 		trackEntry.timeScale = speed;
 		trackEntry.mixDuration = 1f;
 	}

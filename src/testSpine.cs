@@ -9,14 +9,14 @@ public class testSpine : MonoBehaviour
     {
         var sklAnim = GetComponent<SkeletonAnimation>();
 
-        var A = sklAnim.state.SetAnimation(0, "Idle", true);
-        A.timeScale = 1.0f;
+        var idle = sklAnim.state.SetAnimation(0, "Idle", true);
+        idle.timeScale = 1.0f;
 
         // Track 5 plays the drag once over the looping Idle on track 0.
-        var B = sklAnim.state.SetAnimation(5, "DragHorizontalRight", false);
-        B.timeScale = 1.0f;
-        B.mixTime = 0.5f;
-        B.MixDuration = 1.0f;
+        var drag = sklAnim.state.SetAnimation(5, "DragHorizontalRight", false);
+        drag.timeScale = 1.0f;
+        drag.mixTime = 0.5f;
+        drag.MixDuration = 1.0f;
     }
 
 }
