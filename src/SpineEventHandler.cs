@@ -58,10 +58,10 @@ public class SpineEventHandler : MonoBehaviour
 	{
 		int count = laughNameList.Count;
 		int index = Random.Range(0, count);
-		// num is 0 to 5, so a laugh plays only for 3, 4 or 5, half the time. An empty
+		// roll is 0 to 5, so a laugh plays only for 3, 4 or 5, half the time. An empty
 		// laughNameList fails only when a laugh would play.
-		int num = Random.Range(0, 6);
-		if (num > 2)
+		int roll = Random.Range(0, 6);
+		if (roll > 2)
 		{
 			JungangJojulja._Instance.m_Sounds.PlayOneShot(laughNameList[index]);
 		}
