@@ -99,7 +99,7 @@ public class SunserMulchae : MonoBehaviour
 
 		// Example: at the rect's lower-left corner (percent 1,1 after the flip) on layer 0, z is
 		// -14; at the upper-right corner it is 0. Each layer step subtracts another 5.
-		var result = (float)(percent.x * -4 + percent.y * -10) - (int)layer * 5;
+		var result = (percent.x * -4 + percent.y * -10) - (int)layer * 5;
 
 		return new Vector3(existing.x, existing.y, result);
 	}

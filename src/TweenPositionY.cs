@@ -35,7 +35,7 @@ public class TweenPositionY : UITweener
 	protected override void OnUpdate (float factor, bool isFinished)
 	{
 		// Interpolates y only; x and z are kept from the current position.
-		Vector3 groundPos = new Vector3 (cachedTransform.position.x, (float)(from * (1 - factor) + to * factor), cachedTransform.position.z);
+		Vector3 groundPos = new Vector3 (cachedTransform.position.x, from * (1 - factor) + to * factor, cachedTransform.position.z);
 		// The position is then adjusted for draw order on the given floor, with z forced to
 		// FinalZ.
 		Vector3 defPos =  JungangJojulja._Instance.m_Zorder.GetOrderedPosition (groundPos, ZLayer.Idle, floor);

@@ -30,6 +30,6 @@ public class TweenPositionY_NoOrder : UITweener
 
 	protected override void OnUpdate (float factor, bool isFinished)
 	{
-		positiony =  (float)(from * (1 - factor) + to * factor);	
+		positiony =  from * (1 - factor) + to * factor;	
 	}
 }
