@@ -5,13 +5,13 @@ public class NextSignButton : BaneungMulchae {
   public int nextLevel;
   public string sceneName;
   public Vector3 nextCamPosition;
-  private Vector3 curCamPosition;
+  private Vector3 buttonLocalPosition;
 
   public SceneData.StartCamPosition camStartPosition;
 
   protected override void Start() {
     // Recorded again in MoveNextLevel, so the value reflects the button's position at the press.
-    curCamPosition = this.transform.localPosition;
+    buttonLocalPosition = this.transform.localPosition;
     base.Start();
   }
 
@@ -21,7 +21,7 @@ public class NextSignButton : BaneungMulchae {
   }
 
   public void MoveNextLevel() {
-    curCamPosition = this.transform.localPosition;
+    buttonLocalPosition = this.transform.localPosition;
     // An elevator door may not exist in this scene, so aiming is cleared only when there is one.
     if (JungangJojulja._Instance.Elevator.curElevatorDoor != null)
     {

@@ -8,14 +8,14 @@ public class SecretButton : BaneungMulchae
 
 	public Vector3 nextCamPosition;
 
-	private Vector3 curCamPosition;
+	private Vector3 buttonLocalPosition;
 
 	public SceneData.StartCamPosition camStartPosition;
 
 	protected override void Start()
 	{
 		// Stores the button's own start local position before the base setup runs.
-		this.curCamPosition = base.transform.localPosition;
+		this.buttonLocalPosition = base.transform.localPosition;
 		base.Start();
 	}
 
