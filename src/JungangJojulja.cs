@@ -130,43 +130,43 @@ public class JungangJojulja : MonoBehaviour
 	/// </summary>
 	public void SetSecretPopUpLabel ()
 	{
-		UI2DSprite adLabel = this.guiHelper.ADsLabel_SeceretScene.GetComponent<UI2DSprite>();
-		UI2DSprite adLabel2 = this.guiHelper.ADsLabel_CommingSoon.GetComponent<UI2DSprite>();
+		UI2DSprite secretSceneLabel = this.guiHelper.ADsLabel_SeceretScene.GetComponent<UI2DSprite>();
+		UI2DSprite comingSoonLabel = this.guiHelper.ADsLabel_CommingSoon.GetComponent<UI2DSprite>();
 
 		// Each label array needs at least two entries; languages not listed fall back to the
 		// English secret labels.
 		switch (Application.systemLanguage) {
 		case SystemLanguage.Arabic:
-			adLabel.sprite2D = this.guiHelper.SeceretLabel_SaudiArabia[0];
-			adLabel2.sprite2D = this.guiHelper.SeceretLabel_SaudiArabia[1];
+			secretSceneLabel.sprite2D = this.guiHelper.SeceretLabel_SaudiArabia[0];
+			comingSoonLabel.sprite2D = this.guiHelper.SeceretLabel_SaudiArabia[1];
 			break;
 		case SystemLanguage.Korean:
-			adLabel.sprite2D = this.guiHelper.SeceretLabel_Korean[0];
-			adLabel2.sprite2D = this.guiHelper.SeceretLabel_Korean[1];
+			secretSceneLabel.sprite2D = this.guiHelper.SeceretLabel_Korean[0];
+			comingSoonLabel.sprite2D = this.guiHelper.SeceretLabel_Korean[1];
 			break;
 		case SystemLanguage.English:
-			adLabel.sprite2D = this.guiHelper.SeceretLabel_English[0];
-			adLabel2.sprite2D = this.guiHelper.SeceretLabel_English[1];
+			secretSceneLabel.sprite2D = this.guiHelper.SeceretLabel_English[0];
+			comingSoonLabel.sprite2D = this.guiHelper.SeceretLabel_English[1];
 			break;
 		case SystemLanguage.Russian:
-			adLabel.sprite2D = this.guiHelper.SeceretLabel_Russia[0];
-			adLabel2.sprite2D = this.guiHelper.SeceretLabel_Russia[1];
+			secretSceneLabel.sprite2D = this.guiHelper.SeceretLabel_Russia[0];
+			comingSoonLabel.sprite2D = this.guiHelper.SeceretLabel_Russia[1];
 			break;
 		case SystemLanguage.Indonesian:
-			adLabel.sprite2D = this.guiHelper.SeceretLabel_Indonesia[0];
-			adLabel2.sprite2D = this.guiHelper.SeceretLabel_Indonesia[1];
+			secretSceneLabel.sprite2D = this.guiHelper.SeceretLabel_Indonesia[0];
+			comingSoonLabel.sprite2D = this.guiHelper.SeceretLabel_Indonesia[1];
 			break;
 		case SystemLanguage.Turkish:
-			adLabel.sprite2D = this.guiHelper.SeceretLabel_Turkey[0];
-			adLabel2.sprite2D = this.guiHelper.SeceretLabel_Turkey[1];
+			secretSceneLabel.sprite2D = this.guiHelper.SeceretLabel_Turkey[0];
+			comingSoonLabel.sprite2D = this.guiHelper.SeceretLabel_Turkey[1];
 			break;
 		case SystemLanguage.Portuguese:
-			adLabel.sprite2D = this.guiHelper.SeceretLabel_Brazil[0];
-			adLabel2.sprite2D = this.guiHelper.SeceretLabel_Brazil[1];
+			secretSceneLabel.sprite2D = this.guiHelper.SeceretLabel_Brazil[0];
+			comingSoonLabel.sprite2D = this.guiHelper.SeceretLabel_Brazil[1];
 			break;
 		default:
-			adLabel.sprite2D = this.guiHelper.SeceretLabel_English[0];
-			adLabel2.sprite2D = this.guiHelper.SeceretLabel_English[1];
+			secretSceneLabel.sprite2D = this.guiHelper.SeceretLabel_English[0];
+			comingSoonLabel.sprite2D = this.guiHelper.SeceretLabel_English[1];
 			break;
 		}
 	}
@@ -176,62 +176,62 @@ public class JungangJojulja : MonoBehaviour
 	/// </summary>
 	public void SetPriceText ()
 	{		
-		UI2DSprite adLabel = this.guiHelper.ADsLabel_NoAds.GetComponent<UI2DSprite>();
-		UI2DSprite adLabel2 = this.guiHelper.ADsLabel_WatchAds.GetComponent<UI2DSprite>();
-		UI2DSprite adLabel3 = this.guiHelper.ADsLabel_NoAdsPrice.GetComponent<UI2DSprite>();
-		UI2DSprite adLabel4 = this.guiHelper.ADsLabel_Free.GetComponent<UI2DSprite>();
+		UI2DSprite noAdsLabel = this.guiHelper.ADsLabel_NoAds.GetComponent<UI2DSprite>();
+		UI2DSprite watchAdsLabel = this.guiHelper.ADsLabel_WatchAds.GetComponent<UI2DSprite>();
+		UI2DSprite noAdsPriceLabel = this.guiHelper.ADsLabel_NoAdsPrice.GetComponent<UI2DSprite>();
+		UI2DSprite freeLabel = this.guiHelper.ADsLabel_Free.GetComponent<UI2DSprite>();
 		UILabel noAdsText = this.guiHelper.NoAdsText.GetComponent<UILabel>();
 				
 		// Each ADsLabel array needs four entries. Some languages mix sets, for example Arabic uses
 		// the English price sprite, and Korean and Portuguese use the Korean one.
 		switch (Application.systemLanguage) {
 		case SystemLanguage.English:
-			adLabel.sprite2D = this.guiHelper.ADsLabel_English[0];
-			adLabel2.sprite2D = this.guiHelper.ADsLabel_English[1];
-			adLabel3.sprite2D = this.guiHelper.ADsLabel_English[2];
-			adLabel4.sprite2D = this.guiHelper.ADsLabel_English[3];
+			noAdsLabel.sprite2D = this.guiHelper.ADsLabel_English[0];
+			watchAdsLabel.sprite2D = this.guiHelper.ADsLabel_English[1];
+			noAdsPriceLabel.sprite2D = this.guiHelper.ADsLabel_English[2];
+			freeLabel.sprite2D = this.guiHelper.ADsLabel_English[3];
 			break;
 		case SystemLanguage.Russian:
-			adLabel.sprite2D = this.guiHelper.ADsLabel_English[0];
-			adLabel2.sprite2D = this.guiHelper.ADsLabel_English[1];
-			adLabel3.sprite2D = this.guiHelper.ADsLabel_English[2];
-			adLabel4.sprite2D = this.guiHelper.ADsLabel_English[3];
+			noAdsLabel.sprite2D = this.guiHelper.ADsLabel_English[0];
+			watchAdsLabel.sprite2D = this.guiHelper.ADsLabel_English[1];
+			noAdsPriceLabel.sprite2D = this.guiHelper.ADsLabel_English[2];
+			freeLabel.sprite2D = this.guiHelper.ADsLabel_English[3];
 			break;
 		case SystemLanguage.Indonesian:
-			adLabel.sprite2D = this.guiHelper.ADsLabel_Indonesia[0];
-			adLabel2.sprite2D = this.guiHelper.ADsLabel_Indonesia[1];
-			adLabel3.sprite2D = this.guiHelper.ADsLabel_Indonesia[2];
-			adLabel4.sprite2D = this.guiHelper.ADsLabel_Indonesia[3];
+			noAdsLabel.sprite2D = this.guiHelper.ADsLabel_Indonesia[0];
+			watchAdsLabel.sprite2D = this.guiHelper.ADsLabel_Indonesia[1];
+			noAdsPriceLabel.sprite2D = this.guiHelper.ADsLabel_Indonesia[2];
+			freeLabel.sprite2D = this.guiHelper.ADsLabel_Indonesia[3];
 			break;
 		case SystemLanguage.Arabic:
-			adLabel.sprite2D = this.guiHelper.ADsLabel_SaudiArabia[0];
-			adLabel2.sprite2D = this.guiHelper.ADsLabel_SaudiArabia[1];
-			adLabel3.sprite2D = this.guiHelper.ADsLabel_English[2];
-			adLabel4.sprite2D = this.guiHelper.ADsLabel_SaudiArabia[3];
+			noAdsLabel.sprite2D = this.guiHelper.ADsLabel_SaudiArabia[0];
+			watchAdsLabel.sprite2D = this.guiHelper.ADsLabel_SaudiArabia[1];
+			noAdsPriceLabel.sprite2D = this.guiHelper.ADsLabel_English[2];
+			freeLabel.sprite2D = this.guiHelper.ADsLabel_SaudiArabia[3];
 			break;
 		case SystemLanguage.Turkish:
-			adLabel.sprite2D = this.guiHelper.ADsLabel_Turkey[0];
-			adLabel2.sprite2D = this.guiHelper.ADsLabel_Turkey[1];
-			adLabel3.sprite2D = this.guiHelper.ADsLabel_Turkey[2];
-			adLabel4.sprite2D = this.guiHelper.ADsLabel_Turkey[3];
+			noAdsLabel.sprite2D = this.guiHelper.ADsLabel_Turkey[0];
+			watchAdsLabel.sprite2D = this.guiHelper.ADsLabel_Turkey[1];
+			noAdsPriceLabel.sprite2D = this.guiHelper.ADsLabel_Turkey[2];
+			freeLabel.sprite2D = this.guiHelper.ADsLabel_Turkey[3];
 			break;
 		case SystemLanguage.Portuguese:
-			adLabel.sprite2D = this.guiHelper.ADsLabel_English[0];
-			adLabel2.sprite2D = this.guiHelper.ADsLabel_English[1];
-			adLabel3.sprite2D = this.guiHelper.ADsLabel_Korean[2];
-			adLabel4.sprite2D = this.guiHelper.ADsLabel_English[3];
+			noAdsLabel.sprite2D = this.guiHelper.ADsLabel_English[0];
+			watchAdsLabel.sprite2D = this.guiHelper.ADsLabel_English[1];
+			noAdsPriceLabel.sprite2D = this.guiHelper.ADsLabel_Korean[2];
+			freeLabel.sprite2D = this.guiHelper.ADsLabel_English[3];
 			break;
 		case SystemLanguage.Korean:
-			adLabel.sprite2D = this.guiHelper.ADsLabel_English[0];
-			adLabel2.sprite2D = this.guiHelper.ADsLabel_English[1];
-			adLabel3.sprite2D = this.guiHelper.ADsLabel_Korean[2];
-			adLabel4.sprite2D = this.guiHelper.ADsLabel_English[3];
+			noAdsLabel.sprite2D = this.guiHelper.ADsLabel_English[0];
+			watchAdsLabel.sprite2D = this.guiHelper.ADsLabel_English[1];
+			noAdsPriceLabel.sprite2D = this.guiHelper.ADsLabel_Korean[2];
+			freeLabel.sprite2D = this.guiHelper.ADsLabel_English[3];
 			break;
 		default:
-			adLabel.sprite2D = this.guiHelper.ADsLabel_English[0];
-			adLabel2.sprite2D = this.guiHelper.ADsLabel_English[1];
-			adLabel3.sprite2D = this.guiHelper.ADsLabel_English[2];
-			adLabel4.sprite2D = this.guiHelper.ADsLabel_English[3];
+			noAdsLabel.sprite2D = this.guiHelper.ADsLabel_English[0];
+			watchAdsLabel.sprite2D = this.guiHelper.ADsLabel_English[1];
+			noAdsPriceLabel.sprite2D = this.guiHelper.ADsLabel_English[2];
+			freeLabel.sprite2D = this.guiHelper.ADsLabel_English[3];
 			break;
 		}
 	}
