@@ -5,7 +5,7 @@ using Spine.Unity;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs J05-J08: characters, the character tray, level navigation and the elevator.</summary>
+/// <summary>Characters, the character tray, level navigation and the elevator.</summary>
 public class CentralTests : GameTest
 {
 	static JuingongSeontakJojulja Tray => Jungang.m_CharSelectionR;

@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.Advertisements;
 using Xunit;
 
-/// <summary>Jobs J10-J16: locked levels and rewarded ads, no-ads purchase, interstitial and banner,
+/// <summary>Locked levels and rewarded ads, no-ads purchase, interstitial and banner,
 /// saved progress, sound, particles and snapping.</summary>
 public class ServiceTests : GameTest
 {
@@ -95,7 +95,7 @@ public class ServiceTests : GameTest
 		Assert.False(c.isLocked);
 		Assert.False(button);
 		Assert.True(LocalDataController.Instance.IsCharacterPossible(0));
-		// JOBS.md's check: the destroyed button stays in PlayAdsButtonList; a purchase afterwards
+		// The destroyed button stays in PlayAdsButtonList; a purchase afterwards
 		// still unlocks, drops the banner and logs nothing.
 		Assert.Single(Jungang.PlayAdsButtonList);
 		Billing.Store.AnswerPaid(true);

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs J01-J04 and J09: start-up, touch input, camera pan, drag and fall, home and back.</summary>
+/// <summary>Start-up, touch input, camera pan, drag and fall, home and back.</summary>
 public class StartTests : GameTest
 {
 	static int IntroCount => Object.FindObjectsOfType(typeof(Intro)).Length;
