@@ -5,7 +5,7 @@ using Spine.Unity;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs J17-J22: holding and wearing, dress-up, bandages and illness, syringe, thermometer, IV ringer.</summary>
+/// <summary>Holding and wearing, dress-up, bandages and illness, syringe, thermometer, IV ringer.</summary>
 public class CharacterItemTests : GameTest
 {
 	static Transform Robby => Find("Robby").transform;

@@ -6,7 +6,7 @@ using Xunit;
 using S = SoriJongryu;
 using Switch = (BaneungMulchae target, System.Func<string> state, string on, string off, SoriJongryu? onSound, SoriJongryu? offSound);
 
-/// <summary>Jobs J23-J28: beds and vehicles, tap switches, microscope, liquid machine, test table, alcohol lamp.</summary>
+/// <summary>Beds and vehicles, tap switches, microscope, liquid machine, test table, alcohol lamp.</summary>
 public class LabTests : GameTest
 {
 	static readonly Color Green = new Color(0f, 1f, 0f);
