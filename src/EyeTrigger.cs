@@ -32,21 +32,21 @@ public class EyeTrigger:JuingongTrigger
         // not picked up.
         if (m_Parent.m_Pressed) return;
 
-        var ms = c.GetComponents<MountRefactor>();
-        foreach (var m in ms)
+        var mounts = c.GetComponents<MountRefactor>();
+        foreach (var mount in mounts)
         {
-            var trg = m;
+            var target = mount;
 
             // A bandage is handled by the first component only; the break stops the other mount
             // components on the same collider from also reacting.
-            if(trg.GetComponent<Bandage>() != null)
+            if(target.GetComponent<Bandage>() != null)
             {
-                if (trg.m_Pressed && m_AvailableTypes.Contains(trg.m_Type))
+                if (target.m_Pressed && m_AvailableTypes.Contains(target.m_Type))
                 {
-                    if (trg.GetComponent<ArmsUpMount>())
-                        m_HandTarget = trg;
+                    if (target.GetComponent<ArmsUpMount>())
+                        m_HandTarget = target;
 
-                    trg.AddEvent(ActionType.Up, gameObject, delegate
+                    target.AddEvent(ActionType.Up, gameObject, delegate
                     {
                         // Applying the bandage consumes the dragged object, so the whole collider
                         // object is destroyed after the eye is bandaged.
@@ -54,7 +54,7 @@ public class EyeTrigger:JuingongTrigger
                         Destroy(c.gameObject);
 
                         // Replaces any earlier Down handler for this trigger with an empty one.
-                        trg.AddEvent(ActionType.Down, gameObject, delegate
+                        target.AddEvent(ActionType.Down, gameObject, delegate
                         {
 
                         }, 3);
@@ -62,34 +62,34 @@ public class EyeTrigger:JuingongTrigger
                 }
                 break;
             }
-            else if(trg.GetComponent<Medicine>() != null)
+            else if(target.GetComponent<Medicine>() != null)
             {
                 // Returning here skips every remaining mount component on the collider, not just
                 // this one.
-                if (trg.tag == "Food") return;
+                if (target.tag == "Food") return;
 
-                Medicine medicine = trg.GetComponent<Medicine>();
+                Medicine medicine = target.GetComponent<Medicine>();
 
                 // Only BandageB medicine on an ArmsUpMount sticks to the eye; other medicine falls
                 // through and the loop moves on.
-                if (trg.GetComponent<ArmsUpMount>() && medicine.medicineType == MedicineType.BandageB)
+                if (target.GetComponent<ArmsUpMount>() && medicine.medicineType == MedicineType.BandageB)
                 {
-                    trg.AddEvent(ActionType.Up, gameObject, delegate
+                    target.AddEvent(ActionType.Up, gameObject, delegate
                     {
 
-                        GameObject q = Instantiate(Singleton<BGHelper>.Instance.BandageB);
-                        q.transform.GetComponent<SpriteRenderer>().sprite = trg.transform.GetComponent<SpriteRenderer>().sprite;
-                        q.transform.parent = transform;
-                        q.transform.position = trg.transform.position;
+                        GameObject addOnBandage = Instantiate(Singleton<BGHelper>.Instance.BandageB);
+                        addOnBandage.transform.GetComponent<SpriteRenderer>().sprite = target.transform.GetComponent<SpriteRenderer>().sprite;
+                        addOnBandage.transform.parent = transform;
+                        addOnBandage.transform.position = target.transform.position;
                         // Each new patch sits slightly nearer the camera than the last, by 0.0002
                         // per existing child, so stacked patches draw in drop order; with 3
                         // children z is -0.0016.
-                        q.transform.localPosition = new Vector3(q.transform.localPosition.x, q.transform.localPosition.y, -0.001f - transform.childCount * 0.0002f);
+                        addOnBandage.transform.localPosition = new Vector3(addOnBandage.transform.localPosition.x, addOnBandage.transform.localPosition.y, -0.001f - transform.childCount * 0.0002f);
                         // Random spin in the range -180 to 180 degrees so repeated patches don't
                         // look identical.
-                        float p = UnityEngine.Random.RandomRange(-180f, 180f);
-                        q.transform.localRotation = Quaternion.Euler(0, 0, p);
-                        Destroy(trg.gameObject);
+                        float rot = UnityEngine.Random.RandomRange(-180f, 180f);
+                        addOnBandage.transform.localRotation = Quaternion.Euler(0, 0, rot);
+                        Destroy(target.gameObject);
 
 
                     }, 1);
@@ -99,34 +99,34 @@ public class EyeTrigger:JuingongTrigger
 
             }
                 
-            else if(trg.GetComponent<WorkingGoggle>()!= null)
+            else if(target.GetComponent<WorkingGoggle>()!= null)
             {
-                if (trg.m_Pressed && m_AvailableTypes.Contains(trg.m_Type))
+                if (target.m_Pressed && m_AvailableTypes.Contains(target.m_Type))
                 {
-                    if (trg.GetComponent<ArmsUpMount>())
-                        m_HandTarget = trg;
+                    if (target.GetComponent<ArmsUpMount>())
+                        m_HandTarget = target;
 
                     // Animating mounts cannot be added while the character's animation is locked.
-                    if (trg.GetComponent<AnimatingMount>() && m_Parent.m_LockedAnimation)
+                    if (target.GetComponent<AnimatingMount>() && m_Parent.m_LockedAnimation)
                     {
                         Debug.Log("cant add on locked");
                     }
                     else
                     {
-                        trg.AddEvent(ActionType.Up, gameObject, delegate
+                        target.AddEvent(ActionType.Up, gameObject, delegate
                         {
                             // Whatever is mounted now is removed first, so the slot holds at most
                             // one item.
-                            RemoveCurrentMount(trg);
-                            MountObject(trg);
-                            WorkingGoggle wgoggle = trg.GetComponent<WorkingGoggle>();
+                            RemoveCurrentMount(target);
+                            MountObject(target);
+                            WorkingGoggle wgoggle = target.GetComponent<WorkingGoggle>();
                             wgoggle.ChangeGoggleSprite(true);
 
                             // Pressing the goggles again releases them and restores their unworn
                             // sprite.
-                            trg.AddEvent(ActionType.Down, gameObject, delegate
+                            target.AddEvent(ActionType.Down, gameObject, delegate
                             {
-                                ReleaseObject(trg, false);
+                                ReleaseObject(target, false);
                                 wgoggle.ChangeGoggleSprite(false);
                             }, 3);
                         }, 1);
@@ -134,30 +134,30 @@ public class EyeTrigger:JuingongTrigger
                 }
 
             }
-            else if (trg.m_Pressed && m_AvailableTypes.Contains(trg.m_Type))
+            else if (target.m_Pressed && m_AvailableTypes.Contains(target.m_Type))
             {
-                if (trg.GetComponent<ArmsUpMount>())
-                    m_HandTarget = trg;
+                if (target.GetComponent<ArmsUpMount>())
+                    m_HandTarget = target;
 
-                if (trg.GetComponent<AnimatingMount>() && m_Parent.m_LockedAnimation)
+                if (target.GetComponent<AnimatingMount>() && m_Parent.m_LockedAnimation)
                 {
                     Debug.Log("cant add on locked");
                 }
                 else
                 {
-                    trg.AddEvent(ActionType.Up, gameObject, delegate
+                    target.AddEvent(ActionType.Up, gameObject, delegate
                     {
-                        RemoveCurrentMount(trg);
-                        MountObject(trg);
+                        RemoveCurrentMount(target);
+                        MountObject(target);
 
-                        trg.AddEvent(ActionType.Down, gameObject, delegate
+                        target.AddEvent(ActionType.Down, gameObject, delegate
                         {
-                            ReleaseObject(trg, false);
+                            ReleaseObject(target, false);
                         }, 3);
 
                         // A hand child, if present, is flipped vertically when an ArmsUpMount is
                         // worn.
-                        if (trg.GetComponent<ArmsUpMount>() && transform.Find("Hand"))
+                        if (target.GetComponent<ArmsUpMount>() && transform.Find("Hand"))
                             transform.Find("Hand").GetComponent<SpriteRenderer>().flipY = true;
 
 
@@ -173,12 +173,10 @@ public class EyeTrigger:JuingongTrigger
     /// </summary>
     protected void OnTriggerExit2D(Collider2D c)
     {
-        var trgs = c.GetComponents<MountRefactor>();
-        foreach (MountRefactor trgc in trgs)
+        var mounts = c.GetComponents<MountRefactor>();
+        foreach (MountRefactor mount in mounts)
         {
-            var trg = trgc;
-
-            trg.RemoveEvent(ActionType.Up, gameObject);
+            mount.RemoveEvent(ActionType.Up, gameObject);
 
 
         }
