@@ -47,24 +47,24 @@ public class HatTrigger:JuingongTrigger
         // A locked character accepts nothing.
         if (m_Parent.isLocked) return;
 
-        var ms = c.GetComponents<MountRefactor>();
-        foreach (var m in ms)
+        var mounts = c.GetComponents<MountRefactor>();
+        foreach (var mount in mounts)
         {
-            var trg = m;
+            var target = mount;
 
-            if (trg.GetComponent<Bandage>() != null)
+            if (target.GetComponent<Bandage>() != null)
             {
-                if (trg.m_Pressed && m_AvailableTypes.Contains(trg.m_Type))
+                if (target.m_Pressed && m_AvailableTypes.Contains(target.m_Type))
                 {
-                    if (trg.GetComponent<ArmsUpMount>())
-                        m_HandTarget = trg;
+                    if (target.GetComponent<ArmsUpMount>())
+                        m_HandTarget = target;
 
-                    trg.AddEvent(ActionType.Up, gameObject, delegate
+                    target.AddEvent(ActionType.Up, gameObject, delegate
                     {
                         m_Parent.transform.GetComponent<BodyData>().DoBandageHead(transform);
                         Destroy(c.gameObject);
 
-                        trg.AddEvent(ActionType.Down, gameObject, delegate
+                        target.AddEvent(ActionType.Down, gameObject, delegate
                         {
 
                         }, 3);
@@ -73,23 +73,23 @@ public class HatTrigger:JuingongTrigger
                 break;
             }
                         
-            else if (trg.GetComponent<Medicine>() != null)
+            else if (target.GetComponent<Medicine>() != null)
             {
-                if (trg.tag == "Food") return;
+                if (target.tag == "Food") return;
 
-                if (trg.m_Pressed)
+                if (target.m_Pressed)
                 {
-                    trg.AddEvent(ActionType.Up, gameObject, delegate
+                    target.AddEvent(ActionType.Up, gameObject, delegate
                     {
                         // Healing needs a BandageHead child; if there is none, the drop does
                         // nothing and the item is kept.
-                        if (trg.GetComponent<Medicine>().medicineType == MedicineType.BandageB && transform.Find("BandageHead") != null)
+                        if (target.GetComponent<Medicine>().medicineType == MedicineType.BandageB && transform.Find("BandageHead") != null)
                         {
                             m_Parent.transform.GetComponent<BodyData>().DoHealBandage(transform.Find("BandageHead"));
-                            Destroy(trg.gameObject);
+                            Destroy(target.gameObject);
                         }
 
-                        trg.AddEvent(ActionType.Down, gameObject, delegate
+                        target.AddEvent(ActionType.Down, gameObject, delegate
                         {
 
                         }, 3);
@@ -98,28 +98,28 @@ public class HatTrigger:JuingongTrigger
                 // Any medicine ends the loop even when it isn't pressed.
                 break;
             }
-            else if (trg.m_Pressed && m_AvailableTypes.Contains(trg.m_Type))
+            else if (target.m_Pressed && m_AvailableTypes.Contains(target.m_Type))
             {
-                if (trg.GetComponent<ArmsUpMount>())
-                    m_HandTarget = trg;
+                if (target.GetComponent<ArmsUpMount>())
+                    m_HandTarget = target;
 
-                if (trg.GetComponent<AnimatingMount>() && m_Parent.m_LockedAnimation)
+                if (target.GetComponent<AnimatingMount>() && m_Parent.m_LockedAnimation)
                 {
                     Debug.Log("cant add on locked");
                 }
                 else
                 {
-                    trg.AddEvent(ActionType.Up, gameObject, delegate
+                    target.AddEvent(ActionType.Up, gameObject, delegate
                     {
-                        RemoveCurrentMount(trg);
-                        MountObject(trg);
+                        RemoveCurrentMount(target);
+                        MountObject(target);
 
-                        trg.AddEvent(ActionType.Down, gameObject, delegate
+                        target.AddEvent(ActionType.Down, gameObject, delegate
                         {
-                            ReleaseObject(trg, false);
+                            ReleaseObject(target, false);
                         }, 3);
 
-                        if (trg.GetComponent<ArmsUpMount>() && transform.Find("Hand"))
+                        if (target.GetComponent<ArmsUpMount>() && transform.Find("Hand"))
                             transform.Find("Hand").GetComponent<SpriteRenderer>().flipY = true;
 
 
@@ -139,12 +139,10 @@ public class HatTrigger:JuingongTrigger
 
         if (m_Parent.isLocked) return;
         
-        var trgs = c.GetComponents<MountRefactor>();
-        foreach (MountRefactor trgc in trgs)
+        var mounts = c.GetComponents<MountRefactor>();
+        foreach (MountRefactor mount in mounts)
         {
-            var trg = trgc;
-
-            trg.RemoveEvent(ActionType.Up, gameObject);
+            mount.RemoveEvent(ActionType.Up, gameObject);
 
 
         }
