@@ -144,9 +144,8 @@ public class CharacterTriggerFoot : JuingongTrigger
     {
         foreach (MountRefactor mount in c.GetComponents<MountRefactor>())
         {
-            var mountTarget = mount;
             // Leaving the foot cancels the pending drop, so releasing elsewhere does nothing.
-            mountTarget.RemoveEvent(ActionType.Up, gameObject);
+            mount.RemoveEvent(ActionType.Up, gameObject);
         }
     }
 }

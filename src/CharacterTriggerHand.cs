@@ -161,20 +161,20 @@ public class CharacterTriggerHand : JuingongTrigger
                         // in its slot, so only one glove item is ever stored.
                         if (m_Parent.GetComponent<SpineChangeObj>() != null)
                         {
-                            SpineChangeObj temp = m_Parent.GetComponent<SpineChangeObj>();
-                            temp.PutOnGlobes(Globe.isTypeA);
+                            SpineChangeObj spineChange = m_Parent.GetComponent<SpineChangeObj>();
+                            spineChange.PutOnGlobes(Globe.isTypeA);
 
                             // 최초 슬롯됐니?
-                            if(temp.GlobSlot == null)
+                            if(spineChange.GlobSlot == null)
                             {
-                                temp.GlobSlot = Globe.gameObject;
+                                spineChange.GlobSlot = Globe.gameObject;
                                 Globe.gameObject.SetActive(false);
                             }
                             else
                             {
-                                temp.GlobSlot.transform.position = transform.position;
-                                temp.GlobSlot.gameObject.SetActive(true);
-                                temp.GlobSlot = Globe.gameObject;
+                                spineChange.GlobSlot.transform.position = transform.position;
+                                spineChange.GlobSlot.gameObject.SetActive(true);
+                                spineChange.GlobSlot = Globe.gameObject;
                                 Globe.gameObject.SetActive(false);
                             }
                         }
@@ -217,10 +217,9 @@ public class CharacterTriggerHand : JuingongTrigger
 
         foreach (MountRefactor mount in mounts)
         {
-            MountRefactor target = mount;
             // Leaving the trigger cancels the pending release handler so dropping elsewhere does
             // nothing here.
-            target.RemoveEvent(ActionType.Up, gameObject);
+            mount.RemoveEvent(ActionType.Up, gameObject);
         }
 
         if (c.transform.GetComponent<Syringe>() != null)
