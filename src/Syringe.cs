@@ -47,13 +47,13 @@ public class Syringe : ArmsUpMount {
 
         // Zero-distance cast, so this finds every collider within 1.5 units of the syringe; the
         // first Juingong found is the target.
-        var _hit2D = Physics2D.CircleCastAll(transform.position, 1.5f, Vector2.zero, 0f);
+        var hits = Physics2D.CircleCastAll(transform.position, 1.5f, Vector2.zero, 0f);
         var count = 0;
 
-        for (int i = 0; i < _hit2D.Length; i++) {
-            if (_hit2D[i].collider.GetComponent<Juingong>() != null) {
-                curPossibleCharacter = _hit2D[i].collider.transform.GetComponent<Juingong>();
-                targetPos = _hit2D[i].collider.transform.position;
+        for (int i = 0; i < hits.Length; i++) {
+            if (hits[i].collider.GetComponent<Juingong>() != null) {
+                curPossibleCharacter = hits[i].collider.transform.GetComponent<Juingong>();
+                targetPos = hits[i].collider.transform.position;
 
                 Vector3 dir = targetPos - transform.position;
                 dir = new Vector3(dir.x, dir.y, 0f);
@@ -116,8 +116,8 @@ public class Syringe : ArmsUpMount {
 
         // pickedPos is the world position captured at pickup; the parent is restored only after
         // the tween finishes.
-        TweenPosition _t = TweenPosition.Begin(gameObject, 0.4f, pickedPos);
-        EventDelegate.Set(_t.onFinished, delegate {
+        TweenPosition tween = TweenPosition.Begin(gameObject, 0.4f, pickedPos);
+        EventDelegate.Set(tween.onFinished, delegate {
             // 원위치 파츠에 배치
             transform.parent = pickedParent;
         });
