@@ -115,14 +115,14 @@ public class Thermometer : ArmsUpMount
             characterTemper = curPossibleCharacter.GetComponent<BodyData>().temperature;
         }
 
-        GameObject theromometerUI = Instantiate(thermometerUIObject);
+        GameObject thermometerUI = Instantiate(thermometerUIObject);
         // This line expects a character to be in range; ActionUp only starts this coroutine when
         // isPossible is set.
-        theromometerUI.transform.parent = curPossibleCharacter.transform;
+        thermometerUI.transform.parent = curPossibleCharacter.transform;
 
-        theromometerUI.transform.localPosition = new Vector3(0.017f, 0.025f, 0);
-        theromometerUI.transform.localRotation = Quaternion.Euler(0, 0, 0);
-        theromometerUI.transform.localScale = new Vector3(0.005f, 0.005f, 0.005f);
+        thermometerUI.transform.localPosition = new Vector3(0.017f, 0.025f, 0);
+        thermometerUI.transform.localRotation = Quaternion.Euler(0, 0, 0);
+        thermometerUI.transform.localScale = new Vector3(0.005f, 0.005f, 0.005f);
 
 
 
@@ -138,17 +138,17 @@ public class Thermometer : ArmsUpMount
             // example, 45 degrees on the final step gives 4.
             var upImgLen = HelperMethods.Remap(i, 0, 20, 0, 4 * HelperMethods.Remap(characterTemper,10,45,0,1));
             var remappedTemper = HelperMethods.Remap(i, 0, 20, 0, characterTemper);
-            theromometerUI.transform.GetChild(1).GetComponent<TextMesh>().text = remappedTemper.ToString() + "ºC";
-            theromometerUI.transform.GetChild(0).transform.localScale = new Vector3(1, upImgLen, 1);
+            thermometerUI.transform.GetChild(1).GetComponent<TextMesh>().text = remappedTemper.ToString() + "ºC";
+            thermometerUI.transform.GetChild(0).transform.localScale = new Vector3(1, upImgLen, 1);
             yield return new WaitForSeconds(animTimeLen / 2 / 20);
         }
 
         yield return new WaitForSeconds(1);
-        Destroy(theromometerUI);
+        Destroy(thermometerUI);
 
 
-        var holder = TweenPosition.Begin(gameObject, 0.4f, pickedPos);
-        EventDelegate.Set(holder.onFinished, () =>
+        var tween = TweenPosition.Begin(gameObject, 0.4f, pickedPos);
+        EventDelegate.Set(tween.onFinished, () =>
         {
            // Reparenting waits until the tween ends so the thermometer does not jump partway
            // through its move.
