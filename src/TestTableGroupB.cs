@@ -30,8 +30,8 @@ public class TestTableGroupB : TestTableGroup
         var snapper = bowlBeakerSnapperHolder.m_SnapObject;
         if (snapper != null)
         {
-            var b_bottle = snapper.transform.GetComponent<BowlBeakerBottle>();
-            b_bottle.FullyFillUp(curColor);
+            var bowlBeakerBottle = snapper.transform.GetComponent<BowlBeakerBottle>();
+            bowlBeakerBottle.FullyFillUp(curColor);
         }
 
 
@@ -39,7 +39,7 @@ public class TestTableGroupB : TestTableGroup
         yield return new WaitForSeconds(2f);
 
 
-        GameObject trailG = Instantiate(trailPrefab) as GameObject;
+        GameObject trailG = Instantiate(trailPrefab);
         trailG.transform.parent = trailTrs;
         trailG.transform.localPosition = new Vector3(0, 0, 0);
 
