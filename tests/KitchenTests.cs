@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs J29-J36: toaster, microwave, stove, sink, drinks, coffee machine, vending, water purifier.</summary>
+/// <summary>Toaster, microwave, stove, sink, drinks, coffee machine, vending, water purifier.</summary>
 public class KitchenTests : GameTest
 {
 	static Transform Level => Find("Robby").transform;

@@ -4,7 +4,7 @@ using GoogleMobileAds.Api;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs J44-J53: toys, pool and slide, small house, boards, ladder, easel, drawer, weather, clock.</summary>
+/// <summary>Toys, pool and slide, small house, boards, ladder, easel, drawer, weather, clock.</summary>
 public class PlayTests : GameTest
 {
 	static Transform Level => Find("Robby").transform;

@@ -2,7 +2,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-/// <summary>Jobs J37-J43: food counters, burgers and dishes, toppings, napkins, cleaning, ATM, fire extinguisher.</summary>
+/// <summary>Food counters, burgers and dishes, toppings, napkins, cleaning, ATM, fire extinguisher.</summary>
 public class ShopTests : GameTest
 {
 	static Transform Level => Find("Robby").transform;
