@@ -26,12 +26,12 @@ public class Toaster : MonoBehaviour
 
         if (targetHolder != null && toastTrs.GetComponent<Toast>() != null)
         {
-            var toastGroup = toastTrs.GetComponent<Toast>();
+            var toast = toastTrs.GetComponent<Toast>();
             toastTrs.parent = targetHolder;
             // Disables gravity and depth ordering so the slot's position holds.
-            toastGroup.m_UseGravity = false;
-            toastGroup.m_CanOrder = false;
-            toastGroup.transform.localPosition = Vector3.zero;
+            toast.m_UseGravity = false;
+            toast.m_CanOrder = false;
+            toast.transform.localPosition = Vector3.zero;
 
         }
     }
