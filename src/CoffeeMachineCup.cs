@@ -14,10 +14,10 @@ public class CoffeeMachineCup : ArmsUpMount
 
     public void Awake()
     {
-        MaterialPropertyBlock p = new MaterialPropertyBlock();
-        liquidTrs.transform.GetComponent<SpriteRenderer>().GetPropertyBlock(p);
-        p.SetFloat("_worldY", 0);
-        liquidTrs.transform.GetComponent<SpriteRenderer>().SetPropertyBlock(p);
+        MaterialPropertyBlock block = new MaterialPropertyBlock();
+        liquidTrs.transform.GetComponent<SpriteRenderer>().GetPropertyBlock(block);
+        block.SetFloat("_worldY", 0);
+        liquidTrs.transform.GetComponent<SpriteRenderer>().SetPropertyBlock(block);
     }
 
     protected override void Start()
@@ -108,12 +108,12 @@ public class CoffeeMachineCup : ArmsUpMount
 
     public virtual void Update()
     {
-        MaterialPropertyBlock p = new MaterialPropertyBlock();
-        liquidTrs.transform.GetComponent<SpriteRenderer>().GetPropertyBlock(p);
+        MaterialPropertyBlock block = new MaterialPropertyBlock();
+        liquidTrs.transform.GetComponent<SpriteRenderer>().GetPropertyBlock(block);
         // Shader cut-off height in world space: at subtOffset 0 the line sits initialOffset below
         // the cup, so it looks empty.
-        p.SetFloat("_worldY", transform.position.y - initialOffset + subtOffset);
-        liquidTrs.transform.GetComponent<SpriteRenderer>().SetPropertyBlock(p);
+        block.SetFloat("_worldY", transform.position.y - initialOffset + subtOffset);
+        liquidTrs.transform.GetComponent<SpriteRenderer>().SetPropertyBlock(block);
 
         if(!isStaying)
         {
