@@ -8,7 +8,7 @@ public class CoffeeVendingMachine : BaneungMulchae
     protected override void Start()
     {
         base.Start();
-        holder = (this.transform.Find("holder"));
+        holder = this.transform.Find("holder");
     }
 
     public void EmitObject(GameObject emObj)
@@ -22,10 +22,10 @@ public class CoffeeVendingMachine : BaneungMulchae
 
         // The cup is spawned inside the holder at 1.3x scale and slid down before filling in seven
         // steps.
-        GameObject obj = Instantiate(emObj, holder);
-        obj.transform.localPosition = Vector3.zero;
-        obj.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
-        TweenPosition.Begin(obj, 0.3f, new Vector3(0, -0.6f, 0));
+        GameObject cup = Instantiate(emObj, holder);
+        cup.transform.localPosition = Vector3.zero;
+        cup.transform.localScale = new Vector3(1.3f, 1.3f, 1.3f);
+        TweenPosition.Begin(cup, 0.3f, new Vector3(0, -0.6f, 0));
 
         yield return new WaitForSeconds(0.5f);
 
@@ -33,7 +33,7 @@ public class CoffeeVendingMachine : BaneungMulchae
 
         for(int i=0;i <7;i++)
         {
-            obj.GetComponent<VendingCoffeCup>().FillUp();
+            cup.GetComponent<VendingCoffeCup>().FillUp();
             yield return new WaitForSeconds(0.1f);
         }
         yield return null;
