@@ -26,11 +26,11 @@ public class PaperMachine : BaneungMulchae
     public void EmitPaper()
     {
         StartCoroutine(lightAnimCo());
-        GameObject temp = GameObject.Instantiate(napkainObj, holder);
-        temp.transform.localPosition = Vector3.zero;
-        temp.transform.localScale = new Vector3(1.0255f, 0.9323f, 0.9323f);
+        GameObject paper = GameObject.Instantiate(napkainObj, holder);
+        paper.transform.localPosition = Vector3.zero;
+        paper.transform.localScale = new Vector3(1.0255f, 0.9323f, 0.9323f);
         JungangJojulja._Instance.m_Sounds.PlayOneShot(SoriJongryu.Printer);
-        TweenPosition.Begin(temp, 5f, new Vector3(0, -0.71f, 0));
+        TweenPosition.Begin(paper, 5f, new Vector3(0, -0.71f, 0));
     }
 
 
