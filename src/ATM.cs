@@ -28,11 +28,11 @@ public class ATM : BaneungMulchae
 	public void EmitMoney()
 	{
 		// Money spawns at the holder's origin and slides 0.5 units down in local space over 0.3 s.
-		GameObject bgGO = Instantiate(moneyObj, holder);
-		bgGO.transform.localPosition = Vector3.zero;
-		bgGO.transform.localScale = new Vector3(1, 1, 1);
+		GameObject money = Instantiate(moneyObj, holder);
+		money.transform.localPosition = Vector3.zero;
+		money.transform.localScale = new Vector3(1, 1, 1);
 
-		TweenPosition.Begin(bgGO, 0.3f, new Vector3(0, -0.5f, 0));
+		TweenPosition.Begin(money, 0.3f, new Vector3(0, -0.5f, 0));
 	}
 
 	private IEnumerator TouchToEmitMoneyCo()
