@@ -30,7 +30,7 @@ public class ObjectInstanceCreator : BaneungMulchae
   {
     // The hidden, non-draggable copy stays at the start spot as the next spawner, while this
     // object becomes the dragged item.
-    GameObject instance = (GameObject)Instantiate(this.gameObject, this.gameObject.transform.position, this.gameObject.transform.rotation);
+    GameObject instance = Instantiate(this.gameObject, this.gameObject.transform.position, this.gameObject.transform.rotation);
     instance.name = gameObject.name;
     instance.transform.SetParent(this.gameObject.transform.parent);
     instance.transform.localScale = this.gameObject.transform.localScale;
