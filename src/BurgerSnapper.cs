@@ -28,7 +28,7 @@ public class BurgerSnapper : BaneungMulchae
             {
                 if (holderCol[i].GetComponent<BurgerHolder>() != null)
                 {
-                    float sqlistMove = 0;
+                    float stackHeight = 0;
 
                     Transform holderTrs = holderCol[i].transform;
                     // The first ingredient swaps the holder from its plain sprite to its spriteImg
@@ -45,10 +45,10 @@ public class BurgerSnapper : BaneungMulchae
                         
                         // Existing children set the stack height: 0.07 per item for hot dogs, e.g.
                         // 3 items give 0.21.
-                        int sqlistCount = holderTrs.GetComponent<BurgerHolder>().childHolder.childCount;
-                        for(int j = 0; j < sqlistCount; j ++)
+                        int stackCount = holderTrs.GetComponent<BurgerHolder>().childHolder.childCount;
+                        for(int j = 0; j < stackCount; j ++)
                         {
-                            sqlistMove += 0.07f;
+                            stackHeight += 0.07f;
                         }
 
                         if(holderTrs.GetComponent<BurgerHolder>().isOnDish == false)
@@ -66,18 +66,18 @@ public class BurgerSnapper : BaneungMulchae
                         this.GetComponent<BoxCollider2D>().enabled = false;
                         this.transform.SetParent(holderTrs.GetComponent<BurgerHolder>().childHolder);
 
-                        this.transform.localPosition = new Vector3(0, sqlistMove, 0);
+                        this.transform.localPosition = new Vector3(0, stackHeight, 0);
                         this.transform.localScale = Vector3.one*0.8333f;
 
                         // A zero-time tween jumps to the offset raised by the item's ObjectBottom
                         // width; z grows by 0.05 per stacked item so newer items sit further back.
-                        var zz =TweenPosition.Begin(
-                            this.gameObject, 0, Vector3.zero + new Vector3(0, sqlistMove + this.transform.GetComponent<ObjectBottom>().m_Width, (sqlistCount + 1) * 0.05f));
+                        TweenPosition.Begin(
+                            this.gameObject, 0, Vector3.zero + new Vector3(0, stackHeight + this.transform.GetComponent<ObjectBottom>().m_Width, (stackCount + 1) * 0.05f));
 
                         
                         // Keeps the holder's A sprite, presumably the top piece, above the newest
                         // ingredient.
-                        holderTrs.transform.Find("spriteImg").Find("A").localPosition = new Vector3(0, sqlistMove + this.transform.GetComponent<ObjectBottom>().m_Width, (sqlistCount + 1) * 0.1f);
+                        holderTrs.transform.Find("spriteImg").Find("A").localPosition = new Vector3(0, stackHeight + this.transform.GetComponent<ObjectBottom>().m_Width, (stackCount + 1) * 0.1f);
 
                         JungangJojulja._Instance.m_Particles.CreateParticle(ParticleJongryu.ClothesWear, this.transform.position + new Vector3(0, 0, -4), 2);
                         
@@ -87,10 +87,10 @@ public class BurgerSnapper : BaneungMulchae
                     {
                        
                         // Burger layers step 0.25 each, e.g. 2 existing layers give 0.5.
-                        int sqlistCount = holderTrs.GetComponent<BurgerHolder>().childHolder.childCount;
-                        for (int j = 0; j < sqlistCount; j++)
+                        int stackCount = holderTrs.GetComponent<BurgerHolder>().childHolder.childCount;
+                        for (int j = 0; j < stackCount; j++)
                         {
-                            sqlistMove += 0.25f;
+                            stackHeight += 0.25f;
                         }
 
                         if (holderTrs.GetComponent<BurgerHolder>().isOnDish == false)
@@ -104,18 +104,18 @@ public class BurgerSnapper : BaneungMulchae
                         this.GetComponent<BoxCollider2D>().enabled = false;
                         this.transform.SetParent(holderTrs.GetComponent<BurgerHolder>().childHolder);
 
-                        this.transform.localPosition = new Vector3(0, sqlistMove, 0);
+                        this.transform.localPosition = new Vector3(0, stackHeight, 0);
                         this.transform.localScale = Vector3.one * 0.8333f;
 
                         // Burger layers use negative z, 0.05 per existing layer, so each new layer
                         // draws in front.
-                        var zz = TweenPosition.Begin(
-                            this.gameObject, 0, Vector3.zero + new Vector3(0, sqlistMove + this.transform.GetComponent<ObjectBottom>().m_Width, (sqlistCount) * -0.05f));
+                        TweenPosition.Begin(
+                            this.gameObject, 0, Vector3.zero + new Vector3(0, stackHeight + this.transform.GetComponent<ObjectBottom>().m_Width, stackCount * -0.05f));
 
 
                         // The top piece sits 0.25 above the newest layer and one z step further
                         // forward.
-                        holderTrs.transform.Find("spriteImg").Find("A").localPosition = new Vector3(0, sqlistMove + this.transform.GetComponent<ObjectBottom>().m_Width+0.25f, (sqlistCount+1)*-0.05f);
+                        holderTrs.transform.Find("spriteImg").Find("A").localPosition = new Vector3(0, stackHeight + this.transform.GetComponent<ObjectBottom>().m_Width+0.25f, (stackCount+1)*-0.05f);
                         JungangJojulja._Instance.m_Particles.CreateParticle(ParticleJongryu.ClothesWear, this.transform.position + new Vector3(0, 0, -4), 2);
                        
                     }
