@@ -9,7 +9,7 @@ public class DishesSnapper : BaneungMulchae
         base.ActionStay(mousePosition);
         Ray ray = new Ray(transform.position, new Vector3(0, 0, -1));
         RaycastHit2D[] hit = Physics2D.CircleCastAll(this.transform.position, 0.3f, Vector2.zero, 0);
-        int i = 0;
+        int holderCount = 0;
         for(int j=0;j<hit.Length;j++)
         {
             if(hit[j].transform.GetComponent<DishesHolder>() != null)
@@ -18,7 +18,7 @@ public class DishesSnapper : BaneungMulchae
                 // state untouched.
                 if (hit[j].transform.GetComponent<DishesHolder>().isUnlocked == false)
                     return;
-                i++;
+                holderCount++;
                 tgTrs = hit[j].transform;
 
                 isOnDishes = true;
@@ -35,15 +35,15 @@ public class DishesSnapper : BaneungMulchae
                     // Each new food is placed 0.1 nearer the camera than the holder per item, e.g.
                     // the third sits 0.3 ahead, so stacks draw in order.
                     float z = ((tgTrs.transform.Find("foods").childCount + 1) * 0.1f);
-                    Vector3 newZ = new Vector3(transform.position.x, transform.position.y, tgTrs.GetComponent<DishesHolder>().transform.position.z - z);
-                    transform.position = newZ;
+                    Vector3 newPos = new Vector3(transform.position.x, transform.position.y, tgTrs.GetComponent<DishesHolder>().transform.position.z - z);
+                    transform.position = newPos;
                     mount.enabled = false;
                     GetComponent<BoxCollider2D>().enabled = false;
                 }, 1.5f);
             }
         }
         // No holder in range: the pending placement is cancelled and the food falls again.
-        if(i == 0)
+        if(holderCount == 0)
         {
             RemoveEvent(ActionType.Up, gameObject);
             isOnDishes = false;
