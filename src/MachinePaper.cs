@@ -2,8 +2,8 @@ using UnityEngine;
 
 public class MachinePaper : ArmsUpMount {
 
-    PaperMachine wNapkain;
-    bool isAtWallNapkain = true;
+    PaperMachine paperMachine;
+    bool isAtPaperMachine = true;
 
     protected override void Start () {
         base.Start();
@@ -14,15 +14,15 @@ public class MachinePaper : ArmsUpMount {
     public override void ActionDown(Vector3 mousePosition) {
         base.ActionDown(mousePosition);
 
-        if(isAtWallNapkain)
+        if(isAtPaperMachine)
         {
             // Fetched on each press while still on the wall; the dispenser must sit two levels up
             // the hierarchy.
-            wNapkain = gameObject.transform.parent.parent.GetComponent<PaperMachine>();
-            wNapkain.EmitPaper();
+            paperMachine = gameObject.transform.parent.parent.GetComponent<PaperMachine>();
+            paperMachine.EmitPaper();
 
             // Cleared once, so only the first press emits paper.
-            isAtWallNapkain = false;
+            isAtPaperMachine = false;
         }
 
 
