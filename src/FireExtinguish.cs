@@ -97,32 +97,32 @@ public class FireExtinguish:ArmsUpMount
         // Circle of radius 2 swept 5 units, hitting only the character layer.
         RaycastHit2D[] hitInfo = Physics2D.CircleCastAll(transform.position, 2, direction, 5, layerMask);
 
-        foreach(RaycastHit2D hpc in hitInfo)
+        foreach(RaycastHit2D hit in hitInfo)
         {
-            Juingong monster = hpc.collider.transform.GetComponent<Juingong>();
+            Juingong juingong = hit.collider.transform.GetComponent<Juingong>();
 
-            if (monster != null)
+            if (juingong != null)
             {
                 // The character holding the extinguisher never frowns.
-                if (curGetJuingong == monster )
+                if (curGetJuingong == juingong )
                     continue;
                 // Only characters newly hit this frame frown, so the frown doesn't repeat every
                 // frame.
-                if (!curJuingongLst.Contains(monster))                 
-                    monster.PlayFacialMomentExpression(ExpressionType.Frown);
+                if (!curJuingongLst.Contains(juingong))                 
+                    juingong.PlayFacialMomentExpression(ExpressionType.Frown);
             }
         }
 
         curJuingongLst.Clear();
 
-        foreach (RaycastHit2D hpc in hitInfo)
+        foreach (RaycastHit2D hit in hitInfo)
         {
-            Juingong monster = hpc.collider.transform.GetComponent<Juingong>();
+            Juingong juingong = hit.collider.transform.GetComponent<Juingong>();
             // The list is filled only while curGetJuingong is set; otherwise it stays empty and
             // hit characters frown again on every frame.
-            if (monster != null && curGetJuingong != null)
+            if (juingong != null && curGetJuingong != null)
             {
-                curJuingongLst.Add(monster);
+                curJuingongLst.Add(juingong);
             }
         }
     }
