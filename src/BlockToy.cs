@@ -73,9 +73,9 @@ public class BlockToy : ArmsUpMount
 
                     SetIndexRecursive(transform, topBlock.GetComponent<BlockToy>().index);
 
-                    var k = transform.localPosition;
+                    var pos = transform.localPosition;
                     // The top block's height puts the drop on top of it.
-                    transform.localPosition = new Vector3(k.x,
+                    transform.localPosition = new Vector3(pos.x,
                                                                                         topBlock.GetComponent<ObjectBottom>().m_Height,
                                                                                         -0.05f);
 

@@ -13,8 +13,8 @@ public class TubeToy : ArmsUpMount {
 
 		Vector2 dir = Vector3.back;
 		// Only colliders on the blockToy layer are hit by the ray.
-		int levelMask = 1 << LayerMask.NameToLayer ("blockToy");
-		RaycastHit2D[] hitArr = Physics2D.RaycastAll (transform.position, dir,5,levelMask);
+		int layerMask = 1 << LayerMask.NameToLayer ("blockToy");
+		RaycastHit2D[] hitArr = Physics2D.RaycastAll (transform.position, dir,5,layerMask);
 		foreach (RaycastHit2D h in hitArr)
 		{
             // Skips tubes already stacked above this one, so a stack cannot attach to itself.
