@@ -78,14 +78,14 @@ public class BoardSnapperHolder : SnapperHolder
     {
         base.MoveToHolder(g, offset, true);
 
-        var polisher = g.GetComponent<Juingong>();
+        var juingong = g.GetComponent<Juingong>();
 
-        polisher.SetAnimatorState("Board2",true);
+        juingong.SetAnimatorState("Board2",true);
 
-        polisher.SetAnimationCurState("Board2");
+        juingong.SetAnimationCurState("Board2");
 
         // Children sit lower on the board than adults: y 1.39 against 2.11.
-        TweenPosition.Begin(g, 0.2f, Vector3.zero + new Vector3(0, (polisher.isChild ? 1.39f : 2.11f), -0.1f));
+        TweenPosition.Begin(g, 0.2f, Vector3.zero + new Vector3(0, (juingong.isChild ? 1.39f : 2.11f), -0.1f));
     }
 
     protected override void AddSnappEvent(Snapper go)
