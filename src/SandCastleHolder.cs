@@ -28,7 +28,7 @@ public class SandCastleHolder : SnapperHolder
 			g.transform.localScale = g.transform.localScale * 0.8f;
 			// With a duration of zero the piece jumps at once. It is raised by its bottom width
 			// and set slightly in front at z -0.05.
-			TweenPosition tweenPosition = TweenPosition.Begin(g, 0f, Vector3.zero + new Vector3(0f, g.GetComponent<ObjectBottom>().m_Width * 1f, -0.05f));
+			TweenPosition.Begin(g, 0f, Vector3.zero + new Vector3(0f, g.GetComponent<ObjectBottom>().m_Width, -0.05f));
 			JungangJojulja._Instance.m_Sounds.PlayOneShot(SoriJongryu.Bang);
 			JungangJojulja._Instance.m_Particles.CreateParticle(ParticleJongryu.ClothesWear, base.transform.position + new Vector3(0f, 0f, -4f), 2f);
 		}
