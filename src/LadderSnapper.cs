@@ -9,12 +9,12 @@ public class LadderSnapper : MonoBehaviour
 	Animation anim;
 	public Juingong curJuingong;
 	public Transform slot;
-	private Vector3 initTrs;
+	private Vector3 initPos;
 
 	void Start ()
 	{
 		this.anim = GetComponent<Animation>();
-		this.initTrs = this.transform.localPosition;
+		this.initPos = this.transform.localPosition;
 	}
 
 	protected void OnTriggerEnter2D (Collider2D c)
@@ -74,7 +74,7 @@ public class LadderSnapper : MonoBehaviour
 			this.curJuingong.m_UseGravity = true;
 
 			// The ladder returns to its starting local position once the climber leaves.
-			this.transform.localPosition = this.initTrs;
+			this.transform.localPosition = this.initPos;
 			this.curJuingong.SetAnimatorState("Climbing", false);
 		});
 
