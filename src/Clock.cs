@@ -27,17 +27,17 @@ public class Clock : BaneungMulchae
         // Fractional hour, so the hour hand moves smoothly between marks; 52215 / 3600 is about
         // 14.5, reduced to 2.5, giving 75 degrees.
         float hour = seconds / 3600;
-        float minute = Mathf.Floor((float)((seconds / 60) % 60));
+        float minute = Mathf.Floor((seconds / 60) % 60);
 
         if (hour > 12) { hour -= 12; }
-        float hrs = (hour / 12) * 360;
-        float mins = (minute / 60) * 360;
+        float hoursAngle = (hour / 12) * 360;
+        float minutesAngle = (minute / 60) * 360;
 
-        Vector3 rot1 = hoursArm.localEulerAngles;
-        Vector3 rot2 = minutesArm.localEulerAngles;
+        Vector3 hoursRot = hoursArm.localEulerAngles;
+        Vector3 minutesRot = minutesArm.localEulerAngles;
 
-        hoursArm.localEulerAngles = new Vector3(rot1.x, rot1.y, hrs);
-        minutesArm.localEulerAngles = new Vector3(rot2.x, rot2.y, mins);
+        hoursArm.localEulerAngles = new Vector3(hoursRot.x, hoursRot.y, hoursAngle);
+        minutesArm.localEulerAngles = new Vector3(minutesRot.x, minutesRot.y, minutesAngle);
 
         // Each update starts a new Tick, which calls back here after one second, keeping a single
         // running loop.
