@@ -14,14 +14,14 @@ public class BackgroundBlending : MonoBehaviour
 	Texture curTex;
 	public Transform camfrontSprite;
 
-	bool isAnimting = false;
+	bool isAnimating = false;
 	/// <summary>
 	/// Index 0 is day, 1 is sunset and 2 is night; other values do nothing. Calls made during a
 	/// blend are ignored.
 	/// </summary>
 	public void ChangeBg(int idx)
 	{
-		if (isAnimting)
+		if (isAnimating)
 			return;
 
 		switch (idx)
@@ -34,7 +34,7 @@ public class BackgroundBlending : MonoBehaviour
 
 	IEnumerator MoveAnimationCo(float time, Color color,Color frontColor)
 	{
-		isAnimting = true;
+		isAnimating = true;
 		float i = 0;
 		float rate = 1 / time;
 		// Each frame lerps from the current color by a growing factor, so the blend eases out and
@@ -49,7 +49,7 @@ public class BackgroundBlending : MonoBehaviour
 			transform.Find("bg").GetComponent<SpriteRenderer>().color = tgColor; 
 			yield return 0;
 		}
-		isAnimting = false;
+		isAnimating = false;
 		yield return 0;
 	}
 }
