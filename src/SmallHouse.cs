@@ -14,7 +14,7 @@ public class SmallHouse : MonoBehaviour
 	{
 		// Only objects with ArmsUpMount or Juingong pass this check. Balloons and Juingong that
 		// are not children are then turned away.
-		if (!(c.GetComponent<ArmsUpMount>() != null) && !(c.GetComponent<Juingong>() != null))
+		if (c.GetComponent<ArmsUpMount>() == null && c.GetComponent<Juingong>() == null)
 		{
 			return;
 		}
@@ -29,7 +29,7 @@ public class SmallHouse : MonoBehaviour
 		EdongMulchae component = c.GetComponent<EdongMulchae>();
 		// Only an object that is being held gets the release hook, so objects that fall through
 		// the trigger are ignored.
-		if (!(component == null) && component.m_Pressed)
+		if (component != null && component.m_Pressed)
 		{
 			AddSnappEvent(component);
 		}
@@ -37,7 +37,7 @@ public class SmallHouse : MonoBehaviour
 
 	protected virtual void OnTriggerExit2D(Collider2D c)
 	{
-		if (!(c.GetComponent<ArmsUpMount>() != null) && !(c.GetComponent<Juingong>() != null))
+		if (c.GetComponent<ArmsUpMount>() == null && c.GetComponent<Juingong>() == null)
 		{
 			return;
 		}
@@ -50,7 +50,7 @@ public class SmallHouse : MonoBehaviour
 			return;
 		}
 		EdongMulchae component = c.GetComponent<EdongMulchae>();
-		if (!(component == null) && component.m_Pressed)
+		if (component != null && component.m_Pressed)
 		{
 			RemoveSnapDelegate(component);
 		}
