@@ -28,12 +28,12 @@ public class Mappe : ArmsUpMount {
 
         Ray ray;
 
-        Vector2 headtt = headTrs.position;
+        Vector2 headPos = headTrs.position;
 
         ray = new Ray(transform.position, new Vector3(0, 0, -1));
 
         // A zero direction makes this an overlap test of radius 1 around the mop head.
-        var hits = Physics2D.CircleCastAll(headtt, 1f, Vector2.zero, 20);
+        var hits = Physics2D.CircleCastAll(headPos, 1f, Vector2.zero, 20);
 
         // The head counts as in a bucket when any hit is a bucket; the first bucket hit ends the
         // search.
