@@ -26,12 +26,12 @@ public class Particles : MonoBehaviour {
     /// </summary>
     public void CreateLocalParticle(ParticleJongryu type, Transform trs , bool isInitStart)
     {
-        GameObject temp = Instantiate(m_Particles[(int)type]);
-        temp.transform.SetParent(trs, true);
-        temp.transform.localPosition = new Vector3(0, 0, -0.3f);
+        GameObject particle = Instantiate(m_Particles[(int)type]);
+        particle.transform.SetParent(trs, true);
+        particle.transform.localPosition = new Vector3(0, 0, -0.3f);
         if (isInitStart)
-            temp.GetComponent<ParticleCook>().SetInitStart();
+            particle.GetComponent<ParticleCook>().SetInitStart();
         else
-            temp.GetComponent<ParticleCook>().SetCooling();
+            particle.GetComponent<ParticleCook>().SetCooling();
     }
 }

@@ -33,7 +33,7 @@ public class SnapperHolder : BaneungMulchae
 			SnapDelegate(m_SnapObject, withsound: false);
 			m_SnapObject.AddEvent(ActionType.Up, base.gameObject, delegate
 			{
-				if (!(m_SnapObject == null))
+				if (m_SnapObject != null)
 				{
 					SnapDelegate(m_SnapObject);
 				}
@@ -91,7 +91,7 @@ public class SnapperHolder : BaneungMulchae
 			return;
 		}
 		Snapper snapper = c.GetComponent<Snapper>();
-		if (!(snapper == null) && snapper.m_Pressed)
+		if (snapper != null && snapper.m_Pressed)
 		{
 			RemoveSnapDelegate(snapper);
 		}
